@@ -1,0 +1,11 @@
+using UnityEngine;
+using System.Collections;
+
+public class PlayerBase : Photon.PunBehaviour
+{
+	public IEnumerator WaitDelete (float t)
+	{
+		yield return new WaitForSeconds(t);
+		MapOptions.instance.DestroyObjectOnline(gameObject);
+	}
+}
