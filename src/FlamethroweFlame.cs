@@ -43,7 +43,7 @@ public class FlamethroweFlame : MonoBehaviour {
 
 		// Here flame is dereferenced without the null check above, so this line needs a spawn to
 		// have happened first.
-		if (!flame.gameObject.GetActive())
+		if (!flame.gameObject.activeSelf)
 			flame.localScale = originalScale;
 	}
 

@@ -369,7 +369,7 @@ public abstract class GamemodeBase : Photon.PunBehaviour
         PhotonNetwork.room.SetCustomProperties(customProperties);
     }
 
-    public static void SetOpenRoomTime(double delay)
+    public static void SetOpenRoomTime(double delay = 0)
     {
         ExitGames.Client.Photon.Hashtable customProperties = new ExitGames.Client.Photon.Hashtable();
 

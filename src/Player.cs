@@ -103,7 +103,7 @@ public abstract class Player : PlayerBase, IPunObservable, IDamageble {
                 // agressor
                 AchievementsBuffer.AddAchievement("ACHIEVEMENT_ID_AGRESSOR", true);
             }
-            if (GamemodeManager.CurrentGamemode.GetGamemodeType() == GamemodeData.GamemodeTypes.DM) {
+            if (GamemodeManager.CurrentGamemode.GetGamemodeType() == GlobalData.Gamemode.DEATHMATCH_) {
                 // Hunter win in deathmatch
                 AchievementsBuffer.AddAchievement("ACHIEVEMENT_ID_HUNTER", true);
             }

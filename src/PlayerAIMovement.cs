@@ -272,7 +272,7 @@ public class PlayerAIMovement : PlayerMovement
                 if (!pl.isVisible)
                     continue;
 
-                if (Player.team != GlobalData.TeamIDs.NEUTRAL && pl.team == Player.team)
+                if (Player.team != GlobalData.Team.NONE && pl.team == Player.team)
                     continue;
 
                 if ((pl.transform.position - transform.position).magnitude < finalDistance)

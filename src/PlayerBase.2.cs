@@ -1,6 +1,6 @@
 using UnityEngine;
 
-public class PlayerBase : Photon.PunBehaviour {
+public partial class PlayerBase : Photon.PunBehaviour {
     private Player player;
     public Player Player {
         get {

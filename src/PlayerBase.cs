@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections;
 
-public class PlayerBase : Photon.PunBehaviour
+public partial class PlayerBase : Photon.PunBehaviour
 {
 	public IEnumerator WaitDelete (float t)
 	{

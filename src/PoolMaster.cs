@@ -60,7 +60,7 @@ public class PoolMaster : Photon.PunBehaviour
     /// <summary>
     /// Spawn an effect that needs a position and direction.
     /// </summary>
-    public GameObject       SendSpawnObject(string name, Vector3 pos, Vector3 dir, bool rpc)
+    public GameObject       SendSpawnObject(string name, Vector3 pos, Vector3 dir, bool rpc = false)
     {
         if (rpc)
         {
@@ -93,7 +93,7 @@ public class PoolMaster : Photon.PunBehaviour
     /// <summary>
     /// Spawn an effect that needs a position and rotation.
     /// </summary>
-    public GameObject       SendSpawnObject(string name, Vector3 pos, Quaternion rot, bool rpc)
+    public GameObject       SendSpawnObject(string name, Vector3 pos, Quaternion rot, bool rpc = false)
     {
         if (rpc)
         {
@@ -126,7 +126,7 @@ public class PoolMaster : Photon.PunBehaviour
     /// <summary>
     /// Spawn an effect that needs a position and rotation.
     /// </summary>
-    public GameObject       SendSpawnGrenade(string name, Vector3 pos, Quaternion rot, int id, bool rpc)
+    public GameObject       SendSpawnGrenade(string name, Vector3 pos, Quaternion rot, int id, bool rpc = true)
     {
         if (rpc)
         {

@@ -1,12 +1,6 @@
 using UnityEngine;
 using System.Linq;
 
-[System.Serializable]
-public class WeaponsDictionary : SerializableDictionary<GlobalData.WeaponsNames, Weapon> {}
-
-[System.Serializable]
-public class GrenadesDictionary : SerializableDictionary<GlobalData.GrenadesNames, Grenade> {}
-
 public class WeaponsMaster : Photon.PunBehaviour
 {
 	public WeaponsDictionary weaponsDict = new WeaponsDictionary();

@@ -1,0 +1,118 @@
+// The host: does Unity's part for the game. Starts the engine stand-in on the boot scene, runs frames,
+// turns command lines into taps, keys, typing and waits, and prints what the screen shows.
+using System;
+using System.Globalization;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using UnityStandardAssets.CrossPlatformInput;
+
+public static class Host
+{
+    public const float FrameTime = 0.02f;
+
+    /// <summary>A fresh engine on the boot scene, with PlayerPrefs read from (and saved to) the file given.</summary>
+    public static void Start(string prefsPath)
+    {
+        Engine.Reset();
+        PlayerPrefs.Load(prefsPath);
+        Text.textChanged -= PrintText;
+        Text.textChanged += PrintText;
+        Scenes.Register();
+        SceneManager.LoadScene(Scenes.Boot);
+        Engine.Step(FrameTime);
+    }
+
+    static void PrintText(Text t) => Debug.Log(t.name + ": " + t.text);
+
+    /// <summary>Runs frames for the given seconds of game time.</summary>
+    public static void Wait(float seconds) => Engine.Run(seconds, FrameTime);
+
+    /// <summary>Carries out one command line; false for a line it does not know.</summary>
+    public static bool Command(string line)
+    {
+        string[] p = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
+        if (p.Length == 0) return true;
+        switch (p[0])
+        {
+            case "wait":
+                Wait(p.Length > 1 ? Float(p[1]) : 1f);
+                return true;
+            case "click":
+                Click(string.Join(" ", p.Skip(1)));
+                return true;
+            case "type":
+                Type(p[1], string.Join(" ", p.Skip(2)));
+                return true;
+            case "press":
+            case "release":
+                Input.SetKey((KeyCode)Enum.Parse(typeof(KeyCode), p[1], true), p[0] == "press");
+                Engine.Step(FrameTime);
+                return true;
+            case "axis":
+                CrossPlatformInputManager.SetAxis(p[1], Float(p[2]));
+                return true;
+            case "button":
+                if (p.Length > 2 && p[2] == "up") CrossPlatformInputManager.SetButtonUp(p[1]); else CrossPlatformInputManager.SetButtonDown(p[1]);
+                Engine.Step(FrameTime);
+                return true;
+            case "drag":
+                Drag(p[1], new Vector2(Float(p[2]), Float(p[3])), new Vector2(Float(p[4]), Float(p[5])));
+                return true;
+            default:
+                return false;
+        }
+    }
+
+    static float Float(string s) => float.Parse(s, CultureInfo.InvariantCulture);
+
+    static GameObject Find(string name)
+    {
+        GameObject go = UnityEngine.Object.FindObjectsOfType<Transform>().Select(t => t.gameObject).FirstOrDefault(g => g.name == name);
+        if (!go) Debug.Log("[host] no active object named " + name);
+        return go;
+    }
+
+    /// <summary>A tap on the object of that name: pointer down, up and click on its handlers.</summary>
+    public static void Click(string name)
+    {
+        GameObject go = Find(name);
+        if (!go) return;
+        var data = new PointerEventData { position = Vector2.zero, pointerPress = go };
+        ExecuteEvents.PointerDown(go, data);
+        ExecuteEvents.PointerUp(go, data);
+        ExecuteEvents.PointerClick(go, data);
+        Engine.Step(FrameTime);
+    }
+
+    /// <summary>Types a text into the input field of that name and leaves the field.</summary>
+    public static void Type(string name, string text)
+    {
+        GameObject go = Find(name);
+        if (!go) return;
+        go.GetComponent<InputField>()?.Type(text);
+        Engine.Step(FrameTime);
+    }
+
+    /// <summary>A pointer pressed on the object at one point, dragged to another over ten frames, released.</summary>
+    public static void Drag(string name, Vector2 from, Vector2 to)
+    {
+        GameObject go = Find(name);
+        if (!go) return;
+        var data = new PointerEventData { position = from, pressPosition = from, pointerPress = go };
+        ExecuteEvents.PointerDown(go, data);
+        Engine.Step(FrameTime);
+        for (int i = 1; i <= 10; i++)
+        {
+            Vector2 next = Vector2.Lerp(from, to, i / 10f);
+            data.delta = next - data.position;
+            data.position = next;
+            ExecuteEvents.Drag(go, data);
+            Engine.Step(FrameTime);
+        }
+        ExecuteEvents.PointerUp(go, data);
+        Engine.Step(FrameTime);
+    }
+}
