@@ -38,8 +38,7 @@ public class MenuMaster : Photon.PunBehaviour
         LEAVING_ONLINE,
         CONNECTING,
         JOINING_RANDOM,
-        CREATING_ROOM,
-        LOADING_MAP
+        CREATING_ROOM
     }
 
     private ConnectStep step = ConnectStep.NONE;
@@ -185,15 +184,20 @@ public class MenuMaster : Photon.PunBehaviour
     }
 
     /// <summary>
-    /// Loads the map once, on whichever of OnCreatedRoom / OnJoinedRoom comes first. A client that joined
-    /// someone else's room follows the master's scene.
+    /// Ends quick play in the room, on whichever of OnCreatedRoom / OnJoinedRoom comes first: the master client
+    /// loads the map; a client that joined someone else's room follows the master's scene
+    /// (automaticallySyncScene).
     /// </summary>
     private void LoadMap()
     {
-        step = ConnectStep.LOADING_MAP;
+        step = ConnectStep.NONE;
         if (PhotonNetwork.isMasterClient)
         {
             PhotonNetwork.LoadLevel(map.sceneName);
+        }
+        else
+        {
+            Debug.Log("MenuMaster: joined " + PhotonNetwork.room.Name + "; the master client's map follows.");
         }
     }
 

@@ -32,6 +32,11 @@ namespace UnityEngine
         /// <summary>Clears every object, coroutine and setting: a fresh engine, as at start.</summary>
         public static void Reset()
         {
+            foreach (GameObject go in objects)
+            {
+                go.destroyed = true;
+                foreach (Component c in go.components) c.destroyed = true;
+            }
             objects = new List<GameObject>(); behaviours = new List<MonoBehaviour>();
             coroutines = new List<Coroutine>(); invokes = new List<InvokeEntry>();
             pendingDestroys = new List<(Object, float)>(); deferred = null; deferDepth = 0; buildingPrefabs = 0;

@@ -117,7 +117,7 @@ namespace UnityEngine
         public static string persistentDataPath { get; set; } = Directory.GetCurrentDirectory();
         public static string version => "1.0";
         public static bool runInBackground { get; set; }
-        public static void Quit() { if (!isQuitting) { isQuitting = true; Engine.Quit(); } }
+        public static void Quit() { if (!isQuitting) { isQuitting = true; Engine.Quit(); PlayerPrefs.Save(); } }
         public static void OpenURL(string url) { openedUrls.Add(url); Debug.Log("OpenURL: " + url); }
         public static void CaptureScreenshot(string filename) => Debug.Log("CaptureScreenshot: " + filename);
         public static void CaptureScreenshot(string filename, int superSize) => CaptureScreenshot(filename);

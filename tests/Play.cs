@@ -1,0 +1,19 @@
+using System;
+using System.IO;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+/// <summary>Starts the example's host on fresh PlayerPrefs kept in a file of the test's own.</summary>
+public static class Play
+{
+    public static string NewPrefsFile() => Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid().ToString("N") + ".txt");
+
+    public static string Start(string prefsPath = null)
+    {
+        prefsPath = prefsPath ?? NewPrefsFile();
+        Host.Start(prefsPath);
+        return prefsPath;
+    }
+
+    public static string Scene => SceneManager.GetActiveScene().name;
+}
