@@ -25,7 +25,7 @@ public static partial class Scenes
         AddMenu(builders);
         AddMaps(builders);
         AddTraining(builders);
-        Engine.BuildPrefabs(BuildPrefabs);
+        Engine.BuildPrefabs(() => BuildPrefabs());
         SceneManager.sceneLoaded += (scene, mode) =>
         {
             if (builders.TryGetValue(scene.name, out Action build)) build();
