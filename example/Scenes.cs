@@ -9,6 +9,8 @@ using UnityEngine.SceneManagement;
 public static partial class Scenes
 {
     public const string Boot = "boot";
+    /// <summary>The map scenes; each serves deathmatch, capture the flag and team deathmatch.</summary>
+    public static readonly string[] MapNames = { "arena1", "arena2" };
 
     static readonly Dictionary<string, Action> builders = new Dictionary<string, Action>();
 
