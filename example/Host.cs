@@ -17,6 +17,7 @@ public static class Host
     public static void Start(string prefsPath)
     {
         Engine.Reset();
+        PhotonServer.Reset();
         PlayerPrefs.Load(prefsPath);
         Text.textChanged -= PrintText;
         Text.textChanged += PrintText;

@@ -24,18 +24,18 @@ public class MenuElementsPrioritySwitch : MonoBehaviour {
 	/// Activates one page, animates the other out, then flips the flag.
 	/// </summary>
 	public void Switch(){
-		if (onMainPage) {
+		if (!onMainPage) {
 			mainPage.gameObject.SetActive (true);
 			if (otherPage.gameObject.activeSelf) {
 				otherPage.DeActivate ();
 			}
-			onMainPage = false;
+			onMainPage = true;
 		} else {
 			otherPage.gameObject.SetActive (true);
 			if (mainPage.gameObject.activeSelf) {
 				mainPage.DeActivate ();
 			}
-			onMainPage = true;
+			onMainPage = false;
 		}
 	}
 }

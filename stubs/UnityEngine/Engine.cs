@@ -95,7 +95,7 @@ namespace UnityEngine
             if (now == wasActive) return;
             foreach (Transform t in go.transform.SelfAndDescendants())
             {
-                if (!t.gameObject.activeFlag) continue;
+                if (t != go.transform && !t.gameObject.activeFlag) continue;
                 foreach (Component c in t.gameObject.components.ToArray())
                 {
                     if (!(c is MonoBehaviour mb) || mb.destroyed) continue;
