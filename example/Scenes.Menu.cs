@@ -30,10 +30,10 @@ public static partial class Scenes
         Add<ConnectionTester>("ConnectionTester").serverIpAddress = "127.0.0.1";
         Add<LogoRemoover>("LogoRemoover").menu = true;
         Add<AdTest>("AdTest");
+
         BackGroundFX fx = Add<BackGroundFX>("BackGround");
         fx.backGroundPlanes = new[] { Add<MeshRenderer>("BackGroundPlane", fx.transform).gameObject };
         fx.sparksMaterial = new Material((Shader)null);
-
         Transform canvas = Add<Canvas>("Canvas").transform;
         GameObject menu = Obj("Menu", canvas, false);
         Txt("TapToBegin", canvas, "TAP TO BEGIN").gameObject.AddComponent<TapToBegin>().menu = menu;
@@ -47,11 +47,11 @@ public static partial class Scenes
         UnityAction<GameObject> open = panel => { sw.mainPage.DeActivate(); panel.SetActive(true); };
         UnityAction<GameObject> close = panel => { panel.SetActive(false); main.gameObject.SetActive(true); };
 
-        // The play page: a map button for each mode, online and offline.
+        // The play page: a map button for each mode, online and offline; a click fades the background.
         for (int i = 0; i < MenuModes.Length; i++)
             foreach (bool offline in new[] { false, true })
             {
-                MapButton mb = With<MapButton>(MenuModeNames[i] + (offline ? "Offline" : "Online"), play, c => () => { c.LoadMapDeathmatch(); loading.SetActive(true); });
+                MapButton mb = With<MapButton>(MenuModeNames[i] + (offline ? "Offline" : "Online"), play, c => () => { c.LoadMapDeathmatch(); loading.SetActive(true); fx.Fade(); });
                 mb.gamemode = MenuModes[i];
                 mb.offline = offline;
             }
