@@ -143,33 +143,20 @@ public static class Helper
     /// </summary>
     public static void SetPlayerMoney(int money)
     {
-        if (money < 0)
-            money = 0;
-
         ObscuredPrefs.SetInt(MONEY_KEY, money);
         ObscuredPrefs.Save();
     }
 
     /// <summary>
-    /// Adds money, or spends it when negative. Spending more than the balance is refused. Both
-    /// directions are also counted in the player's statistics.
+    /// Adds money, or spends it when negative. Both directions are also counted in the player's
+    /// statistics.
     /// </summary>
     public static void AddMoney(int money)
     {
         if (money == 0)
             return;
 
-        int balance = GetPlayerMoney();
-
-        if (money < 0 && balance + money < 0)
-        {
-            Debug.LogWarning("Not enough money: " + balance + " to spend " + (-money));
-            return;
-        }
-
-        // Summed as long so a huge reward stops at the largest balance instead of wrapping.
-        long total = (long)balance + money;
-        SetPlayerMoney(total > int.MaxValue ? int.MaxValue : (int)total);
+        SetPlayerMoney(GetPlayerMoney() + money);
 
         if (money > 0)
             SavingData.PlayerStatData.AddReceivedMoney(money);
@@ -213,7 +200,7 @@ public static class Helper
     /// </summary>
     public static void StartPremiumTime(double days)
     {
-        if (double.IsNaN(days) || double.IsInfinity(days) || days <= 0)
+        if (days <= 0)
             return;
 
         double now = NowInSeconds();
