@@ -188,7 +188,7 @@ namespace UnityEngine
                 if (c.isTrigger || c == ignore || (layerMask & (1 << c.gameObject.layer)) == 0) continue;
                 Bounds b = c.bounds;
                 if (!b.IntersectRay(ray, out float d) || d > best) continue;
-                if (d == 0 && b.Contains(ray.origin) && ignore != null) continue;
+                if (d == 0 && b.Contains(ray.origin)) continue;
                 best = d; found = true;
                 Vector3 p = ray.GetPoint(d);
                 hit = new RaycastHit { point = p, distance = d, collider = c, normal = Normal(b, p) };
