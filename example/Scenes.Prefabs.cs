@@ -1,0 +1,212 @@
+// The prefabs the code instantiates by name (PhotonNetwork.Instantiate / Resources.Load) or clones from a pool:
+// the human player, the bot, the flag, and the pool items (bullets, grenades, effects). Built once a start and
+// registered with Resources under their own names. No art: renderers are blank placeholders.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.AI;
+using UnityEngine.UI;
+using Weapons = GlobalData.WeaponsNames;
+using Grenades = GlobalData.GrenadesNames;
+
+public static partial class Scenes
+{
+    /// <summary>Prefab names, as PlayerSpawner and FlagSpawnPoint pass them to Photon.</summary>
+    public const string PlayerPrefab = "Player", BotPrefab = "Bot", FlagPrefab = "Flag";
+
+    /// <summary>The registered prefabs by name (player, bot, flag, pool items).</summary>
+    static readonly Dictionary<string, GameObject> prefabs = new Dictionary<string, GameObject>();
+
+    /// <summary>The weapons a player carries: the weapon's name and its component type.</summary>
+    static readonly (Weapons name, Type type)[] PlayerWeaponTypes = { (Weapons.PLASMAGUN, typeof(PlasmaGun)) };
+
+    static partial void BuildPrefabs()
+    {
+        prefabs.Clear();
+        Register(BuildPlayer(PlayerPrefab, false));
+        Register(BuildPlayer(BotPrefab, true));
+        Register(BuildFlag());
+
+        // Pool items (inactive until the pool spawns one): the bullet of each weapon, grenades, the effects spawned.
+        Register(BuildBullet("PlasmaBullet"));
+        foreach (Grenades g in Enum.GetValues(typeof(Grenades))) Register(BuildGrenade(g.ToString() + "Item", g));
+        Register(BuildBodyExplosion());
+        Register(BuildPickUpFX());
+        Register(Effect("EffectItem"));
+        Register(BuildHint());
+        Register(BuildStatsRow("StatsRowDM", typeof(PlayerStatsDM)));
+        Register(BuildStatsRow("StatsRowTDM", typeof(PlayerStatsTDM)));
+    }
+
+    static void Register(GameObject go)
+    {
+        prefabs[go.name] = go;
+        Resources.Register(go.name, go);
+    }
+
+    /// <summary>The human player (PlayerHuman and its movement, controls, weapons, appearance) or the bot.</summary>
+    static GameObject BuildPlayer(string name, bool bot)
+    {
+        GameObject go = Obj(name);
+        PhotonView view = go.AddComponent<PhotonView>();
+        view.synchronization = ViewSynchronization.UnreliableOnChange;
+        go.AddComponent<CharacterController>();
+        Animator anim = go.AddComponent<Animator>();
+        anim.parameters = new[] { new AnimatorControllerParameter { name = "HorizSpeed", type = AnimatorControllerParameterType.Float },
+                                  new AnimatorControllerParameter { name = "VertSpeed", type = AnimatorControllerParameterType.Float },
+                                  new AnimatorControllerParameter { name = "ThrowGrenade", type = AnimatorControllerParameterType.Trigger } };
+        go.AddComponent<PhotonAnimatorView>();
+        PlayerData data = go.AddComponent<PlayerData>();
+        Player player;
+        PlayerWeapons weapons;
+        PlayerAppearance appearance;
+        if (bot)
+        {
+            player = go.AddComponent<PlayerAI>();
+            go.AddComponent<PlayerAIMovement>();
+            weapons = go.AddComponent<PlayerAIWeapons>();
+            appearance = go.AddComponent<PlayerAIAppearance>();
+            NavMeshAgent agent = go.AddComponent<NavMeshAgent>();
+            agent.enabled = false;
+        }
+        else
+        {
+            player = go.AddComponent<PlayerHuman>();
+            go.AddComponent<PlayerHumanMovement>();
+            weapons = go.AddComponent<PlayerHumanWeapons>();
+            appearance = go.AddComponent<PlayerHumanAppearance>();
+            go.AddComponent<PlayerControls>();
+        }
+        view.ObservedComponents.Add(player);
+        player.flagPosition = Obj("FlagPosition", go.transform).transform;
+        player.flagPosition.localPosition = new Vector3(0, 1.5f, -0.5f);
+
+        // Looks: three heads and three bodies (as many as the shop sells), a laser sight, a team ring, a shadow.
+        appearance.heads = Enumerable.Range(0, 3).Select(i => Add<MeshRenderer>("Head" + i, go.transform, false).gameObject).ToArray();
+        appearance.bodies = Enumerable.Range(0, 3).Select(i => Add<SkinnedMeshRenderer>("Body" + i, go.transform, false).gameObject).ToArray();
+        Transform scale = Obj("Scale", go.transform).transform;
+        data.scaleTransform = scale;
+        data.laser = Add<MeshRenderer>("Laser", scale);
+        data.teamRing = Add<MeshRenderer>("TeamRing", scale);
+        data.shadow = Add<MeshRenderer>("Shadow", scale);
+        ShieldFX shield = Add<ShieldFX>("ShieldFX", go.transform);
+        shield.shield = Add<MeshRenderer>("Shield", shield.transform, false).gameObject;
+        Add<FastShotFX>("FastShotFX", go.transform).objects = new GameObject[0];
+        Add<PlayerNameCanvas>("NameCanvas", go.transform).gameObject.AddComponent<Text>();
+        if (!bot)
+            foreach (var team in new[] { GlobalData.Team.TEAM1, GlobalData.Team.TEAM2 })
+            {
+                FlagArrow arrow = Add<FlagArrow>("FlagArrow" + team, go.transform);
+                arrow.team = team;
+                arrow.gameObject.AddComponent<MeshRenderer>();
+            }
+
+        // Weapons and grenades: the tuning comes from GameSettings when the player is made.
+        weapons.weapFirePoint = Obj("WeaponFirePoint", go.transform).transform;
+        weapons.weapFirePoint.localPosition = new Vector3(0, 1, 0.8f);
+        weapons.grenFirePoint = Obj("GrenadeFirePoint", go.transform).transform;
+        weapons.grenFirePoint.localPosition = new Vector3(0, 1.5f, 0.5f);
+        var weaponRenderers = new List<Renderer>();
+        foreach (var (wname, type) in PlayerWeaponTypes)
+        {
+            GameObject w = Obj(wname.ToString(), go.transform, false);
+            ((Weapon)w.AddComponent(type)).weaponName = wname;
+            weaponRenderers.Add(w.AddComponent<MeshRenderer>());
+        }
+        data.weapons = weaponRenderers.ToArray();
+        foreach (Grenades g in Enum.GetValues(typeof(Grenades)))
+        {
+            GameObject gr = Obj(g.ToString(), go.transform, false);
+            gr.AddComponent<Grenade>().grenadeName = g;
+            gr.AddComponent<TrailRenderer>();
+        }
+        return go;
+    }
+
+    /// <summary>A team flag: a trigger box and a blank renderer.</summary>
+    static GameObject BuildFlag()
+    {
+        GameObject go = Obj(FlagPrefab);
+        PhotonView view = go.AddComponent<PhotonView>();
+        Flag flag = go.AddComponent<Flag>();
+        view.ObservedComponents.Add(flag);
+        BoxCollider box = go.AddComponent<BoxCollider>();
+        box.isTrigger = true;
+        box.size = new Vector3(1.5f, 3, 1.5f);
+        box.center = new Vector3(0, 1.5f, 0);
+        Add<MeshRenderer>("FlagCloth", go.transform);
+        return go;
+    }
+
+    static GameObject BuildBullet(string name)
+    {
+        GameObject go = Obj(name, null, false);
+        PlasmaBullet b = go.AddComponent<PlasmaBullet>();
+        b.explosionName = "PlasmaExplosion";
+        b.coloredExplosion = true;
+        go.AddComponent<MeshRenderer>();
+        return go;
+    }
+
+    static GameObject BuildGrenade(string name, Grenades kind)
+    {
+        GameObject go = Obj(name, null, false);
+        Grenade g = kind == Grenades.SPIKE ? go.AddComponent<SpikeGrenade>() : go.AddComponent<Grenade>();
+        g.grenadeName = kind;
+        g.go = Add<MeshRenderer>("GrenadeBody", go.transform).gameObject;
+        go.AddComponent<TrailRenderer>();
+        if (g is SpikeGrenade sg) sg.spikes = new Transform[0];
+        return go;
+    }
+
+    static GameObject BuildBodyExplosion()
+    {
+        GameObject go = Obj("BodyExplosionItem", null, false);
+        go.AddComponent<BodyExplosion>();
+        go.AddComponent<Animation>();
+        Add<SkinnedMeshRenderer>("Parts", go.transform);
+        return go;
+    }
+
+    static GameObject BuildPickUpFX()
+    {
+        GameObject go = Obj("PickUpItem", null, false);
+        go.AddComponent<PickUp_01_FX>();
+        go.AddComponent<MeshRenderer>();
+        return go;
+    }
+
+    /// <summary>A blank effect for the sprite-sheet pools (explosions, blood, flames).</summary>
+    static GameObject Effect(string name)
+    {
+        GameObject go = Obj(name);
+        go.AddComponent<MeshRenderer>();
+        return go;
+    }
+
+    /// <summary>A kill/connect hint line for HintPanel.</summary>
+    static GameObject BuildHint()
+    {
+        GameObject go = Obj("HintItem");
+        go.AddComponent<Image>();
+        go.AddComponent<Hint>();
+        Txt("HintText", go.transform);
+        return go;
+    }
+
+    /// <summary>A scoreboard row: name, frags (and deaths for deathmatch), rank.</summary>
+    static GameObject BuildStatsRow(string name, Type type)
+    {
+        GameObject go = Obj(name);
+        var row = (PlayerStats)go.AddComponent(type);
+        go.AddComponent<Image>();
+        row.nameText = Txt("RowName", go.transform);
+        row.fragsText = Txt("RowFrags", go.transform);
+        row.rankImage = Add<Image>("RowRank", go.transform);
+        row.myStatsColor = Color.yellow;
+        row.otherPlayerStatsColor = Color.white;
+        if (row is PlayerStatsDM dm) dm.deathesText = Txt("RowDeaths", go.transform);
+        return go;
+    }
+}
