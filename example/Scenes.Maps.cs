@@ -96,6 +96,34 @@ public static partial class Scenes
         });
         MatchUI(canvas);
 
+        // Pick-ups: a power-up of each kind, weapon and grenade points (each gives its item on touch, back after timeout).
+        Transform pickups = Obj("PickUps").transform;
+        Pickup<Boost>("Boost", pickups, new Vector3(-8, 0, 0), p => p.casttime = 10);
+        Pickup<Invis>("Invis", pickups, new Vector3(8, 0, 0), p => p.casttime = 10);
+        Pickup<QuadDamage>("QuadDamage", pickups, new Vector3(0, 0, -8), p => p.casttime = 10);
+        Pickup<Shield>("Shield", pickups, new Vector3(0, 0, 8), p => { p.casttime = 10; p.color = Color.blue; });
+        Pickup<Fastshot>("Fastshot", pickups, new Vector3(-8, 0, 8), p => p.casttime = 10);
+        Pickup<WeaponSpawnPoint>("WeaponPoint", pickups, new Vector3(8, 0, 8), p => { p.weapon = GlobalData.WeaponsNames.ROCKET_LAUNCHER; p.weaponRank = 1; p.color = Color.red; });
+        Pickup<GrenadeSpawnPoint>("GrenadePoint", pickups, new Vector3(8, 0, -8), p => { p.grenade = GlobalData.GrenadesNames.FLASH; p.color = Color.white; });
+
+        // A teleport pair: each sends a player to the other.
+        Teleport t1 = Add<Teleport>("TeleportA", null, false), t2 = Add<Teleport>("TeleportB", null, false);
+        foreach (var (t, other, pos) in new[] { (t1, t2, new Vector3(-h + 3, 0, h - 3)), (t2, t1, new Vector3(h - 3, 0, -h + 3)) })
+        {
+            t.transform.position = pos;
+            t.exitTeleport = other;
+            t.timeOut = 1;
+            t.gameObject.AddComponent<PhotonView>();
+            t.gameObject.AddComponent<UnityEngine.AI.OffMeshLink>();
+            BoxCollider box = t.gameObject.AddComponent<BoxCollider>();
+            box.isTrigger = true;
+            box.size = new Vector3(1, 2, 1);
+            box.center = new Vector3(0, 1, 0);
+            t.flashLight = Add<MeshRenderer>(t.name + "Flash", t.transform);
+        }
+        t1.gameObject.SetActive(true);
+        t2.gameObject.SetActive(true);
+
         // Flags: a base at each end with its flag (removed outside capture the flag).
         foreach (var (team, z) in new[] { (Team.TEAM1, -h + 6), (Team.TEAM2, h - 6) })
         {
@@ -121,6 +149,23 @@ public static partial class Scenes
         set(c);
         c.gameObject.SetActive(true);
         return c;
+    }
+
+    /// <summary>A pick-up point: a trigger, a PhotonView, and the object shown while it can be taken.</summary>
+    static T Pickup<T>(string name, Transform parent, Vector3 pos, Action<T> set) where T : ObjectSpawnPoint
+    {
+        return Awoken<T>(name, p =>
+        {
+            p.transform.position = pos;
+            p.gameObject.AddComponent<PhotonView>();
+            BoxCollider box = p.gameObject.AddComponent<BoxCollider>();
+            box.isTrigger = true;
+            box.size = new Vector3(1.5f, 2, 1.5f);
+            box.center = new Vector3(0, 1, 0);
+            p.obj = Add<MeshRenderer>(name + "Item", p.transform).gameObject;
+            p.timeout = 15;
+            set(p);
+        }, parent);
     }
 
     static void Box(string name, Vector3 pos, Vector3 size)

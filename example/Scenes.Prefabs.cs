@@ -64,6 +64,7 @@ public static partial class Scenes
         if (bot)
         {
             player = go.AddComponent<PlayerAI>();
+            player.level = -1; // no level yet: the first respawn asks the mode for one (PlayerAI.SendRespawn)
             go.AddComponent<PlayerAIMovement>();
             weapons = go.AddComponent<PlayerAIWeapons>();
             appearance = go.AddComponent<PlayerAIAppearance>();
