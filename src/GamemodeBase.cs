@@ -196,9 +196,9 @@ public abstract class GamemodeBase : Photon.PunBehaviour
 
     public void ApplyTeam(Player player)
     {
-        // Only players still on TEAM1 are placed; anything else is removed from the queue without
+        // Only players with no team yet are placed; anything else is removed from the queue without
         // a change.
-        if (!PhotonNetwork.isMasterClient || player.team != GlobalData.Team.TEAM1)
+        if (!PhotonNetwork.isMasterClient || player.team != GlobalData.Team.NONE)
         {
             if (teamQueue.Contains(player))
             {

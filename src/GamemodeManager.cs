@@ -43,8 +43,9 @@ public class GamemodeManager : Photon.PunBehaviour
 
     private void FindCurrentMapMode()
     {
-        // Offline, the inspector values for mode, score limit and player cap are kept.
-        if (!PhotonNetwork.offlineMode)
+        // Offline without a GAMEMODE room (the training room), the inspector values for mode, score limit and
+        // player cap are kept.
+        if (!PhotonNetwork.offlineMode || (PhotonNetwork.inRoom && PhotonNetwork.room.CustomProperties.ContainsKey("GAMEMODE")))
         {
             // The room property must hold a boxed int or Gamemode value, or the unboxing cast
             // throws.
