@@ -22,6 +22,7 @@ static class Match
         Host.Wait(1f);
         Host.Click(mapButton);
         while (!Scenes.MapNames.Contains(Play.Scene)) Host.Wait(0.02f);
+        Host.Wait(0.1f);
     }
 
     /// <summary>Waits through the countdown until the local player is made.</summary>
@@ -75,5 +76,36 @@ public class MapsTests
         Assert.Equal(GlobalData.GetTeamColor(me.team), me.PlayerData.teamRing.material.GetColor("_Color"));
         var mine = me.team == Team.TEAM1 ? tdm.spawnPointsTeamRed : tdm.spawnPointsTeamGreen;
         Assert.Contains(mine, sp => (sp.transform.position - me.transform.position).magnitude < 3);
+    }
+
+    [Fact]
+    public void ARoundPlaysFromTheSpawnToItsEndWithTheClockAndItsAnnouncements()
+    {
+        Match.Load("DeathmatchOffline");
+        PhotonNetwork.room.MaxPlayers = 1; // no bots: nobody kills the player, whose controls show the clock
+        Match.Mode.totalRoundTime = 62;
+        Assert.Equal(GamemodeBase.GameStates.SPAWN, Match.Mode.state);
+        Match.Fight();
+
+        Assert.Equal(GamemodeBase.GameStates.PLAY, Match.Mode.state);
+        Assert.True(PhotonNetwork.room.CustomProperties.ContainsKey("START_TIME"));
+        Assert.Contains(Analytics.AnalyticsService.Events, e => e.category == "level_start" && e.name == Play.Scene);
+        Assert.Equal("01:01", Menu.Text("RoundTime"));
+        Player.LocalPlayer.FragsCount = 3;
+        Host.Wait(50f);
+        Assert.True(PhotonNetwork.room.IsOpen);
+        Host.Wait(2f);
+        Assert.False(PhotonNetwork.room.IsOpen); // no late joins in the last ten seconds
+        Assert.Equal("3", Menu.Text("MyScore"));
+        Assert.Equal("3", Menu.Text("LeaderScore"));
+        Host.Wait(10f);
+
+        Assert.Equal(GamemodeBase.GameStates.FINISH, Match.Mode.state);
+        Assert.Equal(new[] { "ONE MINUTE LEFT", "30 SECONDS LEFT", "10 SECONDS LEFT" },
+            Match.Shown.Where(s => s.StartsWith("Announce: ") && s.Contains("LEFT")).Select(s => s.Substring(10)));
+        Assert.Contains("RoundTime: 00:01", Match.Shown);
+        Assert.Equal("ROUND IS FINISHED!", Menu.Text("InfoMessage"));
+        Assert.True(Menu.Shown("LeaveButton") && Menu.Shown("ResultsPanel"));
+        Assert.False(Menu.Shown("RespawnButton") || Menu.Shown("ControlsPanel"));
     }
 }
