@@ -70,6 +70,8 @@ public static partial class Scenes
         mover.text = nameField.textComponent;
         mover.button = playButton.gameObject;
         Add<UIMoneyPanel>("MoneyPanel", main).moneyText = Txt("Money", main);
+        Ranks();
+        LevelAndRank(main);
         var premium = Add<UIPremiumPanel>("Premium", main);
         premium.timerText = Txt("PremiumTime", premium.transform);
         premium.UIElems = new Graphic[] { premium.timerText };
@@ -139,6 +141,7 @@ public static partial class Scenes
         var carousel = stats.AddComponent<UICarousel>();
         carousel.objs = new List<GameObject> { FragsStats(stats.transform), ShotsStats(stats.transform), MoneyStats(stats.transform) };
         for (int i = 0; i < MenuModes.Length; i++) carousel.objs.Add(ModeStats(stats.transform, MenuModes[i], MenuModeNames[i]));
+        foreach (GlobalData.WeaponsNames w in Enum.GetValues(typeof(GlobalData.WeaponsNames))) carousel.objs.Add(WeaponStats(stats.transform, w));
         Slide(Btn("StatsButton", main, () => open(stats)));
         Back(Btn("StatsBackButton", stats.transform, () => close(stats)));
 
@@ -254,6 +257,41 @@ public static partial class Scenes
         p.moneySpentText = Txt("MoneySpent", p.transform);
         p.profitText = Txt("Profit", p.transform);
         return p.gameObject;
+    }
+
+    /// <summary>A panel of one weapon's statistics; the weapon it reads is an inactive placeholder of that weapon.</summary>
+    static GameObject WeaponStats(Transform parent, GlobalData.WeaponsNames weapon)
+    {
+        string name = weapon.ToString();
+        var p = Add<WeaponStatsPanel>(name + "Stats", parent, false);
+        p.weapon = Add<Weapon>(name + "Weapon", p.transform, false);
+        p.weapon.weaponName = weapon;
+        p.weapon.sprite = new Sprite();
+        p.weapon.flameColor = Color.yellow;
+        p.weaponImage = Add<Image>(name + "Icon", p.transform);
+        p.titleText = Txt(name + "Title", p.transform);
+        p.shotsText = Txt(name + "Shots", p.transform);
+        p.hitsText = Txt(name + "Hits", p.transform);
+        p.accuracyText = Txt(name + "Accuracy", p.transform);
+        p.fragsText = Txt(name + "Frags", p.transform);
+        p.deathsText = Txt(name + "Deaths", p.transform);
+        return p.gameObject;
+    }
+
+    /// <summary>The player's level bar (which pays the rewards of the levels reached since the last visit) and rank.</summary>
+    static void LevelAndRank(Transform parent)
+    {
+        var level = Add<UILevelPanel>("LevelPanel", parent);
+        level.levelText = Txt("Level", level.transform);
+        level.levelProgressText = Txt("LevelProgress", level.transform);
+        level.slider = Add<Slider>("LevelBar", level.transform);
+        level.animationSpeed = 0.3f;
+        level.delay = 0.5f;
+        level.scaleSpeed = 5;
+        level.maxScale = 0.1f;
+        var rank = Add<UIRankPanel>("RankPanel", parent);
+        rank.epauletImg = Add<Image>("Epaulet", rank.transform);
+        rank.rankText = Txt("Rank", rank.transform);
     }
 
     static GameObject ModeStats(Transform parent, Mode mode, string name)

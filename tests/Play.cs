@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Reflection;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
@@ -11,6 +12,8 @@ public static class Play
     public static string Start(string prefsPath = null)
     {
         prefsPath = prefsPath ?? NewPrefsFile();
+        // A new start of the application: the game's statics start over too (SavingData keeps its snapshot in one).
+        typeof(SavingData).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
         Host.Start(prefsPath);
         return prefsPath;
     }
