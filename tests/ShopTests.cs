@@ -54,3 +54,40 @@ public class ShopTests
         Assert.Matches(@"^0d : 23h : 59m : \d+s$", Menu.Text("PremiumTime"));
     }
 }
+
+public class CustomizerTests
+{
+    static Transform Head(int i) => Customizer.instance.heads[i].transform;
+
+    [Fact]
+    public void SwipesAndButtonsStepTheItemsButOnlyBoughtOnesAreSavedAndLeavingShowsTheSavedOnes()
+    {
+        Menu.Open();
+        Host.Click("CustomizeButton");
+        Host.Wait(1f);
+        Host.Command("drag HeadSwipe 300 300 200 300"); // under 20% of 1280 px: nothing
+        Assert.Equal(0, Customizer.instance.selectedHead);
+        Host.Command("drag HeadSwipe 800 300 300 300"); // leftward: the next head
+        Host.Wait(1f);
+        Assert.Equal(1, Customizer.instance.selectedHead);
+        Assert.Equal(Vector3.zero, Head(1).localPosition);
+        Assert.Equal(new Vector3(-1, 0, 1), Head(0).localPosition);
+        Assert.True(Menu.Shown("BuyHeadButton"));
+        Host.Command("drag BodySwipe 100 300 800 300"); // rightward: the previous body
+        Host.Click("PrevBodyButton");
+        Assert.Equal(1, Customizer.instance.selectedBody);
+        Assert.Equal(0, ObscuredPrefs.GetInt("SELECTED_HEAD"));
+        Assert.Equal(0, ObscuredPrefs.GetInt("SELECTED_BODY"));
+
+        ObscuredPrefs.SetBool("BODY2", true); // as bought
+        Host.Click("NextBodyButton");
+        Assert.Equal(2, ObscuredPrefs.GetInt("SELECTED_BODY"));
+        Assert.False(Menu.Shown("BuyBodyButton"));
+        Host.Click("CustomizeBackButton");
+        Host.Wait(1f);
+        Assert.Equal(0, Customizer.instance.selectedHead);
+        Assert.Equal(2, Customizer.instance.selectedBody);
+        Assert.True(Menu.Shown("Head0") && Menu.Shown("Body2"));
+        Assert.False(Menu.Shown("Head1") || Menu.Shown("Body0"));
+    }
+}
