@@ -1,0 +1,38 @@
+using System.Linq;
+using Analytics;
+using CodeStage.AntiCheat.ObscuredTypes;
+using GooglePlayGames;
+using UnityEngine;
+using Xunit;
+
+public class RanksTests
+{
+    [Fact]
+    public void LevelsReachedSinceTheLastVisitPayTheirRewardsOnceAndTheBarCountsUpToTheLevel()
+    {
+        Click4OfferEventTracker.Reset();
+        string prefs = Menu.Load();
+        ObscuredPrefs.SetFloat("PLAYER_EXP", 130); // levels: 0, 40, 120, 240 exp...
+        Host.Wait(3f);
+        Menu.Tap();
+        Host.Wait(2f);
+        Assert.Equal(300, Helper.GetPlayerMoney()); // 100 + 200
+        Assert.Equal(2, ObscuredPrefs.GetInt("LAST_REWARD"));
+        Assert.Equal(130, ObscuredPrefs.GetFloat("PLAYER_LAST_EXP"));
+        Assert.Equal(new[] { "Level1", "Level2" }, Click4OfferEventTracker.SentEvents);
+        Assert.Contains(AnalyticsService.Events, e => e.name == "Level Reached" && (int)e.data["Level"] == 2 && (int)e.data["Reward"] == 200);
+        Assert.Equal("LANCE CORPORAL", Menu.Text("Rank"));
+        Assert.Equal("LEVEL 1", Menu.Text("Level"));
+        Host.Wait(4f);
+        Assert.Equal("LEVEL 3", Menu.Text("Level"));
+        Assert.Equal("130XP / 240XP", Menu.Text("LevelProgress"));
+        Host.Command("click AchievementsButton"); // signs in: the level achievement queued meanwhile is unlocked
+        Assert.True(PlayGamesService.IsAchievementUnlocked("ACHIEVEMENT_ID_PLACEHOLDER_1"));
+        Application.Quit();
+
+        Menu.Open(prefs);
+        Assert.Equal(300, Helper.GetPlayerMoney());
+        Assert.Equal(2, Click4OfferEventTracker.SentEvents.Count);
+        Assert.Equal("LEVEL 3", Menu.Text("Level"));
+    }
+}
