@@ -52,6 +52,9 @@ public static class Host
                 Input.SetKey((KeyCode)Enum.Parse(typeof(KeyCode), p[1], true), p[0] == "press");
                 Engine.Step(FrameTime);
                 return true;
+            case "slide":
+                Slide(p[1], Float(p[2]));
+                return true;
             case "axis":
                 CrossPlatformInputManager.SetAxis(p[1], Float(p[2]));
                 return true;
@@ -94,6 +97,16 @@ public static class Host
         GameObject go = Find(name);
         if (!go) return;
         go.GetComponent<InputField>()?.Type(text);
+        Engine.Step(FrameTime);
+    }
+
+    /// <summary>Moves the slider of that name to the value.</summary>
+    public static void Slide(string name, float value)
+    {
+        GameObject go = Find(name);
+        if (!go) return;
+        Slider slider = go.GetComponent<Slider>();
+        if (slider) slider.value = value;
         Engine.Step(FrameTime);
     }
 
