@@ -148,7 +148,8 @@ public class GPGServices : MonoBehaviour
             return;
         }
 
-        byte[] data = SavingData.Instance.ToByteArray();
+        // A snapshot taken now: SavingData.Instance holds the values of its first use.
+        byte[] data = new SavingData().ToByteArray();
         PlayGamesService.SaveGame(SAVED_GAME_NAME, data, success =>
         {
             Debug.Log(success ? "GPGServices: game saved." : "GPGServices: the game was not saved.");
