@@ -91,3 +91,22 @@ public class CustomizerTests
         Assert.False(Menu.Shown("Head1") || Menu.Shown("Body0"));
     }
 }
+
+public class PremiumPanelTests
+{
+    [Fact]
+    public void PanelCountsTheTimeLeftDownToExpired()
+    {
+        Menu.Load();
+        double now = TimeSpan.FromTicks(DateTime.Now.Ticks).TotalSeconds;
+        ObscuredPrefs.SetDouble("PREMIUM_START_TIME", now - 100);
+        ObscuredPrefs.SetDouble("PREMIUM_EXPIRY_TIME", now + 4);
+        Host.Wait(3f);
+        Menu.Tap();
+        Host.Wait(2f);
+        Assert.Matches(@"^0d : 0h : 0m : [0-3]s$", Menu.Text("PremiumTime"));
+        System.Threading.Thread.Sleep(TimeSpan.FromSeconds(now + 4.1 - TimeSpan.FromTicks(DateTime.Now.Ticks).TotalSeconds));
+        Host.Wait(0.1f);
+        Assert.Equal("EXPIRED", Menu.Text("PremiumTime"));
+    }
+}
