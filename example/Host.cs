@@ -62,9 +62,22 @@ public static class Host
             case "drag":
                 Drag(p[1], new Vector2(Float(p[2]), Float(p[3])), new Vector2(Float(p[4]), Float(p[5])));
                 return true;
+            case "room":
+                Room(p[1], p.Length < 3 || p[2] != "closed");
+                return true;
             default:
                 return false;
         }
+    }
+
+    /// <summary>
+    /// A room of that name on the in-process server, as if another player had made it and were playing the first
+    /// map's deathmatch there ("curScn" is where PUN keeps the master's scene for automaticallySyncScene).
+    /// </summary>
+    public static void Room(string name, bool open)
+    {
+        PhotonServer.AddRoom(name, new ExitGames.Client.Photon.Hashtable { { "GAMEMODE", 0 }, { "curScn", Scenes.MapNames[0] } }, open, 8);
+        Engine.Step(FrameTime);
     }
 
     static float Float(string s) => float.Parse(s, CultureInfo.InvariantCulture);
