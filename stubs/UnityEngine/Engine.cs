@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine (UnityEngine): the player loop. No Unity exists here; the host calls
 // Engine.Step() to advance one frame by a fixed step (fixed updates and triggers, Start, Update, invokes,
-// coroutines, LateUpdate, end of frame, destroys and scene loads). Messages are found by name, as Unity does.
+// coroutines, LateUpdate, OnGUI, end of frame, destroys and scene loads). Messages are found by name, as Unity does.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -188,6 +188,7 @@ namespace UnityEngine
             RunInvokes();
             RunCoroutines(false);
             Each("LateUpdate");
+            Each("OnGUI");
             RunCoroutines(true);
             RunDestroys();
             SceneManager.RunPendingLoad();

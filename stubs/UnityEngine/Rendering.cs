@@ -304,8 +304,10 @@ namespace UnityEngine
 
     public static class GUI
     {
-        /// <summary>No immediate-mode GUI is drawn: no button is ever pressed.</summary>
-        public static bool Button(Rect position, string text) => false;
+        /// <summary>Nothing is drawn; true in the OnGUI pass of the frame where the left mouse button comes up over the
+        /// rectangle (GUI space: y from the top of the screen).</summary>
+        public static bool Button(Rect position, string text) =>
+            Input.GetMouseButtonUp(0) && position.Contains(new Vector2(Input.mousePosition.x, Screen.height - Input.mousePosition.y));
         public static void Label(Rect position, string text) { }
     }
 }
