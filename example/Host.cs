@@ -62,6 +62,13 @@ public static class Host
             case "drag":
                 Drag(p[1], new Vector2(Float(p[2]), Float(p[3])), new Vector2(Float(p[4]), Float(p[5])));
                 return true;
+            case "tap":
+                Input.mousePosition = new Vector3(Float(p[1]), Float(p[2]), 0);
+                Input.SetKey(KeyCode.Mouse0, true);
+                Engine.Step(FrameTime);
+                Input.SetKey(KeyCode.Mouse0, false);
+                Engine.Step(FrameTime);
+                return true;
             case "room":
                 Room(p[1], p.Length < 3 || p[2] != "closed");
                 return true;

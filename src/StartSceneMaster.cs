@@ -6,6 +6,7 @@ public class StartSceneMaster : MonoBehaviour {
 
 	void Start ()
 	{
+		PlayerPrefs.SetInt("SESSION_COUNTER", PlayerPrefs.GetInt("SESSION_COUNTER", 0) + 1);
 		// The first launch goes to the training room; every later launch goes to the menu.
 		if (PlayerPrefs.GetInt("FirstRun", 0) == 0)
 		{
