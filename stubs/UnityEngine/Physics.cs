@@ -131,12 +131,16 @@ namespace UnityEngine
         internal override Vector3 LocalSize => new Vector3(radius * 2, Mathf.Max(height, radius * 2), radius * 2);
         internal override Vector3 LocalCenter => center;
 
-        /// <summary>Moves by the motion given; the controller stands on the first collider below its feet.</summary>
+        /// <summary>Moves by the motion given, stopped by a wall ahead; the controller stands on the first collider below its feet.</summary>
         public CollisionFlags Move(Vector3 motion)
         {
             Vector3 start = transform.position;
-            Vector3 target = start + motion;
             Bounds b = bounds;
+            // A wall stops the side motion: the controller's side stays a skin away from it.
+            Vector3 side = new Vector3(motion.x, 0, motion.z);
+            if (side.sqrMagnitude > 0 && Physics.Raycast(new Ray(b.center, side), out RaycastHit wall, side.magnitude + radius + skinWidth, ~0, this))
+                motion -= side.normalized * (side.magnitude - Mathf.Max(0, wall.distance - radius - skinWidth));
+            Vector3 target = start + motion;
             float footOffset = b.min.y - start.y;
             isGrounded = false;
             CollisionFlags flags = CollisionFlags.None;
