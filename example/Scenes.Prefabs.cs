@@ -156,6 +156,14 @@ public static partial class Scenes
         Grenade g = kind == Grenades.SPIKE ? go.AddComponent<SpikeGrenade>() : go.AddComponent<Grenade>();
         g.grenadeName = kind;
         g.go = Add<MeshRenderer>("GrenadeBody", go.transform).gameObject;
+        // The thrown grenade's own tuning (the pool item is not given the player's settings).
+        g.lifetime = 3;
+        g.startSpeed = new Vector2(12, 6);
+        g.accel = new Vector2(0, -20);
+        g.damage = 30;
+        g.expRadius = 6;
+        g.explosionName = kind == Grenades.FLASH ? "FlashExplosion" : kind + "Explosion";
+        g.grenadeColor = Color.white;
         go.AddComponent<TrailRenderer>();
         if (g is SpikeGrenade sg) sg.spikes = new Transform[0];
         return go;
