@@ -24,6 +24,32 @@ static class Arena
         Match.Fight();
     }
 
+    public static PlayerAI[] Bots => Match.Players.OfType<PlayerAI>().ToArray();
+
+    /// <summary>Stands the player at a point facing +x, with the bots (held still and silent) in a row ahead of it.</summary>
+    public static void LineUp(Vector3 at, float gap = 3f)
+    {
+        Me.transform.position = at;
+        Me.transform.rotation = Quaternion.Euler(0, 90, 0);
+        int i = 0;
+        foreach (PlayerAI bot in Bots)
+        {
+            bot.GetComponent<PlayerAIMovement>().enabled = bot.PlayerWeapons.enabled = false;
+            var agent = bot.GetComponent<UnityEngine.AI.NavMeshAgent>();
+            agent.isStopped = true;
+            agent.Warp(at + new Vector3(gap * ++i + 3, 0, 0));
+        }
+    }
+
+    /// <summary>Taps the aim stick (one shot) and lets the bullet fly.</summary>
+    public static void Shoot(float wait = 0.5f)
+    {
+        Host.Click("AimStick");
+        Host.Wait(wait);
+    }
+
+    public static string[] Announced => Match.Shown.Where(s => s.StartsWith("Announce: ")).Select(s => s.Substring(10)).ToArray();
+
     public static int Stat(Weapons w, WeaponStatData.WeaponEvents e) => (int)SavingData.PlayerStatData.GetWeaponStatData(w, e);
 }
 
@@ -39,11 +65,11 @@ public class CombatTests
         Assert.Equal(RanksMaster.instance.PlayerLevel, me.level);
         Assert.Equal("NEO", me.GetComponentInChildren<PlayerNameCanvas>().GetComponent<Text>().text);
 
-        Vector3 start = me.transform.position;
+        Vector3 start = me.transform.position = new Vector3(-12, 0, 0);
         Host.Command("press W");
-        Host.Wait(1f);
+        Host.Wait(3f);
         Host.Command("release W");
-        Assert.InRange(me.transform.position.z, start.z + 3, 19.5f); // stopped by the north wall
+        Assert.InRange(me.transform.position.z, start.z + 3, GameObject.Find("WallNorth").transform.position.z - 0.5f); // stopped by the wall
         Host.Command("drag MoveStick 0 0 100 0"); // right while dragged
         Assert.True(me.transform.position.x - start.x > 0.5f);
         Host.Wait(1f);
@@ -65,5 +91,47 @@ public class CombatTests
         me.health = 50;
         Host.Wait(10f);
         Assert.InRange(me.health, 50.9f, 51.1f);
+    }
+
+    [Fact]
+    public void HitsHurtUnlessShieldedOrTeammatesAndKillsCountWithFeedFirstBloodAndDoubleKill()
+    {
+        Arena.Fight("Neo", players: 3);
+        Player me = Arena.Me;
+        PlayerAI near = Arena.Bots[0], far = Arena.Bots[1];
+        Arena.LineUp(new Vector3(-12, 0, -14));
+
+        me.team = near.team = GlobalData.Team.TEAM1; // teammates: no friendly fire
+        Arena.Shoot();
+        Assert.Equal(100, near.health, 0.1);
+        me.team = near.team = GlobalData.Team.NONE;
+        near.PlayerData.SendSwitchShield(true, 5);
+        Arena.Shoot();
+        Assert.Equal(100, near.health, 0.1);
+        near.PlayerData.SendSwitchShield(false, 0);
+        Arena.Shoot();
+        Assert.Equal(80, near.health, 0.1);
+        Assert.Equal(1, Arena.Stat(Weapons.PLASMAGUN, WeaponStatData.WeaponEvents.HIT));
+
+        near.health = far.health = 10;
+        Arena.Shoot();
+        Arena.Shoot(2f);
+        Assert.False(near.isVisible || far.isVisible);
+        Assert.Equal(2, me.FragsCount);
+        Assert.Equal(1, near.DeathsCount);
+        Assert.Equal(2, Arena.Stat(Weapons.PLASMAGUN, WeaponStatData.WeaponEvents.FRAG));
+        Assert.Contains("HintText: <B>NEO</B><COLOR=RED>  KILL  </COLOR><B>" + far.playerName + "</B>  <COLOR=YELLOW>USING  PLASMAGUN</COLOR>", Match.Shown);
+        Assert.Equal(new[] { "NEO drew first blood", "DOUBLE KILL" }, Arena.Announced.Skip(5));
+        Assert.Equal("2", Menu.Text("MyScore"));
+
+        while (me.FragsCount < 5) // the bots come back in 5 to 8 s
+        {
+            Host.Wait(1f);
+            if (!Arena.Bots.Any(b => b.isVisible)) continue;
+            Arena.LineUp(new Vector3(-12, 0, -14));
+            foreach (PlayerAI bot in Arena.Bots) bot.health = 10;
+            Arena.Shoot();
+        }
+        Assert.Contains("NEO is on killing spree", Arena.Announced);
     }
 }
