@@ -17,7 +17,7 @@ using UnityEngine;
 public static class GlobalData
 {
     /// <summary>
-    /// Weapon slots 0 to 8; PlayerWeapons.ChangeWeapon(int) wraps at 9 slots.
+    /// Weapon slots 0 to 7; PlayerWeapons.ChangeWeapon(int) wraps after the last.
     /// </summary>
     public enum WeaponsNames
     {
@@ -28,8 +28,7 @@ public static class GlobalData
         HOMING_LAUNCHER,
         BLOWGUN,
         PLASMA_MACHINEGUN,
-        FLAMETHROWER,
-        LIGHTNING_GUN
+        FLAMETHROWER
     }
 
     /// <summary>

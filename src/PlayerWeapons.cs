@@ -96,7 +96,7 @@ public abstract class PlayerWeapons : PlayerBase {
     public void ChangeWeapon(int dir) {
         weaponsDict[curWeapon.weaponName].gameObject.SetActive(false);
         if (dir > 0) {
-            if ((int)curWeapon.weaponName + 1 >= 9)
+            if ((int)curWeapon.weaponName + 1 >= 8)
                 curWeapon = weaponsDict.Where(item => ((int)item.Key) > 0).OrderBy(item => ((int)item.Key)).First().Value;
             else
                 curWeapon = weaponsDict.Where(item => ((int)item.Key) > (int)curWeapon.weaponName).OrderBy(item => ((int)item.Key)).First().Value;
