@@ -193,11 +193,11 @@ public static partial class Scenes
         {
             Weapon p = Add<Weapon>("Preset" + w.name, gs.transform, false);
             p.weaponName = w.name;
-            p.bulletName = "PlasmaBullet";
+            p.bulletName = w.bullet;
             p.bulletLifetime = 2;
-            p.damage = 20;
-            p.bulletSpeed = 40;
-            p.firerate = 300;
+            p.damage = w.damage;
+            p.bulletSpeed = w.speed;
+            p.firerate = w.firerate;
             p.spread = 2;
             p.flameColor = Color.cyan;
             return p;
@@ -231,7 +231,7 @@ public static partial class Scenes
             p.prefab = prefab;
             p.count = count;
         }
-        Items("PlasmaBullet", prefabs["PlasmaBullet"], 40);
+        foreach (var (bullet, _) in BulletTypes) Items(bullet, prefabs[bullet], 40);
         foreach (GlobalData.GrenadesNames g in Enum.GetValues(typeof(GlobalData.GrenadesNames)))
             Items(g.ToString(), prefabs[g + "Item"], 4);
         Items("BodyExplosion", prefabs["BodyExplosionItem"], 4);

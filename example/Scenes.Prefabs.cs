@@ -18,8 +18,21 @@ public static partial class Scenes
     /// <summary>The registered prefabs by name (player, bot, flag, pool items).</summary>
     static readonly Dictionary<string, GameObject> prefabs = new Dictionary<string, GameObject>();
 
-    /// <summary>The weapons a player carries: the weapon's name and its component type.</summary>
-    static readonly (Weapons name, Type type)[] PlayerWeaponTypes = { (Weapons.PLASMAGUN, typeof(PlasmaGun)) };
+    /// <summary>The weapons a player carries: name, component type, the bullet's pool, damage, shots a minute, bullet speed.</summary>
+    static readonly (Weapons name, Type type, string bullet, float damage, float firerate, float speed)[] PlayerWeaponTypes =
+    {
+        (Weapons.PLASMAGUN, typeof(PlasmaGun), "PlasmaBullet", 20, 300, 40),
+        (Weapons.ROCKET_LAUNCHER, typeof(RocketLauncher), "Rocket", 50, 60, 10),
+        (Weapons.RAILGUN, typeof(Railgun), "Rail", 70, 40, 0),
+        (Weapons.SUPER_SHOTGUN, typeof(PlasmaShotgun), "PlasmaBullet", 10, 60, 40),
+        (Weapons.HOMING_LAUNCHER, typeof(RocketLauncher), "HomingRocket", 40, 60, 10),
+        (Weapons.PLASMA_MACHINEGUN, typeof(PlasmaMachinegun), "PlasmaBullet", 10, 600, 50),
+        (Weapons.FLAMETHROWER, typeof(Weapon), "FlameBullet", 5, 900, 15),
+    };
+
+    /// <summary>The bullets, one pool each: name and component type.</summary>
+    static readonly (string name, Type type)[] BulletTypes =
+        { ("PlasmaBullet", typeof(PlasmaBullet)), ("Rocket", typeof(Rocket)), ("Rail", typeof(Rail)), ("HomingRocket", typeof(HomingRocket)), ("FlameBullet", typeof(FlamethrowerBullet)) };
 
     static partial void BuildPrefabs()
     {
@@ -29,7 +42,7 @@ public static partial class Scenes
         Register(BuildFlag());
 
         // Pool items (inactive until the pool spawns one): the bullet of each weapon, grenades, the effects spawned.
-        Register(BuildBullet("PlasmaBullet"));
+        foreach (var (bname, btype) in BulletTypes) Register(BuildBullet(bname, btype));
         foreach (Grenades g in Enum.GetValues(typeof(Grenades))) Register(BuildGrenade(g.ToString() + "Item", g));
         Register(BuildBodyExplosion());
         Register(BuildPickUpFX());
@@ -109,10 +122,13 @@ public static partial class Scenes
         weapons.grenFirePoint = Obj("GrenadeFirePoint", go.transform).transform;
         weapons.grenFirePoint.localPosition = new Vector3(0, 1.5f, 0.5f);
         var weaponRenderers = new List<Renderer>();
-        foreach (var (wname, type) in PlayerWeaponTypes)
+        foreach (var (wname, type, _, _, _, _) in PlayerWeaponTypes)
         {
             GameObject w = Obj(wname.ToString(), go.transform, false);
-            ((Weapon)w.AddComponent(type)).weaponName = wname;
+            Weapon weapon = (Weapon)w.AddComponent(type);
+            weapon.weaponName = wname;
+            if (weapon is RocketLauncher rl) rl.rocketsCount = wname == Weapons.HOMING_LAUNCHER ? 3 : 1;
+            if (weapon is Railgun rg) { rg.explosionName = "BlueSpark"; rg.lastExplosionName = "RocketExplosion"; }
             weaponRenderers.Add(w.AddComponent<MeshRenderer>());
         }
         data.weapons = weaponRenderers.ToArray();
@@ -140,12 +156,13 @@ public static partial class Scenes
         return go;
     }
 
-    static GameObject BuildBullet(string name)
+    static GameObject BuildBullet(string name, Type type)
     {
         GameObject go = Obj(name, null, false);
-        PlasmaBullet b = go.AddComponent<PlasmaBullet>();
-        b.explosionName = "PlasmaExplosion";
-        b.coloredExplosion = true;
+        var b = (Bullet)go.AddComponent(type);
+        b.explosionName = b is Rocket ? "RocketExplosion" : b is FlamethrowerBullet ? "" : "PlasmaExplosion";
+        b.coloredExplosion = b is PlasmaBullet;
+        if (b is FlamethrowerBullet) b.speed = 15;
         go.AddComponent<MeshRenderer>();
         return go;
     }

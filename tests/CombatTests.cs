@@ -37,7 +37,7 @@ static class Arena
             bot.GetComponent<PlayerAIMovement>().enabled = bot.PlayerWeapons.enabled = false;
             var agent = bot.GetComponent<UnityEngine.AI.NavMeshAgent>();
             agent.isStopped = true;
-            agent.Warp(at + new Vector3(gap * ++i + 3, 0, 0));
+            agent.Warp(at + new Vector3(gap * ++i, 0, 0));
         }
     }
 
@@ -133,5 +133,64 @@ public class CombatTests
             Arena.Shoot();
         }
         Assert.Contains("NEO is on killing spree", Arena.Announced);
+    }
+
+    [Fact]
+    public void WeaponsArePickedUpSwitchedByArrowsAndEachFiresItsOwnWay()
+    {
+        Arena.Fight(players: 3);
+        Player me = Arena.Me;
+        PlayerWeapons arms = me.PlayerWeapons;
+        PlayerAI near = Arena.Bots[0], far = Arena.Bots[1];
+        var point = Object.FindObjectOfType<WeaponSpawnPoint>();
+        me.transform.position = point.transform.position;
+        Host.Wait(0.1f);
+        Assert.Equal(Weapons.ROCKET_LAUNCHER, arms.curWeapon.weaponName);
+        Assert.False(point.obj.activeSelf);
+
+        Weapons Switch(string key)
+        {
+            Host.Command("press " + key);
+            Host.Command("release " + key);
+            return arms.curWeapon.weaponName;
+        }
+        Assert.Equal(new[] { Weapons.PLASMAGUN, Weapons.FLAMETHROWER }, new[] { Switch("DownArrow"), Switch("DownArrow") });
+        Assert.Equal(new[] { Weapons.ROCKET_LAUNCHER, Weapons.RAILGUN, Weapons.SUPER_SHOTGUN, Weapons.HOMING_LAUNCHER, Weapons.PLASMA_MACHINEGUN, Weapons.FLAMETHROWER },
+            Enumerable.Range(0, 6).Select(i => Switch("UpArrow"))); // from the last forward: the first after the plasma gun
+        Assert.True(arms.weaponsDict[Weapons.FLAMETHROWER].gameObject.activeSelf);
+
+        void Fire(Weapons w, float hold = 0, float gap = 3)
+        {
+            Arena.LineUp(new Vector3(-12, 0, -14), gap);
+            near.health = far.health = me.health = 100;
+            arms.ChangeWeapon(w);
+            Host.Wait(0.5f);
+            if (hold == 0) Host.Click("AimStick");
+            else { Host.Command("axis PressTime 1"); Host.Wait(hold); Host.Command("axis PressTime 0"); }
+        }
+        Fire(Weapons.SUPER_SHOTGUN);
+        Host.Wait(0.5f);
+        Assert.Equal(70, 100 - near.health, 0.5); // 7 pellets of 10
+        Fire(Weapons.RAILGUN);
+        Assert.Equal(2, Object.FindObjectsOfType<Rail>().Length); // a beam and its ricochet
+        Assert.Equal(70, 100 - near.health, 0.5);
+        Fire(Weapons.FLAMETHROWER, 0.5f);
+        Assert.InRange(100 - near.health, 20, 60);
+        int shots = Arena.Stat(Weapons.PLASMA_MACHINEGUN, WeaponStatData.WeaponEvents.SHOT);
+        Fire(Weapons.PLASMA_MACHINEGUN, 0.5f);
+        Assert.InRange(Arena.Stat(Weapons.PLASMA_MACHINEGUN, WeaponStatData.WeaponEvents.SHOT) - shots, 5, 6); // 600 a minute
+
+        Fire(Weapons.ROCKET_LAUNCHER, gap: 2);
+        far.GetComponent<UnityEngine.AI.NavMeshAgent>().Warp(new Vector3(-10, 0, -12.5f)); // beside the near bot
+        Host.Wait(1f);
+        Assert.Equal(50, 100 - near.health, 0.5); // the splash hurts both bots, and the shooter by a third
+        Assert.Equal(50, 100 - far.health, 0.5);
+        Assert.Equal(15, 100 - me.health, 0.5);
+
+        Fire(Weapons.HOMING_LAUNCHER);
+        far.GetComponent<UnityEngine.AI.NavMeshAgent>().Warp(new Vector3(-6, 0, -12)); // off the line: the rockets turn to it
+        near.GetComponent<UnityEngine.AI.NavMeshAgent>().Warp(new Vector3(-6, 0, 12));
+        Host.Wait(1f);
+        Assert.False(far.isVisible); // three rockets of 40
     }
 }
