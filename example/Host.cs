@@ -18,6 +18,7 @@ public static class Host
     {
         Engine.Reset();
         PhotonServer.Reset();
+        CrossPlatformInputManager.Reset();
         PlayerPrefs.Load(prefsPath);
         Text.textChanged -= PrintText;
         Text.textChanged += PrintText;
