@@ -108,4 +108,31 @@ public class MapsTests
         Assert.True(Menu.Shown("LeaveButton") && Menu.Shown("ResultsPanel"));
         Assert.False(Menu.Shown("RespawnButton") || Menu.Shown("ControlsPanel"));
     }
+
+    [Fact]
+    public void DeathmatchGivesBotsThePlayersLevelAndTheLeaderByFragsThenDeathsWins()
+    {
+        Match.Load("DeathmatchOffline");
+        CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.SetFloat("PLAYER_EXP", 3000); // level 5 (needs 2500)
+        Match.Mode.totalRoundTime = 15;
+        Match.Fight();
+        var dm = (GamemodeDeathmatch)Match.Mode;
+        Assert.Contains(dm.spawnPoints, sp => (sp.transform.position - Player.LocalPlayer.transform.position).magnitude < 3);
+        Host.Wait(2f);
+        Player[] bots = Match.Players.Where(p => p is PlayerAI).ToArray();
+        Assert.Equal(5, bots.Length);
+        Assert.Equal(5, Player.LocalPlayer.level);
+        Assert.All(bots, b => Assert.InRange(b.level, 4, 6));
+
+        while (Match.Mode.state == GamemodeBase.GameStates.PLAY)
+        {
+            foreach (Player p in Match.Players) { p.FragsCount = 4; p.DeathsCount = 2; }
+            Player.LocalPlayer.DeathsCount = 1;
+            Match.Mode.leaderCached = false;
+            Host.Wait(0.02f);
+        }
+        Assert.Same(Player.LocalPlayer, Match.Mode.GetLeader());
+        Assert.Equal(1, SavingData.PlayerStatData.GetGamemodeData(Mode.DEATHMATCH_, GamemodeStatData.GamemodeStatEvents.WINNINGS));
+        Assert.Equal(0, SavingData.PlayerStatData.GetGamemodeData(Mode.DEATHMATCH_, GamemodeStatData.GamemodeStatEvents.LOSSES));
+    }
 }
