@@ -133,9 +133,6 @@ public static partial class Scenes
             FlagSpawnPoint fsp = fb.AddComponent<FlagSpawnPoint>();
             fsp.team = team;
             fsp.flagPrefab = prefabs[FlagPrefab];
-            BoxCollider box = fb.AddComponent<BoxCollider>();
-            box.isTrigger = true;
-            box.size = new Vector3(2, 3, 2);
             GameObject flag = UnityEngine.Object.Instantiate(prefabs[FlagPrefab], fb.transform.position, Quaternion.identity);
             flag.name = "Flag" + team;
             fsp.flag = flag.GetComponent<Flag>();

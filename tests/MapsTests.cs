@@ -135,4 +135,44 @@ public class MapsTests
         Assert.Equal(1, SavingData.PlayerStatData.GetGamemodeData(Mode.DEATHMATCH_, GamemodeStatData.GamemodeStatEvents.WINNINGS));
         Assert.Equal(0, SavingData.PlayerStatData.GetGamemodeData(Mode.DEATHMATCH_, GamemodeStatData.GamemodeStatEvents.LOSSES));
     }
+
+    [Fact]
+    public void CaptureTheFlagRaisesCarriesDropsReturnsAndCapturesFlags()
+    {
+        Match.Load("CaptureTheFlagOffline");
+        PhotonNetwork.room.MaxPlayers = 2; // the player and one bot, on the other team
+        Match.Fight();
+        Host.Wait(3f);
+        Player me = Player.LocalPlayer, bot = Match.Players.Single(p => p is PlayerAI);
+        bot.GetComponent<UnityEngine.AI.NavMeshAgent>().enabled = false; // the bot stands still and does not shoot
+        bot.GetComponent<PlayerAIMovement>().enabled = false;
+        Assert.Equal(Team.TEAM1, me.team);
+        Assert.Equal(Team.TEAM2, bot.team);
+        Flag mine = GameObject.Find("FlagTEAM1").GetComponent<Flag>(), theirs = GameObject.Find("FlagTEAM2").GetComponent<Flag>();
+        Assert.Equal(GlobalData.team2Color, theirs.GetComponentInChildren<Renderer>().material.color);
+        Transform arrow = me.transform.Find("FlagArrowTEAM2");
+        Assert.True(Vector3.Dot(arrow.forward, (theirs.transform.position - arrow.position).normalized) > 0.9f);
+
+        void Touch(Player p, Vector3 at) { p.GetComponent<PlayerMovement>().enabled = false; p.transform.position = at; Host.Wait(0.3f); }
+        Touch(bot, mine.transform.position);      // the bot takes my flag and carries it
+        Assert.Equal(Flag.States.PLAYER, mine.state);
+        Touch(bot, new Vector3(5, 0, 0));
+        Assert.Equal(bot.flagPosition.position, mine.transform.position);
+        bot.SendApplyDamage(1000, me.photonView.viewID, bot.transform.position, Vector3.up, 0); // its death drops it
+        Host.Wait(0.1f);
+        Assert.Equal(Flag.States.GROUND, mine.state);
+        Assert.Equal(1, me.FragsCount);
+        Touch(me, mine.transform.position);       // touching my dropped flag returns it
+        Assert.Equal(Flag.States.SPAWNPOINT, mine.state);
+
+        Touch(me, theirs.transform.position);     // I take theirs and bring it to my base
+        Assert.True(me.HasFlag && theirs.state == Flag.States.PLAYER);
+        Touch(me, mine.transform.position);
+        Assert.False(me.HasFlag);
+        Assert.Equal(Flag.States.SPAWNPOINT, theirs.state);
+        Assert.Equal(6, me.FragsCount);
+        Host.Wait(5f);
+        Assert.Equal(new[] { "THE ENEMY HAS YOUR FLAG", "THE ENEMY DROPPED YOUR FLAG", "YOUR TEAM RETURNED YOUR FLAG" },
+            Match.Shown.Where(t => t.StartsWith("Announce: ") && t.Contains("FLAG")).Select(t => t.Substring(10)));
+    }
 }
