@@ -124,6 +124,8 @@ public class MapsTests
         Assert.Equal(5, Player.LocalPlayer.level);
         Assert.All(bots, b => Assert.InRange(b.level, 4, 6));
 
+        float Stat(GamemodeStatData.GamemodeStatEvents e) => SavingData.PlayerStatData.GetGamemodeData(Mode.DEATHMATCH_, e);
+        float wins = Stat(GamemodeStatData.GamemodeStatEvents.WINNINGS), losses = Stat(GamemodeStatData.GamemodeStatEvents.LOSSES);
         while (Match.Mode.state == GamemodeBase.GameStates.PLAY)
         {
             foreach (Player p in Match.Players) { p.FragsCount = 4; p.DeathsCount = 2; }
@@ -132,8 +134,8 @@ public class MapsTests
             Host.Wait(0.02f);
         }
         Assert.Same(Player.LocalPlayer, Match.Mode.GetLeader());
-        Assert.Equal(1, SavingData.PlayerStatData.GetGamemodeData(Mode.DEATHMATCH_, GamemodeStatData.GamemodeStatEvents.WINNINGS));
-        Assert.Equal(0, SavingData.PlayerStatData.GetGamemodeData(Mode.DEATHMATCH_, GamemodeStatData.GamemodeStatEvents.LOSSES));
+        Assert.Equal(wins + 1, Stat(GamemodeStatData.GamemodeStatEvents.WINNINGS));
+        Assert.Equal(losses, Stat(GamemodeStatData.GamemodeStatEvents.LOSSES));
     }
 
     [Fact]
