@@ -1,6 +1,6 @@
 // Stand-in for Photon PUN 1: the server side. A game's server is not rebuilt: this in-process "server" is
 // just the set of rooms, and this client is its only player. Tests may add a room "made by another player"
-// (PhotonServer.AddRoom) and start over (PhotonServer.Reset).
+// (PhotonServer.AddRoom), let another player join this client's room (JoinOtherPlayer) and start over (Reset).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -31,6 +31,20 @@ public static class PhotonServer
         if (PhotonNetwork.insideLobby)
             PhotonHandler.Enqueue(() => PhotonHandler.Broadcast("OnReceivedRoomListUpdate", b => b.OnReceivedRoomListUpdate()));
         return room;
+    }
+
+    /// <summary>
+    /// Test hook: another player joins the room this client is in; OnPhotonPlayerConnected follows on a later
+    /// frame, as from the network. Returns that player.
+    /// </summary>
+    public static PhotonPlayer JoinOtherPlayer(string nick)
+    {
+        Room room = PhotonNetwork.room;
+        if (room == null) throw new InvalidOperationException("This client is in no room.");
+        var other = new PhotonPlayer(false, room.NextActorNr(), nick ?? string.Empty);
+        room.AddPlayer(other);
+        PhotonHandler.Enqueue(() => PhotonHandler.Broadcast("OnPhotonPlayerConnected", b => b.OnPhotonPlayerConnected(other)));
+        return other;
     }
 
     /// <summary>
