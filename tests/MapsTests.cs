@@ -177,4 +177,35 @@ public class MapsTests
         Assert.Equal(new[] { "THE ENEMY HAS YOUR FLAG", "THE ENEMY DROPPED YOUR FLAG", "YOUR TEAM RETURNED YOUR FLAG" },
             Match.Shown.Where(t => t.StartsWith("Announce: ") && t.Contains("FLAG")).Select(t => t.Substring(10)));
     }
+
+    [Fact]
+    public void BotsFillTheRoomFightRespawnAndMakeRoomForAPlayerWhoJoins()
+    {
+        Match.Load("DeathmatchOffline");
+        Match.Fight();
+        Host.Wait(2f);
+        PlayerAI[] bots = Match.Players.OfType<PlayerAI>().ToArray();
+        Assert.Equal(5, bots.Length);
+        Assert.Equal(5, AIMaster.aiCount);
+        Assert.All(bots, b => Assert.Contains(b.playerName, GameSettings.instance.botNames.Select(n => n.ToUpper())));
+        Assert.Equal(5, bots.Select(b => b.playerName).Distinct().Count());
+        Assert.All(bots, b => Assert.True(b.level >= 0 && b.rank != null));
+        Vector3[] start = bots.Select(b => b.transform.position).ToArray();
+        Host.Wait(20f);
+        Assert.Contains(bots, b => (b.transform.position - start[System.Array.IndexOf(bots, b)]).magnitude > 2);
+        Assert.True(Match.Players.Sum(p => p.DeathsCount) > 0); // they shoot and kill
+        Assert.Contains(bots, b => b.GetComponent<Animator>().values.ContainsKey("ThrowGrenade"));
+
+        PlayerAI bot = bots.First(b => b.isVisible);
+        bot.SendApplyDamage(1000, Player.LocalPlayer.photonView.viewID, bot.transform.position, Vector3.up, 0);
+        Host.Wait(4.9f);
+        Assert.False(bot.isVisible);
+        Host.Wait(3.3f);
+        Assert.True(bot.isVisible);
+
+        PhotonServer.JoinOtherPlayer("Joiner");
+        Host.Wait(1f);
+        Assert.Equal(4, Match.Players.OfType<PlayerAI>().Count());
+        Assert.Equal(4, AIMaster.aiCount);
+    }
 }
