@@ -208,4 +208,30 @@ public class MapsTests
         Assert.Equal(4, Match.Players.OfType<PlayerAI>().Count());
         Assert.Equal(4, AIMaster.aiCount);
     }
+
+    [Fact]
+    public void TheScoreboardListsEachTeamByFragsWithTotalsAndTintsTheLocalRow()
+    {
+        Match.Load("TeamDeathmatchOffline");
+        Match.Fight();
+        Host.Wait(20f);
+        UIMaster.instance.ShowPanel(GlobalData.UIPanel.STATS_PANEL); // as the controls' stats button (the player may be dead)
+        Host.Wait(0.5f);
+
+        Assert.True(Menu.Shown("StatsTDM"));
+        Assert.False(Menu.Shown("StatsDM") || Menu.Shown("StatsCTF"));
+        foreach (var (team, grid, total) in new[] { (Team.TEAM1, "GridRedTDM", "ScoreRedTDM"), (Team.TEAM2, "GridGreenTDM", "ScoreGreenTDM") })
+        {
+            PlayerStats[] rows = GameObject.Find(grid).GetComponentsInChildren<PlayerStats>()
+                .OrderBy(r => r.transform.GetSiblingIndex()).ToArray();
+            Assert.Equal(3, rows.Length);
+            Assert.All(rows, r => Assert.Equal(team, r.player.team));
+            Assert.Equal(rows.Select(r => r.player.FragsCount).OrderByDescending(f => f), rows.Select(r => r.player.FragsCount));
+            Assert.All(rows, r => Assert.Equal(r.player.playerName, r.nameText.text));
+            Assert.All(rows, r => Assert.Equal(r.player.FragsCount.ToString(), r.fragsText.text));
+            Assert.All(rows, r => Assert.Same(r.player.rank.epaulet, r.rankImage.sprite));
+            Assert.All(rows, r => Assert.Equal(r.player == Player.LocalPlayer ? r.myStatsColor : r.otherPlayerStatsColor, r.GetComponent<Image>().color));
+            Assert.Equal(Match.Mode.GetTeamFragsCount(team).ToString(), Menu.Text(total));
+        }
+    }
 }
