@@ -234,4 +234,27 @@ public class MapsTests
             Assert.Equal(Match.Mode.GetTeamFragsCount(team).ToString(), Menu.Text(total));
         }
     }
+
+    [Fact]
+    public void AfterTheRoundTheNextMapOfTheSameModeLoadsTenSecondsLater()
+    {
+        Match.Load("CaptureTheFlagOffline");
+        string first = Play.Scene;
+        PhotonNetwork.room.MaxPlayers = 1; // no bots, for speed
+        Match.Mode.totalRoundTime = 3;
+        Match.Fight();
+        while (Match.Mode.state != GamemodeBase.GameStates.FINISH) Host.Wait(0.1f);
+        Host.Wait(8.5f);
+        Assert.Equal("InfoTimer: NEXT ROUND STARTS IN 9 SEC.", Match.Shown.First(t => t.Contains("NEXT ROUND"))); // whole seconds of the ten
+        Assert.Equal("NEXT ROUND STARTS IN 1 SEC.", Menu.Text("InfoTimer"));
+        Assert.Equal(first, Play.Scene);
+        Host.Wait(1.5f); // the master loads when less than a whole second is left
+
+        Assert.NotEqual(first, Play.Scene);
+        Assert.Contains(Play.Scene, Scenes.MapNames);
+        Assert.Equal(Mode.CAPTURE_THE_FLAG_, Match.Mode.GetGamemodeType());
+        Assert.True(PhotonNetwork.room.IsOpen);
+        Match.Fight(); // the old player went with the old scene
+        Assert.Contains("StartTimer: FIGHT!", Match.Shown.SkipWhile(t => t != "StartTimer: MATCH STARTS IN 9 SEC."));
+    }
 }
