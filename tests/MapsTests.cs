@@ -60,9 +60,10 @@ public class MapsTests
     }
 
     [Fact]
-    public void TeamDeathmatchPlacesPlayersOnBothTeamsInBalanceAtTheirSpawnPoints()
+    public void TeamDeathmatchPlacesPlayersOnBothTeamsInBalanceAndTheTeamWithMoreFragsWins()
     {
         Match.Load("TeamDeathmatchOffline");
+        Match.Mode.totalRoundTime = 8;
         Match.Fight();
         Host.Wait(2f);
 
@@ -76,6 +77,15 @@ public class MapsTests
         Assert.Equal(GlobalData.GetTeamColor(me.team), me.PlayerData.teamRing.material.GetColor("_Color"));
         var mine = me.team == Team.TEAM1 ? tdm.spawnPointsTeamRed : tdm.spawnPointsTeamGreen;
         Assert.Contains(mine, sp => (sp.transform.position - me.transform.position).magnitude < 3);
+
+        float losses = SavingData.PlayerStatData.GetGamemodeData(Mode.TEAM_DEATHMATCH_, GamemodeStatData.GamemodeStatEvents.LOSSES);
+        while (Match.Mode.state == GamemodeBase.GameStates.PLAY) // the other team has more frags
+        {
+            foreach (Player p in players) p.FragsCount = p.team == me.team ? 1 : 2;
+            Host.Wait(0.02f);
+        }
+        Assert.False(Match.Mode.LocalPlayerIsWin());
+        Assert.Equal(losses + 1, SavingData.PlayerStatData.GetGamemodeData(Mode.TEAM_DEATHMATCH_, GamemodeStatData.GamemodeStatEvents.LOSSES));
     }
 
     [Fact]
