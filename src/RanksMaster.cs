@@ -226,9 +226,8 @@ public class RanksMaster : MonoBehaviour
         float exp = 0;
         for (int i = 0; i < ranks.Length; i++)
         {
-            // Strictly below, so an exact threshold still counts as the previous rank here, unlike
-            // PlayerLevel.
-            if (ranks[i].exp < expValue)
+            // An exact threshold counts as reached, as in PlayerLevel.
+            if (ranks[i].exp <= expValue)
             {
                 exp = ranks[i].exp;
             }
@@ -244,7 +243,7 @@ public class RanksMaster : MonoBehaviour
 
         for (int i = 0; i < ranks.Length; i++)
         {
-            if (ranks[i].exp < expValue)
+            if (ranks[i].exp <= expValue)
             {
                 reachedLvl = i;
             }

@@ -135,6 +135,8 @@ public class UILevelPanel : MonoBehaviour
                 // A finished segment is clamped to the level boundary; any leftover experience is
                 // animated in the next pass against the following level.
                 lastXP = Mathf.Min(currentXP, nextLevelXP);
+                // Experience that ends exactly on the boundary reaches that level too.
+                if (lastXP == currentXP && currentXP == nextLevelXP) LevelUp();
 
                 lastLevelXP = nextLevelXP;
                 // Asking for the level above nextLevelXP + 1 moves the target one level on, since

@@ -35,4 +35,23 @@ public class RanksTests
         Assert.Equal(2, Click4OfferEventTracker.SentEvents.Count);
         Assert.Equal("LEVEL 3", Menu.Text("Level"));
     }
+
+    [Fact]
+    public void ExperienceEndingOrStartingOnAThresholdShowsThatLevel()
+    {
+        string prefs = Menu.Load();
+        ObscuredPrefs.SetFloat("PLAYER_EXP", 120); // level 3 starts at 120
+        Host.Wait(3f);
+        Menu.Tap();
+        Host.Wait(6f);
+        Assert.Equal("LEVEL 3", Menu.Text("Level"));
+        Assert.Equal("120XP / 240XP", Menu.Text("LevelProgress"));
+        ObscuredPrefs.SetFloat("PLAYER_EXP", 150);
+        Application.Quit();
+
+        Menu.Open(prefs);
+        Host.Wait(4f);
+        Assert.Equal("LEVEL 3", Menu.Text("Level"));
+        Assert.Equal("150XP / 240XP", Menu.Text("LevelProgress"));
+    }
 }
