@@ -218,13 +218,6 @@ public static partial class Scenes
         }).ToArray();
     }
 
-    /// <summary>RanksMaster: one rank a name, each needing more exp than the one before.</summary>
-    static void Ranks()
-    {
-        Add<RanksMaster>("RanksMaster").ranks = Enum.GetValues(typeof(GlobalData.Ranks)).Cast<GlobalData.Ranks>()
-            .Select((r, i) => new Rank { rank = r, exp = (ObscuredFloat)(i * i * 100f), epaulet = new Sprite(), reward = 100 * i }).ToArray();
-    }
-
     /// <summary>PoolMaster and a pool for every name the code spawns from.</summary>
     static void Pools()
     {
