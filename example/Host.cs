@@ -1,6 +1,7 @@
 // The host: does Unity's part for the game. Starts the engine stand-in on the boot scene, runs frames,
 // turns command lines into taps, keys, typing and waits, and prints what the screen shows.
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using UnityEngine;
@@ -19,14 +20,30 @@ public static class Host
         Engine.Reset();
         PhotonServer.Reset();
         PlayerPrefs.Load(prefsPath);
-        Text.textChanged -= PrintText;
-        Text.textChanged += PrintText;
+        Text.textChanged -= TextChanged;
+        Text.textChanged += TextChanged;
+        Engine.FrameEnded -= PrintTexts;
+        Engine.FrameEnded += PrintTexts;
+        changedTexts.Clear();
         Scenes.Register();
         SceneManager.LoadScene(Scenes.Boot);
         Engine.Step(FrameTime);
     }
 
-    static void PrintText(Text t) => Debug.Log(t.name + ": " + t.text);
+    static readonly List<Text> changedTexts = new List<Text>();
+
+    static void TextChanged(Text t)
+    {
+        if (!changedTexts.Contains(t)) changedTexts.Add(t);
+    }
+
+    /// <summary>At the end of each frame, the texts changed in it, as the frame shows them.</summary>
+    static void PrintTexts()
+    {
+        foreach (Text t in changedTexts)
+            if (t) Debug.Log(t.name + ": " + t.text);
+        changedTexts.Clear();
+    }
 
     /// <summary>Runs frames for the given seconds of game time.</summary>
     public static void Wait(float seconds) => Engine.Run(seconds, FrameTime);
