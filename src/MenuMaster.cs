@@ -131,6 +131,12 @@ public class MenuMaster : Photon.PunBehaviour
 
     public void LoadTutorialScene()
     {
+        // TrainingMaster switches offline mode on, which connects (and then joins its room) only from a
+        // disconnected client: still online, or offline since an earlier match, the client disconnects first.
+        if (PhotonNetwork.connected || PhotonNetwork.connecting)
+        {
+            PhotonNetwork.Disconnect();
+        }
         SceneManager.LoadScene(tutorialSceneName);
     }
 
