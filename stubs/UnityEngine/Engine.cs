@@ -311,8 +311,11 @@ namespace UnityEngine
             if (obj is GameObject go)
             {
                 bool wasActive = go.activeInHierarchy;
+                // As in Unity, the components stay reachable (GetComponent, photonView) while OnDestroy runs on each.
+                var parts = new List<Component>();
                 foreach (Transform t in go.transform.SelfAndDescendants().Reverse())
-                    foreach (Component c in t.gameObject.components.ToArray()) DestroyComponent(c, wasActive && t.gameObject.activeInHierarchy);
+                    foreach (Component c in t.gameObject.components.ToArray()) { DestroyComponent(c, wasActive && t.gameObject.activeInHierarchy, false); parts.Add(c); }
+                foreach (Component c in parts) c.destroyed = true;
                 foreach (Transform t in go.transform.SelfAndDescendants().ToList()) t.gameObject.destroyed = true;
                 go.transform.parent?.children.Remove(go.transform);
                 objects.RemoveAll(o => o.destroyed);
@@ -326,9 +329,10 @@ namespace UnityEngine
             else obj.destroyed = true;
         }
 
-        static void DestroyComponent(Component c, bool active)
+        static void DestroyComponent(Component c, bool active, bool mark = true)
         {
-            if (c.destroyed) return;
+            if (c.destroyed || c.destroying) return;
+            c.destroying = true;
             if (c is MonoBehaviour mb)
             {
                 if (mb.onEnableCalled) { mb.onEnableCalled = false; Call(mb, "OnDisable"); }
@@ -338,7 +342,7 @@ namespace UnityEngine
                 behaviours.Remove(mb);
             }
             if (c is Collider col) Physics.Unregister(col);
-            c.destroyed = true;
+            if (mark) c.destroyed = true;
         }
 
         internal static void UnloadScene()

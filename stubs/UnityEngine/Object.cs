@@ -16,6 +16,8 @@ namespace UnityEngine
         readonly int instanceId = nextId++;
         string objectName = "";
         internal bool destroyed;
+        /// <summary>Its OnDisable/OnDestroy have run or are running (it is marked destroyed after its siblings' too).</summary>
+        internal bool destroying;
         internal bool dontDestroy;
 
         public virtual string name { get => objectName; set => objectName = value ?? ""; }
