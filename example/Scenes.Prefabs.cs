@@ -46,9 +46,10 @@ public static partial class Scenes
     }
 
     /// <summary>The human player (PlayerHuman and its movement, controls, weapons, appearance) or the bot.</summary>
-    static GameObject BuildPlayer(string name, bool bot)
+    static GameObject BuildPlayer(string name, bool bot, bool dummy = false)
     {
         GameObject go = Obj(name);
+        if (!bot) go.tag = "Player";
         PhotonView view = go.AddComponent<PhotonView>();
         view.synchronization = ViewSynchronization.UnreliableOnChange;
         go.AddComponent<CharacterController>();
@@ -63,9 +64,10 @@ public static partial class Scenes
         PlayerAppearance appearance;
         if (bot)
         {
-            player = go.AddComponent<PlayerAI>();
-            go.AddComponent<PlayerAIMovement>();
-            weapons = go.AddComponent<PlayerAIWeapons>();
+            // The training room's dummy is a bot of its own kind.
+            player = dummy ? go.AddComponent<PlayerDummy>() : (Player)go.AddComponent<PlayerAI>();
+            if (dummy) go.AddComponent<PlayerDummyMovement>(); else go.AddComponent<PlayerAIMovement>();
+            weapons = dummy ? go.AddComponent<PlayerDummyWeapons>() : go.AddComponent<PlayerAIWeapons>();
             appearance = go.AddComponent<PlayerAIAppearance>();
             NavMeshAgent agent = go.AddComponent<NavMeshAgent>();
             agent.enabled = false;

@@ -35,8 +35,12 @@ public static partial class Scenes
         manager.AddComponent<PhotonView>();
         manager.AddComponent<GamemodeManager>().selectedGamemode = GlobalData.Gamemode.TRAINING;
         manager.AddComponent<GamemodeTraining>();
-        Add<PlayerSpawner>("PlayerSpawner");
-        Add<GameSettings>("GameSettings");
+        Add<PlayerSpawner>("PlayerSpawner").playerPrefab = prefabs[PlayerPrefab];
+        Add<MapOptions>("MapOptions");
+        Add<LogoRemoover>("LogoRemoover");
+        Settings();
+        Ranks();
+        Pools();
 
         // The UI: the controls (sticks) while a player is in play, an empty panel while texts show.
         Transform canvas = Add<Canvas>("Canvas").transform;
@@ -66,9 +70,11 @@ public static partial class Scenes
         aimScr.playerAlreadySpawned = true;
         aimScr.playerCanShoot = true;
         SwipeHints(aimScr);
+        aimScr.screenObjects = new[] { TrainingDummy("Dummy", new Vector3(0, 0, 8), aimScr, false) };
         TrainingScreen fight = Screen("ScreenFight", screens, "THIS DUMMY MOVES AND SHOOTS BACK. DESTROY IT!", wait: true);
         fight.playerSpawnPoint = TrainPoint("SpawnFight", new Vector3(0, 0, 14));
         fight.playerCanShoot = true;
+        fight.screenObjects = new[] { TrainingDummy("ShootingDummy", new Vector3(0, 0, 24), fight, true) };
         TrainingScreen done = Screen("ScreenDone", screens, "WELL DONE! YOUR TRAINING IS COMPLETE. TAP OK TO GO TO THE MENU.", ok: "DoneOk");
         done.lastScreen = true;
         done.GetComponentInChildren<Button>(true).onClick.AddListener(() => UIMaster.instance.LeaveRoom());
@@ -164,6 +170,27 @@ public static partial class Scenes
         NextScreenTrigger t = go.AddComponent<NextScreenTrigger>();
         t.screen = screen;
         t.color = Color.green;
+        return go;
+    }
+
+    /// <summary>
+    /// A dummy facing the player, kept off in the scene: its screen shows a copy and ends when the copy is destroyed.
+    /// A moving one walks slowly around the player and shoots at it.
+    /// </summary>
+    static GameObject TrainingDummy(string name, Vector3 pos, TrainingScreen screen, bool fights)
+    {
+        GameObject go = BuildPlayer(name, true, true);
+        go.SetActive(false);
+        go.transform.position = pos;
+        go.transform.eulerAngles = new Vector3(0, 180, 0);
+        PlayerDummy dummy = go.GetComponent<PlayerDummy>();
+        dummy.screen = screen;
+        dummy.playerName = name.ToUpper();
+        dummy.canMove = dummy.canShoot = fights;
+        PlayerData data = go.GetComponent<PlayerData>();
+        data.plRend = new Renderer[0];
+        data.defShaders = new Shader[0];
+        go.GetComponent<PlayerDummyMovement>().movementSpeed = 2;
         return go;
     }
 
