@@ -69,6 +69,9 @@ public static class Host
                 Input.SetKey((KeyCode)Enum.Parse(typeof(KeyCode), p[1], true), p[0] == "press");
                 Engine.Step(FrameTime);
                 return true;
+            case "slide":
+                Slide(p[1], Float(p[2]));
+                return true;
             case "axis":
                 CrossPlatformInputManager.SetAxis(p[1], Float(p[2]));
                 return true;
@@ -79,9 +82,29 @@ public static class Host
             case "drag":
                 Drag(p[1], new Vector2(Float(p[2]), Float(p[3])), new Vector2(Float(p[4]), Float(p[5])));
                 return true;
+            case "tap":
+                Input.mousePosition = new Vector3(Float(p[1]), Float(p[2]), 0);
+                Input.SetKey(KeyCode.Mouse0, true);
+                Engine.Step(FrameTime);
+                Input.SetKey(KeyCode.Mouse0, false);
+                Engine.Step(FrameTime);
+                return true;
+            case "room":
+                Room(p[1], p.Length < 3 || p[2] != "closed");
+                return true;
             default:
                 return false;
         }
+    }
+
+    /// <summary>
+    /// A room of that name on the in-process server, as if another player had made it and were playing the first
+    /// map's deathmatch there ("curScn" is where PUN keeps the master's scene for automaticallySyncScene).
+    /// </summary>
+    public static void Room(string name, bool open)
+    {
+        PhotonServer.AddRoom(name, new ExitGames.Client.Photon.Hashtable { { "GAMEMODE", 0 }, { "curScn", Scenes.MapNames[0] } }, open, 8);
+        Engine.Step(FrameTime);
     }
 
     static float Float(string s) => float.Parse(s, CultureInfo.InvariantCulture);
@@ -111,6 +134,16 @@ public static class Host
         GameObject go = Find(name);
         if (!go) return;
         go.GetComponent<InputField>()?.Type(text);
+        Engine.Step(FrameTime);
+    }
+
+    /// <summary>Moves the slider of that name to the value.</summary>
+    public static void Slide(string name, float value)
+    {
+        GameObject go = Find(name);
+        if (!go) return;
+        Slider slider = go.GetComponent<Slider>();
+        if (slider) slider.value = value;
         Engine.Step(FrameTime);
     }
 

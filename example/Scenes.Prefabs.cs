@@ -66,6 +66,7 @@ public static partial class Scenes
         {
             // The training room's dummy is a bot of its own kind.
             player = dummy ? go.AddComponent<PlayerDummy>() : (Player)go.AddComponent<PlayerAI>();
+            if (!dummy) player.level = -1; // no level yet: the first respawn asks the mode for one (PlayerAI.SendRespawn)
             if (dummy) go.AddComponent<PlayerDummyMovement>(); else go.AddComponent<PlayerAIMovement>();
             weapons = dummy ? go.AddComponent<PlayerDummyWeapons>() : go.AddComponent<PlayerAIWeapons>();
             appearance = go.AddComponent<PlayerAIAppearance>();
