@@ -19,6 +19,7 @@ public static class Host
     {
         Engine.Reset();
         PhotonServer.Reset();
+        CrossPlatformInputManager.Reset();
         PlayerPrefs.Load(prefsPath);
         Text.textChanged -= TextChanged;
         Text.textChanged += TextChanged;
