@@ -36,7 +36,6 @@ public static partial class Scenes
         manager.AddComponent<GamemodeManager>().selectedGamemode = GlobalData.Gamemode.TRAINING;
         manager.AddComponent<GamemodeTraining>();
         Add<PlayerSpawner>("PlayerSpawner").playerPrefab = prefabs[PlayerPrefab];
-        Add<MapOptions>("MapOptions");
         Add<LogoRemoover>("LogoRemoover");
         Settings();
         Ranks();
