@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine (UnityEngine): the player loop. No Unity exists here; the host calls
 // Engine.Step() to advance one frame by a fixed step (fixed updates and triggers, Start, Update, invokes,
-// coroutines, LateUpdate, OnGUI, end of frame, destroys and scene loads). Messages are found by name, as Unity does.
+// coroutines, LateUpdate, camera rendering (OnPreRender/OnPostRender), OnGUI, end of frame, destroys and scene loads). Messages are found by name, as Unity does.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -178,8 +178,7 @@ namespace UnityEngine
                 Physics.Triggers();
                 Time.inFixed = false;
             }
-            foreach (MonoBehaviour mb in Live())
-                if (!mb.started && !mb.destroyed) { mb.started = true; Call(mb, "Start"); }
+            StartNew();
             foreach (GameObject go in SceneObjects())
                 if (go.activeInHierarchy)
                     foreach (Component c in go.components.ToArray())
@@ -187,13 +186,32 @@ namespace UnityEngine
             Each("Update");
             RunInvokes();
             RunCoroutines(false);
+            StartNew(); // those made or shown during Update get their Start before their first LateUpdate
             Each("LateUpdate");
+            Render();
             Each("OnGUI");
             RunCoroutines(true);
             RunDestroys();
             SceneManager.RunPendingLoad();
+            RunDestroys(); // what the new scene's Awake destroyed goes before its first Update
             Input.EndFrame();
             FrameEnded?.Invoke();
+        }
+
+        static void StartNew()
+        {
+            foreach (MonoBehaviour mb in Live())
+                if (!mb.started && !mb.destroyed) { mb.started = true; Call(mb, "Start"); }
+        }
+
+        /// <summary>Each enabled camera renders: the behaviours on its object get OnPreRender, then OnPostRender.</summary>
+        static void Render()
+        {
+            foreach (GameObject go in SceneObjects())
+                if (go.activeInHierarchy && go.GetComponent<Camera>() is Camera cam && cam.enabled)
+                    foreach (string message in new[] { "OnPreRender", "OnPostRender" })
+                        foreach (MonoBehaviour mb in go.GetComponents<MonoBehaviour>())
+                            if (!mb.destroyed && mb.enabledFlag && mb.awoken) Call(mb, message);
         }
 
         /// <summary>Runs frames for the given seconds of game time.</summary>
