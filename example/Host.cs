@@ -72,6 +72,9 @@ public static class Host
                 Input.SetKey(KeyCode.Mouse0, false);
                 Engine.Step(FrameTime);
                 return true;
+            case "show":
+                Show(p[1]);
+                return true;
             case "room":
                 Room(p[1], p.Length < 3 || p[2] != "closed");
                 return true;
@@ -88,6 +91,37 @@ public static class Host
     {
         PhotonServer.AddRoom(name, new ExitGames.Client.Photon.Hashtable { { "GAMEMODE", 0 }, { "curScn", Scenes.MapNames[0] } }, open, 8);
         Engine.Step(FrameTime);
+    }
+
+    /// <summary>The material values and shader globals the effects set (rendering is not rebuilt, so they are shown as values).</summary>
+    static readonly string[] MaterialValues = { "_Color", "_Mod", "_offSet", "_Displace", "_ColorMult", "_VignetteColor" };
+
+    /// <summary>
+    /// Prints what an object shows: its place, turn, scale and material values, its children that are active (a pool's
+    /// items); or, for a name starting with '_', the shader global of that name.
+    /// </summary>
+    public static void Show(string name)
+    {
+        if (name.StartsWith("_"))
+        {
+            object v = Shader.GetGlobal(name);
+            Debug.Log("[show] " + name + " = " + (v is Array a ? string.Join(", ", a.Cast<object>().Take(4)) + ", ..." : v ?? "(unset)"));
+            return;
+        }
+        GameObject go = Find(name);
+        if (!go) return;
+        Transform t = go.transform;
+        string line = "[show] " + name + " at " + t.position + " turned " + t.eulerAngles + " scale " + t.localScale;
+        Material m = go.GetComponent<Renderer>()?.sharedMaterial;
+        if (m != null)
+        {
+            foreach (string key in MaterialValues.Where(m.HasProperty))
+                line += " " + key + "=" + (key == "_Mod" || key == "_offSet" || key == "_Displace" || key == "_ColorMult" ? m.GetFloat(key).ToString("0.###", CultureInfo.InvariantCulture) : m.GetColor(key).ToString());
+            if (m.HasProperty("_MainTex_Offset")) line += " offset=" + m.mainTextureOffset;
+        }
+        string[] active = t.Cast<Transform>().Where(c => c.gameObject.activeSelf).Select(c => c.name).ToArray();
+        if (active.Length > 0) line += " children on: " + string.Join(" ", active);
+        Debug.Log(line);
     }
 
     static float Float(string s) => float.Parse(s, CultureInfo.InvariantCulture);

@@ -35,6 +35,7 @@ public static partial class Scenes
             int size = 40 + 10 * i;
             scenes[MapNames[i]] = () => BuildMap(size);
         }
+        scenes[PickupStudio] = BuildPickupStudio;
     }
 
     /// <summary>A square arena of the given size, centred on the origin.</summary>
@@ -140,6 +141,7 @@ public static partial class Scenes
             flag.name = "Flag" + team;
             fsp.flag = flag.GetComponent<Flag>();
         }
+        Props(h);
     }
 
     /// <summary>A component whose Awake reads its fields: added on an inactive object, set, then woken.</summary>
@@ -218,13 +220,6 @@ public static partial class Scenes
         }).ToArray();
     }
 
-    /// <summary>RanksMaster: one rank a name, each needing more exp than the one before.</summary>
-    static void Ranks()
-    {
-        Add<RanksMaster>("RanksMaster").ranks = Enum.GetValues(typeof(GlobalData.Ranks)).Cast<GlobalData.Ranks>()
-            .Select((r, i) => new Rank { rank = r, exp = (ObscuredFloat)(i * i * 100f), epaulet = new Sprite(), reward = 100 * i }).ToArray();
-    }
-
     /// <summary>PoolMaster and a pool for every name the code spawns from.</summary>
     static void Pools()
     {
@@ -261,6 +256,7 @@ public static partial class Scenes
             ex.mat = new Material((Shader)null);
             ex.explosions = Effects(name, ex.transform, 8);
         }
+        PropPools(master.transform);
         master.SetActive(true);
     }
 

@@ -35,6 +35,7 @@ public static partial class Scenes
         fx.backGroundPlanes = new[] { Add<MeshRenderer>("BackGroundPlane", fx.transform).gameObject };
         fx.sparksMaterial = new Material((Shader)null);
         Transform canvas = Add<Canvas>("Canvas").transform;
+        DebugTools(canvas);
         GameObject menu = Obj("Menu", canvas, false);
         Txt("TapToBegin", canvas, "TAP TO BEGIN").gameObject.AddComponent<TapToBegin>().menu = menu;
         GameObject loading = Obj("Loading", canvas);

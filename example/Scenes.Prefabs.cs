@@ -27,6 +27,7 @@ public static partial class Scenes
         Register(BuildPlayer(PlayerPrefab, false));
         Register(BuildPlayer(BotPrefab, true));
         Register(BuildFlag());
+        PropPrefabs();
 
         // Pool items (inactive until the pool spawns one): the bullet of each weapon, grenades, the effects spawned.
         Register(BuildBullet("PlasmaBullet"));
@@ -122,6 +123,7 @@ public static partial class Scenes
             gr.AddComponent<Grenade>().grenadeName = g;
             gr.AddComponent<TrailRenderer>();
         }
+        PlayerEffects(go);
         return go;
     }
 

@@ -1,0 +1,178 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+using Object = UnityEngine.Object;
+
+/// <summary>The map's props and effects, the menu's debug tools, the pick-up icon studio.</summary>
+public class PropsTests
+{
+    static T Find<T>(string name) where T : Component => GameObject.Find(name).GetComponent<T>();
+
+    /// <summary>An offline deathmatch on the first map; without bots when alone.</summary>
+    static void Map(bool alone = true)
+    {
+        Match.Load("DeathmatchOffline");
+        if (alone) PhotonNetwork.room.MaxPlayers = 1;
+    }
+
+    [Fact]
+    public void HatchOpensAndClosesOnTheMastersScheduleWithItsSashesLightAndRocks()
+    {
+        Map();
+        Hatch hatch = Object.FindObjectOfType<Hatch>();
+        Transform rocks = hatch.flyingRocks;
+        float rocksY = rocks.position.y;
+        // The master opens it at the start (the first frame, with no last frame time, opens it at once); rocks fly up.
+        Assert.Equal(1f, hatch.value);
+        Assert.Equal((0.5f, -0.5f), (hatch.sash1.localPosition.x, hatch.sash2.localPosition.x));
+        Assert.True(hatch.hatchLight.gameObject.activeSelf && hatch.lightCollider.enabled);
+        Assert.Equal(1f, hatch.lightCollider.radius);
+        Host.Wait(1f);
+        Assert.Equal(rocksY + 2f, rocks.position.y, 0.05f);
+
+        // It closes 8 s after opening (3 rock parties), within a second; the rocks stop on their band.
+        while (hatch.value == 1f) Host.Wait(0.02f);
+        float closing = Time.time;
+        Host.Wait(1.1f);
+        Assert.Equal(0f, hatch.value);
+        Assert.Equal((-0.5f, 0.5f), (hatch.sash1.localPosition.x, hatch.sash2.localPosition.x));
+        Assert.False(hatch.hatchLight.gameObject.activeSelf || hatch.lightCollider.enabled);
+        Assert.Equal(0.001f, hatch.lightCollider.radius);
+        Assert.Equal(-4f, hatch.hatchLight.localPosition.y, 0.01f);
+        while (Mathf.Repeat((rocks.position.y - hatch.transform.position.y) / 15f, 1f) > 0.1f) Host.Wait(0.02f);
+        float stopped = rocks.position.y;
+        Host.Wait(1f);
+        Assert.Equal(stopped, rocks.position.y);
+
+        // 8 s after closing it opens again, this time over a second.
+        while (hatch.value == 0f) Host.Wait(0.02f);
+        Assert.Equal(8f, Time.time - closing, 0.05f);
+        Host.Wait(0.5f);
+        Assert.Equal(0.5f, hatch.value, 0.05f);
+        Assert.Equal(0f, hatch.sash1.localPosition.x, 0.05f);
+        Assert.True(hatch.hatchLight.gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void TheSpawnerMakesTheRobotWhichPatrolsItsWaypointsInIdOrderAndExplodes()
+    {
+        Map();
+        GameObject robot = GameObject.Find("Robot(Clone)");
+        Assert.True(robot.GetComponent<PhotonView>().isSceneView);
+        Assert.Empty(Object.FindObjectOfType<Spawner>().GetComponentsInChildren<Waypoint>()); // handed to the robot
+        Waypoint[] wps = Object.FindObjectsOfType<Waypoint>();
+        Assert.Equal(4, wps.Length);
+
+        var reached = new List<int>();
+        for (int i = 0; i < 300; i++)
+        {
+            Waypoint at = wps.FirstOrDefault(w => Vector3.Distance(w.transform.position, robot.transform.position) < 0.3f);
+            if (at && (reached.Count == 0 || reached.Last() != at.waypointID)) reached.Add(at.waypointID);
+            Host.Wait(0.02f);
+        }
+        Assert.Equal(new[] { 1, 2, 3, 0 }, reached.SkipWhile(id => id == 0).Take(4)); // from the start (0) on
+
+        var pool = Find<ExplosionsPool>("ExplosionsPool");
+        robot.GetComponent<Robot>().Explode();
+        Assert.True(pool.first.activeSelf);
+        Assert.Equal(Scenes.RobotRoute.First(w => w.id == 0).pos, robot.transform.position); // back to the start
+        var blasts = new HashSet<GameObject> { pool.first };
+        for (int i = 0; i < 10; i++) { Host.Wait(0.02f); blasts.Add(pool.first); }
+        Assert.True(blasts.Count > 1); // the big explosion's later blasts
+    }
+
+    [Fact]
+    public void PostProcessingFlashesOnAFragFollowsHealthAndCapsFrameRateAndResolution()
+    {
+        Screen.width = 2560;
+        Screen.height = 1440;
+        try
+        {
+            Map(alone: false);
+            Assert.Equal((1920, 1080), (Screen.width, Screen.height));
+        }
+        finally { Screen.width = 1280; Screen.height = 720; }
+        Match.Fight();
+        Assert.Equal(30, Application.targetFrameRate);
+        Material vignette = Camera.main.GetComponent<PostProcessing>().vignette.sharedMaterial;
+        Assert.Equal(new Color(0, 0, 0, 0.5f), vignette.GetColor("_VignetteColor"));
+        Assert.Equal(1f, Shader.GetGlobalFloat("_Helth"));
+        Assert.Null(Camera.main.targetTexture); // rendered to its own texture, then back to the screen
+
+        Player me = Player.LocalPlayer, bot = Match.Players.First(p => p != me);
+        bot.SendApplyDamage(1000, me.photonView.viewID, bot.transform.position, Vector3.up, 0);
+        Host.Wait(0.04f);
+        Assert.InRange(vignette.GetColor("_VignetteColor").r, 0.45f, 0.5f);
+        Host.Wait(1f);
+        Assert.Equal(new Color(0, 0, 0, 0.5f), vignette.GetColor("_VignetteColor"));
+
+        // Health: the world loses colour below 50, and the blood vignette shows.
+        Image blood = Find<Image>("BloodLeft");
+        me.health = 25;
+        Host.Wait(0.02f);
+        Assert.Equal(0.5f, Shader.GetGlobalFloat("_Helth"), 0.01f);
+        Assert.Equal(0.25f, blood.color.a, 0.01f);
+        me.health = 100;
+        Host.Wait(0.02f);
+        Assert.Equal((1f, 0f), (Shader.GetGlobalFloat("_Helth"), blood.color.a));
+    }
+
+    [Fact]
+    public void TheBenchMarkLowersQualityOnlyWhenFramesAreSlow()
+    {
+        Map();
+        GameObject bench = GameObject.Find("BenchMark");
+        Host.Wait(3f); // 50 frames a second
+        Assert.False(bench.activeSelf);
+        Assert.True(GlobalData.highQuality);
+
+        Map();
+        Engine.Run(3f, 0.05f); // 20 frames a second
+        Assert.False(GlobalData.highQuality);
+        Assert.Equal(200, Shader.globalMaximumLOD);
+        GlobalData.highQuality = true;
+        Shader.globalMaximumLOD = int.MaxValue;
+    }
+
+    [Fact]
+    public void PoolsHandOutTheirItemsWithTheirColours()
+    {
+        Array.Clear(GlobalData.flamesColor);
+        Map(alone: false);
+        Match.Fight();
+        Player me = Player.LocalPlayer, bot = Match.Players.First(p => p != me);
+        // A weapon pick-up: the burst in the point's colour, gone after a second.
+        Vector3 point = GameObject.Find("WeaponPoint").transform.position;
+        me.transform.position = point;
+        Host.Wait(0.1f);
+        PickUp_01_FX burst = Object.FindObjectsOfType<PickUp_01_FX>().First(b => b.transform.position == point);
+        Assert.Equal(Color.red, burst.GetComponent<Renderer>().material.GetColor("_Color"));
+        Host.Wait(1f);
+        Assert.False(burst.gameObject.activeSelf);
+
+        Host.Wait(2f); // the bots shoot: muzzle flames and coloured plasma blasts
+        Assert.Contains(GlobalData.flamesColor, c => (c.x, c.y, c.z) == (0, 1, 1));
+        Assert.Same(GlobalData.flamesColor, Shader.GetGlobal("_flamesColor"));
+        Assert.Contains(GlobalData.explosionsColor, c => c != Vector4.zero);
+
+        // A kill: the body bursts and bleeds.
+        bot.SendApplyDamage(1000, me.photonView.viewID, bot.transform.position, Vector3.up, 0);
+        var body = Object.FindObjectsOfType<BodyExplosion>().Single();
+        Assert.Contains(AkSoundEngine.PostedEvents, e => e.eventName == "bloodSplat" && e.gameObject == body.gameObject);
+        Host.Wait(1f);
+        Assert.Equal(0.4f, body.GetComponentInChildren<SkinnedMeshRenderer>().material.GetFloat("_Mod"), 0.03f);
+        Host.Wait(1.1f);
+        Assert.False(body.gameObject.activeSelf);
+        Assert.Contains(Find<BloodParticlesPool>("BleedPool").particles, p => p == Find<BloodParticlesPool>("BleedPool").first);
+
+
+        // Flashes: round robin from the second item.
+        GameObject f1 = PoolMaster.instance.SendSpawnObject("Flash", Vector3.one, Vector3.up);
+        GameObject f2 = PoolMaster.instance.SendSpawnObject("Flash", Vector3.zero, Vector3.up);
+        Assert.True(f1.activeSelf && f2.activeSelf && f1 != f2);
+        Assert.Equal(Vector3.one, f1.transform.position);
+    }
+}
