@@ -60,7 +60,7 @@ public class ShieldFX : MonoBehaviour
 		shield.GetComponent<Renderer>().material.SetFloat("_Displace", 0.1f + fx1 * 0.5f + fx2);
 		shield.GetComponent<Renderer>().material.SetFloat("_ColorMult", (fx1 + Mathf.Max(0, fx2)) * 3);
 		
-		pData.gameObject.GetComponent<CharacterController>().radius = 0.65f;
+		if (active) pData.gameObject.GetComponent<CharacterController>().radius = 0.65f;
 	}
 	
 	public void ImpactShield()

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 using Object = UnityEngine.Object;
@@ -102,7 +103,7 @@ public class PropsTests
         Assert.Equal(1f, Shader.GetGlobalFloat("_Helth"));
         Assert.Null(Camera.main.targetTexture); // rendered to its own texture, then back to the screen
 
-        Player me = Player.LocalPlayer, bot = Match.Players.First(p => p != me);
+        Player me = Player.LocalPlayer, bot = Match.Players.First(p => p != me && p.health > 0 && p.isVisible && !p.PlayerData.shield);
         bot.SendApplyDamage(1000, me.photonView.viewID, bot.transform.position, Vector3.up, 0);
         Host.Wait(0.04f);
         Assert.InRange(vignette.GetColor("_VignetteColor").r, 0.45f, 0.5f);
@@ -159,8 +160,9 @@ public class PropsTests
         Assert.Contains(GlobalData.explosionsColor, c => c != Vector4.zero);
 
         // A kill: the body bursts and bleeds.
+        bot = Match.Players.First(p => p != me && p.health > 0 && p.isVisible && !p.PlayerData.shield);
         bot.SendApplyDamage(1000, me.photonView.viewID, bot.transform.position, Vector3.up, 0);
-        var body = Object.FindObjectsOfType<BodyExplosion>().Single();
+        var body = Object.FindObjectsOfType<BodyExplosion>().OrderBy(b => Vector3.Distance(b.transform.position, bot.transform.position)).First();
         Assert.Contains(AkSoundEngine.PostedEvents, e => e.eventName == "bloodSplat" && e.gameObject == body.gameObject);
         Host.Wait(1f);
         Assert.Equal(0.4f, body.GetComponentInChildren<SkinnedMeshRenderer>().material.GetFloat("_Mod"), 0.03f);
@@ -174,5 +176,154 @@ public class PropsTests
         GameObject f2 = PoolMaster.instance.SendSpawnObject("Flash", Vector3.zero, Vector3.up);
         Assert.True(f1.activeSelf && f2.activeSelf && f1 != f2);
         Assert.Equal(Vector3.one, f1.transform.position);
+    }
+
+    [Fact]
+    public void EmittersSpawnFromTheirPoolsAroundTheirAnchorsAndDrift()
+    {
+        Map();
+        Transform T(string n) => GameObject.Find(n).transform;
+        float drift = T("SparkDrift").position.y;
+        Vector3 leaf = T("Leaf0").position, sparkle = T("Sparkle").localPosition;
+        Host.Wait(1f);
+
+        foreach (var (pool, emitter) in new[] { ("BlueSparkPool", "BlueSparks"), ("DropPool", "Drops"), ("SteamPool", "Steam") })
+        {
+            Vector3 p = Find<ExplosionsPool>(pool).first.transform.position;
+            Assert.Contains(T(emitter).Cast<Transform>(), a => a.name.Contains("Anchor") && Vector3.Distance(a.position, p) < 0.7f);
+        }
+        Assert.Equal(drift + 0.5f, T("SparkDrift").position.y, 0.02f);
+        Vector3 dust = Find<ExplosionsPool>("DustPool").first.transform.position - T("Duster").position;
+        Assert.True(Mathf.Abs(dust.x) <= 2.1f && Mathf.Abs(dust.y) <= 0.6f && Mathf.Abs(dust.z) <= 2.1f);
+
+        Assert.NotEqual(leaf, T("Leaf0").position);
+        Vector3 inBox = T("Leaf0").position - T("LeafBox").position;
+        Assert.True(Mathf.Abs(inBox.x) <= 5 && Mathf.Abs(inBox.y) <= 2 && Mathf.Abs(inBox.z) <= 3);
+        Assert.NotEqual(sparkle, T("Sparkle").localPosition);
+        PowerSurges surges = Find<PowerSurges>("PowerSurges");
+        Color surge = surges.lightsMaterial.GetColor("_Color");
+        Assert.Equal(surges.lightsColor * surge.r, surge); // the lights' colour, dimmed by the surge
+        Vector3 ring = T("LightRing").localEulerAngles;
+        Assert.True(Mathf.DeltaAngle(0, ring.x) >= -15 && Mathf.DeltaAngle(0, ring.x) < 15 && Mathf.Approximately(ring.y, 90));
+        Transform rock = T("Rock0");
+        Assert.Equal(1 - (rock.position.y - rock.GetComponent<FlyingRock>().ZeroY), rock.GetComponent<Renderer>().material.GetColor("_Color").a, 0.05f);
+    }
+
+    [Fact]
+    public void MoversAndScrollersChangeTheirTransformsAndMaterials()
+    {
+        Map();
+        Transform T(string n) => GameObject.Find(n).transform;
+        Vector3 cloud = T("Cloud").position, fan = T("Fan").eulerAngles, gear = T("Gear").localEulerAngles;
+        Quaternion sign = T("Sign").rotation, ball = T("FlashBall").rotation;
+        Host.Wait(1f);
+
+        Assert.Equal(cloud.x + 0.5f, T("Cloud").position.x, 0.01f);
+        Assert.Equal(0, Mathf.DeltaAngle(fan.y + 90, T("Fan").eulerAngles.y), 0.5f);
+        Assert.Equal(0, Mathf.DeltaAngle(-T("Fan").eulerAngles.y, T("FanReflection").eulerAngles.y), 2f); // a frame behind
+        Assert.Equal(0, Mathf.DeltaAngle(gear.z + 45, T("Gear").localEulerAngles.z), 0.5f);
+        Assert.Equal(Mathf.Abs(Mathf.Sin(Time.realtimeSinceStartup)), T("Buoy").position.y, 0.01f);
+        Assert.NotEqual(sign, T("Sign").rotation);
+        Assert.NotEqual(ball, T("FlashBall").rotation);
+        Transform billboard = T("Billboard");
+        Assert.True(Vector3.Angle(billboard.forward, Camera.main.transform.position - billboard.position) < 1);
+        Transform arrow = Object.FindObjectOfType<Arrow>().transform;
+        Assert.Null(arrow.parent);
+        Assert.InRange(arrow.localScale.x, 0f, 1.5f);
+
+        Assert.Equal(0, Find<MaterialScroller>("FireScroller").materials[0].mainTextureOffset.x * 8 % 1, 0.001f);
+        Assert.Same(GlobalData.explosionsColor, Shader.GetGlobal("_inColor"));
+        Assert.Equal(2 / 6f, Find<Manual_Material_Scroller>("ManualScroller").mat.GetFloat("_offSet"), 0.001f);
+        Assert.Equal(Mathf.Repeat(Time.time * 0.5f, 1), Find<RotorMaterialScroller>("Rotor").mat.GetTextureOffset("_MainTex").x, 0.001f);
+        Assert.Equal(Mathf.Repeat(Time.time * 0.1f, 1), Find<Renderer>("Fog").material.GetTextureOffset("_MainTex").x, 0.001f);
+        Assert.NotEqual(Vector2.zero, Find<GearsScroller>("GearsSheet").material.mainTextureOffset);
+    }
+
+    [Fact]
+    public void QuadDamageAndShieldEffectsFollowThePlayersPowerUps()
+    {
+        Map();
+        Match.Fight();
+        Player me = Player.LocalPlayer;
+        PlayerData data = me.GetComponent<PlayerData>();
+        GameObject rings = me.GetComponentInChildren<QuadDamageRingsYMover>(true).gameObject;
+        Assert.False(rings.activeSelf); // faded out at the start
+
+        me.transform.position = GameObject.Find("QuadDamage").transform.position;
+        Host.Wait(0.5f);
+        Assert.True(data.HasQuadDamage && rings.activeSelf);
+        Assert.All(me.GetComponentsInChildren<QuadeDamageEmmitRing>(), r => Assert.True(r.moving));
+        Assert.InRange(rings.GetComponentInChildren<Renderer>().sharedMaterial.GetFloat("_Mod"), 0.1f, 1f);
+
+        CharacterController body = me.GetComponent<CharacterController>();
+        Assert.Equal(0.5f, body.radius);
+        GameObject shield = me.GetComponentInChildren<ShieldFX>().shield;
+        me.transform.position = GameObject.Find("Shield").transform.position;
+        Host.Wait(0.5f);
+        Assert.True(data.shield && shield.activeSelf);
+        Assert.Equal(0.65f, body.radius);
+        Assert.True(shield.GetComponent<Renderer>().material.GetFloat("_Displace") > 0.1f);
+
+        Host.Wait(11f);
+        Assert.False(data.HasQuadDamage || rings.activeSelf || data.shield || shield.activeSelf);
+        Assert.Equal(0.5f, body.radius);
+    }
+
+    [Fact]
+    public void DebugToolsAreGoneInAReleaseBuildAndWorkInADebugBuild()
+    {
+        Menu.Open();
+        Assert.False(Menu.Shown("AddMoneyButton") || Menu.Shown("BuyPremiumButton") || Menu.Shown("ClearPrefsButton") || Menu.Shown("FPSCounter"));
+        Assert.Equal("1280x720", Menu.Text("Resolution")); // the resolution counter has no such check
+
+        string prefs = Play.Start();
+        Debug.isDebugBuild = true;
+        PlayerPrefs.SetInt("FirstRun", 1);
+        while (Play.Scene != "menu") Host.Wait(0.02f);
+        Host.Wait(3f);
+        Menu.Tap();
+        Host.Wait(2f);
+        Vector4 fps = Shader.GetGlobalVector("_FPS");
+        Assert.Equal(50f, fps.x * 10 + fps.y + fps.z / 10, 0.2f);
+        Host.Click("AddMoneyButton");
+        Host.Click("BuyPremiumButton");
+        Host.Wait(0.1f);
+        Assert.Equal(1000, (int)Helper.GetPlayerMoney());
+        Assert.Equal("01000", Menu.Text("Money"));
+        Assert.InRange(Helper.GetPremiumTime(), 86390, 86400); // a day
+
+        Host.Click("ClearPrefsButton");
+        Assert.Equal(0, (int)Helper.GetPlayerMoney());
+        Assert.True(Helper.GetPremiumTime() <= 0);
+        Assert.DoesNotContain("FirstRun", System.IO.File.ReadAllText(prefs)); // cleared and saved
+    }
+
+    [Fact]
+    public void ThePickupStudioShootsAFullTurnOfItsStageAndTheMapCameraShootsOnDemand()
+    {
+        var shots = new List<string>();
+        Play.Start();
+        Action<string> print = Debug.output;
+        Debug.output = s => { if (s.StartsWith("CaptureScreenshot: ")) shots.Add(s.Substring(19)); };
+        try
+        {
+            SceneManager.LoadScene(Scenes.PickupStudio);
+            Host.Wait(1f);
+            Assert.Equal(Enumerable.Range(1, 30).Select(i => "PLASMAGUN_" + i + ".png"), shots);
+            Assert.Equal(0, Mathf.DeltaAngle(0, GameObject.Find("Stage").transform.eulerAngles.y), 0.01f);
+            Object.FindObjectOfType<WeaponPickUpCreator>().action = true;
+            Host.Wait(1f);
+            Assert.Equal(60, shots.Count);
+
+            shots.Clear();
+            Map();
+            ScreenShooter shooter = Camera.main.GetComponent<ScreenShooter>();
+            shooter.takeScreenShot = true;
+            Host.Wait(0.02f);
+            shooter.takeScreenShot = true;
+            Host.Wait(0.02f);
+            Assert.Equal(new[] { "ScreenShots/ScreenShot_0.png", "ScreenShots/ScreenShot_1.png" }, shots);
+        }
+        finally { Debug.output = print; }
     }
 }
