@@ -1,6 +1,7 @@
 // The host: does Unity's part for the game. Starts the engine stand-in on the boot scene, runs frames,
 // turns command lines into taps, keys, typing and waits, and prints what the screen shows.
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using UnityEngine;
@@ -18,15 +19,32 @@ public static class Host
     {
         Engine.Reset();
         PhotonServer.Reset();
+        CrossPlatformInputManager.Reset();
         PlayerPrefs.Load(prefsPath);
-        Text.textChanged -= PrintText;
-        Text.textChanged += PrintText;
+        Text.textChanged -= TextChanged;
+        Text.textChanged += TextChanged;
+        Engine.FrameEnded -= PrintTexts;
+        Engine.FrameEnded += PrintTexts;
+        changedTexts.Clear();
         Scenes.Register();
         SceneManager.LoadScene(Scenes.Boot);
         Engine.Step(FrameTime);
     }
 
-    static void PrintText(Text t) => Debug.Log(t.name + ": " + t.text);
+    static readonly List<Text> changedTexts = new List<Text>();
+
+    static void TextChanged(Text t)
+    {
+        if (!changedTexts.Contains(t)) changedTexts.Add(t);
+    }
+
+    /// <summary>At the end of each frame, the texts changed in it, as the frame shows them.</summary>
+    static void PrintTexts()
+    {
+        foreach (Text t in changedTexts)
+            if (t) Debug.Log(t.name + ": " + t.text);
+        changedTexts.Clear();
+    }
 
     /// <summary>Runs frames for the given seconds of game time.</summary>
     public static void Wait(float seconds) => Engine.Run(seconds, FrameTime);
@@ -72,6 +90,9 @@ public static class Host
                 Input.SetKey(KeyCode.Mouse0, false);
                 Engine.Step(FrameTime);
                 return true;
+            case "show":
+                Show(p[1]);
+                return true;
             case "room":
                 Room(p[1], p.Length < 3 || p[2] != "closed");
                 return true;
@@ -88,6 +109,37 @@ public static class Host
     {
         PhotonServer.AddRoom(name, new ExitGames.Client.Photon.Hashtable { { "GAMEMODE", 0 }, { "curScn", Scenes.MapNames[0] } }, open, 8);
         Engine.Step(FrameTime);
+    }
+
+    /// <summary>The material values and shader globals the effects set (rendering is not rebuilt, so they are shown as values).</summary>
+    static readonly string[] MaterialValues = { "_Color", "_Mod", "_offSet", "_Displace", "_ColorMult", "_VignetteColor" };
+
+    /// <summary>
+    /// Prints what an object shows: its place, turn, scale and material values, its children that are active (a pool's
+    /// items); or, for a name starting with '_', the shader global of that name.
+    /// </summary>
+    public static void Show(string name)
+    {
+        if (name.StartsWith("_"))
+        {
+            object v = Shader.GetGlobal(name);
+            Debug.Log("[show] " + name + " = " + (v is Array a ? string.Join(", ", a.Cast<object>().Take(4)) + ", ..." : v ?? "(unset)"));
+            return;
+        }
+        GameObject go = Find(name);
+        if (!go) return;
+        Transform t = go.transform;
+        string line = "[show] " + name + " at " + t.position + " turned " + t.eulerAngles + " scale " + t.localScale;
+        Material m = go.GetComponent<Renderer>()?.sharedMaterial;
+        if (m != null)
+        {
+            foreach (string key in MaterialValues.Where(m.HasProperty))
+                line += " " + key + "=" + (key == "_Mod" || key == "_offSet" || key == "_Displace" || key == "_ColorMult" ? m.GetFloat(key).ToString("0.###", CultureInfo.InvariantCulture) : m.GetColor(key).ToString());
+            if (m.HasProperty("_MainTex_Offset")) line += " offset=" + m.mainTextureOffset;
+        }
+        string[] active = t.Cast<Transform>().Where(c => c.gameObject.activeSelf).Select(c => c.name).ToArray();
+        if (active.Length > 0) line += " children on: " + string.Join(" ", active);
+        Debug.Log(line);
     }
 
     static float Float(string s) => float.Parse(s, CultureInfo.InvariantCulture);

@@ -40,6 +40,7 @@ public static partial class Scenes
         Register(BuildPlayer(PlayerPrefab, false));
         Register(BuildPlayer(BotPrefab, true));
         Register(BuildFlag());
+        PropPrefabs();
 
         // Pool items (inactive until the pool spawns one): the bullet of each weapon, grenades, the effects spawned.
         foreach (var (bname, btype) in BulletTypes) Register(BuildBullet(bname, btype));
@@ -59,9 +60,10 @@ public static partial class Scenes
     }
 
     /// <summary>The human player (PlayerHuman and its movement, controls, weapons, appearance) or the bot.</summary>
-    static GameObject BuildPlayer(string name, bool bot)
+    static GameObject BuildPlayer(string name, bool bot, bool dummy = false)
     {
         GameObject go = Obj(name);
+        if (!bot) go.tag = "Player";
         PhotonView view = go.AddComponent<PhotonView>();
         view.synchronization = ViewSynchronization.UnreliableOnChange;
         go.AddComponent<CharacterController>();
@@ -76,10 +78,11 @@ public static partial class Scenes
         PlayerAppearance appearance;
         if (bot)
         {
-            player = go.AddComponent<PlayerAI>();
-            player.level = -1; // no level yet: the first respawn asks the mode for one (PlayerAI.SendRespawn)
-            go.AddComponent<PlayerAIMovement>();
-            weapons = go.AddComponent<PlayerAIWeapons>();
+            // The training room's dummy is a bot of its own kind.
+            player = dummy ? go.AddComponent<PlayerDummy>() : (Player)go.AddComponent<PlayerAI>();
+            if (!dummy) player.level = -1; // no level yet: the first respawn asks the mode for one (PlayerAI.SendRespawn)
+            if (dummy) go.AddComponent<PlayerDummyMovement>(); else go.AddComponent<PlayerAIMovement>();
+            weapons = dummy ? go.AddComponent<PlayerDummyWeapons>() : go.AddComponent<PlayerAIWeapons>();
             appearance = go.AddComponent<PlayerAIAppearance>();
             NavMeshAgent agent = go.AddComponent<NavMeshAgent>();
             agent.enabled = false;
@@ -138,6 +141,7 @@ public static partial class Scenes
             gr.AddComponent<Grenade>().grenadeName = g;
             gr.AddComponent<TrailRenderer>();
         }
+        PlayerEffects(go);
         return go;
     }
 
