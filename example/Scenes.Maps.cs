@@ -233,6 +233,8 @@ public static partial class Scenes
         foreach (var (bullet, _) in BulletTypes) Items(bullet, prefabs[bullet], 40);
         foreach (GlobalData.GrenadesNames g in Enum.GetValues(typeof(GlobalData.GrenadesNames)))
             Items(g.ToString(), prefabs[g + "Item"], 4);
+        Items("FREEZEExplosion", prefabs["FreezeField"], 4);
+        Items("SPIKEExplosion", prefabs["SpikeItem"], 16);
         Items("BodyExplosion", prefabs["BodyExplosionItem"], 4);
         Items("PickUp_01", prefabs["PickUpItem"], 4);
 
@@ -246,7 +248,7 @@ public static partial class Scenes
         flames.bulletName = "weaponFlame";
         flames.mat = new Material((Shader)null);
         flames.flames = Effects("Flame", flames.transform, 12);
-        foreach (string name in new[] { "PlasmaExplosion", "FREEZEExplosion", "FlashExplosion", "SPIKEExplosion", "RocketExplosion", "Smoke", "Steam", "Drop", "BlueSpark" })
+        foreach (string name in new[] { "PlasmaExplosion", "FlashExplosion", "RocketExplosion", "Smoke", "Steam", "Drop", "BlueSpark" })
         {
             ExplosionsPool ex = Add<ExplosionsPool>(name + "Pool", master.transform);
             ex.bulletName = name;

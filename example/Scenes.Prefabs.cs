@@ -45,6 +45,8 @@ public static partial class Scenes
         // Pool items (inactive until the pool spawns one): the bullet of each weapon, grenades, the effects spawned.
         foreach (var (bname, btype) in BulletTypes) Register(BuildBullet(bname, btype));
         foreach (Grenades g in Enum.GetValues(typeof(Grenades))) Register(BuildGrenade(g.ToString() + "Item", g));
+        Register(BuildFreezeField());
+        Register(BuildSpike());
         Register(BuildBodyExplosion());
         Register(BuildPickUpFX());
         Register(Effect("EffectItem"));
@@ -186,7 +188,36 @@ public static partial class Scenes
         g.explosionName = kind == Grenades.FLASH ? "FlashExplosion" : kind + "Explosion";
         g.grenadeColor = Color.white;
         go.AddComponent<TrailRenderer>();
-        if (g is SpikeGrenade sg) sg.spikes = new Transform[0];
+        if (g is SpikeGrenade sg) // four spikes thrown out around it
+            sg.spikes = Enumerable.Range(0, 4).Select(i => { Transform t = Obj("SpikePoint" + i, go.transform).transform; t.localEulerAngles = new Vector3(0, 90 * i, 0); return t; }).ToArray();
+        return go;
+    }
+
+    /// <summary>The freeze grenade's field: a trigger that slows whoever stands in it.</summary>
+    static GameObject BuildFreezeField()
+    {
+        GameObject go = Obj("FreezeField", null, false);
+        BoxCollider box = go.AddComponent<BoxCollider>();
+        box.isTrigger = true;
+        box.size = new Vector3(8, 2, 8);
+        FreezeTrigger f = go.AddComponent<FreezeTrigger>();
+        f.radius = 4;
+        f.activatingSpeed = 0.3f;
+        f.anchor = Obj("FreezeAnchor", go.transform).transform;
+        f.baseTransform = Add<MeshRenderer>("FreezeBase", go.transform).transform;
+        return go;
+    }
+
+    /// <summary>A spike from the spike grenade: it flies, sticks where it lands and explodes.</summary>
+    static GameObject BuildSpike()
+    {
+        GameObject go = Obj("SpikeItem", null, false);
+        Spike s = go.AddComponent<Spike>();
+        s.startVelocity = new Vector2(6, 4);
+        s.accel = new Vector2(0, -20);
+        s.lifetime = 5;
+        s.explosionName = "RocketExplosion";
+        go.AddComponent<MeshRenderer>();
         return go;
     }
 

@@ -193,4 +193,46 @@ public class CombatTests
         Host.Wait(1f);
         Assert.False(far.isVisible); // three rockets of 40
     }
+
+    [Fact]
+    public void GrenadesFreezeBlindAndSpikeWithTheirCooldownAndPickUpsChangeTheType()
+    {
+        Arena.Fight(players: 2);
+        PlayerWeapons arms = Arena.Me.PlayerWeapons;
+        PlayerAI bot = Arena.Bots[0];
+        Image timer = Object.FindObjectOfType<GrenadeTimer>().GetComponent<Image>();
+
+        void Throw(GlobalData.GrenadesNames g) // the arrows pick it (ready at once); it lands 9.5 ahead, the bot stands 12 ahead
+        {
+            while (arms.curGrenade.grenadeName != g) { Host.Command("press RightArrow"); Host.Command("release RightArrow"); }
+            Arena.LineUp(new Vector3(-12, 0, -14), 12);
+            bot.transform.rotation = Quaternion.Euler(0, -90, 0); // facing the player
+            bot.health = 100;
+            Host.Wait(0.1f);
+            Assert.Equal(1, timer.fillAmount);
+            Host.Command("button grenade");
+            Host.Command("button grenade up");
+            Host.Wait(1f);
+        }
+        Throw(GlobalData.GrenadesNames.FREEZE);
+        Assert.InRange(bot.PlayerData.firerate, 0.5f, 0.95f); // slowed inside the field
+        Assert.InRange(bot.PlayerData.Speed, 0.5f, 0.95f);
+        Assert.InRange(timer.fillAmount, 0.05f, 0.15f); // the cooldown (10 s) fills the grenade button
+        Host.Wait(3.5f); // the field lasts 3.3 s
+        Assert.Equal(1, bot.PlayerData.firerate);
+
+        Throw(GlobalData.GrenadesNames.FLASH);
+        Assert.InRange(bot.PlayerData.blind, 0.4f, 0.6f); // faced it 2.5 away
+        Assert.Equal(0, Arena.Me.PlayerData.blind);
+
+        Throw(GlobalData.GrenadesNames.SPIKE);
+        Host.Wait(2f);
+        Assert.True(bot.health < 100);
+
+        var point = Object.FindObjectOfType<GrenadeSpawnPoint>();
+        Arena.Me.transform.position = point.transform.position;
+        Host.Wait(0.1f);
+        Assert.Equal(point.grenade, arms.curGrenade.grenadeName);
+        Assert.True(timer.fillAmount < 0.05f);
+    }
 }
