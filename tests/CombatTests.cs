@@ -88,6 +88,7 @@ public class CombatTests
         Host.Wait(0.1f);
         Assert.Equal(me.PlayerWeapons.curGrenade.grenadeName, Object.FindObjectsOfType<Grenade>().Single().grenadeName); // thrown from the pool
 
+        Host.Wait(4f); // a spike grenade's spikes can hurt the thrower too
         me.health = 50;
         Host.Wait(10f);
         Assert.InRange(me.health, 50.9f, 51.1f);
@@ -204,7 +205,7 @@ public class CombatTests
 
         void Throw(GlobalData.GrenadesNames g) // the arrows pick it (ready at once); it lands 9.5 ahead, the bot stands 12 ahead
         {
-            while (arms.curGrenade.grenadeName != g) { Host.Command("press RightArrow"); Host.Command("release RightArrow"); }
+            do { Host.Command("press RightArrow"); Host.Command("release RightArrow"); } while (arms.curGrenade.grenadeName != g);
             Arena.LineUp(new Vector3(-12, 0, -14), 12);
             bot.transform.rotation = Quaternion.Euler(0, -90, 0); // facing the player
             bot.health = 100;
@@ -234,5 +235,63 @@ public class CombatTests
         Host.Wait(0.1f);
         Assert.Equal(point.grenade, arms.curGrenade.grenadeName);
         Assert.True(timer.fillAmount < 0.05f);
+    }
+
+    [Fact]
+    public void PowerUpsLastTheirTimeWithTheirEffectsAndComeBackAfterTheirTimeout()
+    {
+        Arena.Fight();
+        Player me = Arena.Me;
+        PlayerData data = me.PlayerData;
+        ObjectSpawnPoint[] points = { Object.FindObjectOfType<QuadDamage>(), Object.FindObjectOfType<Shield>(),
+            Object.FindObjectOfType<Invis>(), Object.FindObjectOfType<Boost>(), Object.FindObjectOfType<Fastshot>() };
+        Match.Shown.Clear();
+        foreach (ObjectSpawnPoint p in points)
+        {
+            me.transform.position = p.transform.position;
+            Host.Wait(0.1f);
+            Assert.False(p.obj.activeSelf);
+        }
+        me.transform.position = new Vector3(-12, 0, -14);
+        Host.Wait(4.5f); // one announcement a second
+        Assert.Equal(new[] { "QUAD DAMAGE", "SHIELD", "INVISIBILITY", "SPEED BOOST" }, Arena.Announced); // fast shot has none
+        Assert.True(data.HasQuadDamage && data.shield && data.Invis);
+        Assert.Equal(4, data.damage);
+        Assert.True(me.GetComponentInChildren<ShieldFX>().shield.activeSelf);
+        Assert.False(data.laser.enabled || data.shadow.enabled);
+        Assert.Equal("", me.GetComponentInChildren<PlayerNameCanvas>().GetComponent<Text>().text);
+        Assert.Equal(3, data.Speed); // one plus boostMult 2
+        Assert.Equal(2, data.firerate);
+        Assert.True(me.GetComponentInChildren<FastShotFX>().active);
+
+        Host.Wait(6f); // 10 s each
+        Assert.False(data.HasQuadDamage || data.shield || data.Invis);
+        Assert.Equal(1, data.damage);
+        Assert.Equal(1, data.Speed);
+        Assert.Equal(1, data.firerate);
+        Assert.True(data.laser.enabled && data.shadow.enabled);
+        Assert.All(points, p => Assert.False(p.obj.activeSelf));
+        Host.Wait(5f); // the points come back 15 s after their pick-up
+        Assert.All(points, p => Assert.True(p.obj.activeSelf));
+    }
+
+    [Fact]
+    public void TeleportsSendThePlayerAndBotsToTheirExit()
+    {
+        Arena.Fight(players: 2);
+        Transform a = GameObject.Find("TeleportA").transform, b = GameObject.Find("TeleportB").transform;
+        Arena.Me.transform.position = a.position - new Vector3(0, 0, 2);
+        Host.Command("press W");
+        Host.Wait(1f);
+        Host.Command("release W");
+        Assert.Equal(b.position.x, Arena.Me.transform.position.x, 0.1); // came out at the other end, walking on north
+        Assert.InRange(Arena.Me.transform.position.z, b.position.z, b.position.z + 10);
+
+        PlayerAI bot = Arena.Bots[0];
+        Arena.LineUp(new Vector3(-12, 0, -14)); // held still
+        Host.Wait(1f); // a teleport rests a second after use
+        bot.GetComponent<UnityEngine.AI.NavMeshAgent>().Warp(a.position);
+        Host.Wait(0.2f);
+        Assert.True((bot.transform.position - b.position).magnitude < 0.1f);
     }
 }
