@@ -294,4 +294,73 @@ public class CombatTests
         Host.Wait(0.2f);
         Assert.True((bot.transform.position - b.position).magnitude < 0.1f);
     }
+
+    [Fact]
+    public void ADeadPlayerSeesItsKillerAndTheRespawnCountdownThenRespawnsAtASpawnPoint()
+    {
+        Arena.Fight(players: 2);
+        Player me = Arena.Me;
+        PlayerAI bot = Arena.Bots[0];
+        Arena.LineUp(new Vector3(-12, 0, -14));
+        string[] Timer() => Match.Shown.Where(t => t.StartsWith("InfoTimer: ")).Select(t => t.Substring(11)).Distinct().ToArray();
+
+        Match.Shown.Clear();
+        me.SendApplyDamage(1000, bot.photonView.viewID, me.transform.position, Vector3.up, 0); // as a bot's bullet does
+        Host.Wait(0.1f);
+        Assert.False(me.isVisible);
+        Assert.Equal("YOU'VE BEEN KILLED BY " + bot.playerName + "!", Menu.Text("InfoMessage"));
+        Assert.Equal(1, me.DeathsCount);
+        Host.Click("RespawnButton"); // not yet
+        Host.Wait(5f);
+        Assert.Equal(new[] { "RESPAWN IN 5 SEC.", "RESPAWN IN 4 SEC.", "RESPAWN IN 3 SEC.", "RESPAWN IN 2 SEC.", "RESPAWN IN 1 SEC.", "RESPAWN IN 0 SEC.", "READY FOR RESPAWN!" }, Timer());
+        Assert.False(me.isVisible);
+        Host.Click("RespawnButton");
+        Host.Wait(1.2f);
+        Assert.True(me.isVisible);
+        Assert.Equal(100, me.health, 0.5);
+        Assert.Contains(Match.Mode.GetComponent<GamemodeDeathmatch>().spawnPoints, p => p.transform.position == me.transform.position);
+        Assert.True(Menu.Shown("ControlsPanel") && !Menu.Shown("InfoPanel"));
+
+        Helper.StartPremiumTime(1); // as a purchase in the shop does
+        Match.Shown.Clear();
+        me.SendApplyDamage(1000, bot.photonView.viewID, me.transform.position, Vector3.up, 0);
+        Host.Wait(1.1f);
+        Assert.Equal(new[] { "RESPAWN IN 1 SEC.", "RESPAWN IN 0 SEC.", "READY FOR RESPAWN!" }, Timer());
+    }
+
+    [Fact]
+    public void AnnouncementsQueueOneAtATimeWithTheirVoiceAndHintRowsVanishAfterTheirTime()
+    {
+        Arena.Fight(players: 2);
+        Player me = Arena.Me;
+        PlayerAI bot = Arena.Bots[0];
+        Arena.LineUp(new Vector3(-12, 0, -14));
+        Transform hints = GameObject.Find("HintPanel").transform;
+        void Pace() { System.Threading.Thread.Sleep(550); Host.Wait(0.05f); } // the panel reveals a row each half second of the wall clock
+        Pace();
+        Pace();
+        Host.Wait(3.1f); // the two "connected" rows show for 3 s
+        Assert.Equal(0, hints.childCount);
+
+        AkSoundEngine.Reset();
+        me.transform.position = Object.FindObjectOfType<QuadDamage>().transform.position;
+        Host.Wait(0.1f);
+        me.transform.position = Object.FindObjectOfType<Shield>().transform.position;
+        Host.Wait(0.1f);
+        Assert.Equal("QUAD DAMAGE", Menu.Text("Announce"));
+        Assert.Contains("quadDamageAnn", AkSoundEngine.PostedEventNames());
+        Assert.DoesNotContain("shieldAnn", AkSoundEngine.PostedEventNames()); // waits its turn
+        Host.Wait(1.2f);
+        Assert.Equal("SHIELD", Menu.Text("Announce"));
+        Assert.Contains("shieldAnn", AkSoundEngine.PostedEventNames());
+
+        bot.SendApplyDamage(1000, me.photonView.viewID, bot.transform.position, Vector3.up, 0);
+        Pace();
+        Assert.Equal("<B>" + me.playerName + "</B><COLOR=RED>  KILL  </COLOR><B>" + bot.playerName + "</B>  <COLOR=YELLOW>USING  PLASMAGUN</COLOR>",
+            hints.GetChild(0).GetComponentInChildren<Text>().text);
+        Host.Wait(1.9f);
+        Assert.Equal(1, hints.childCount);
+        Host.Wait(0.2f); // a kill row shows for 2 s
+        Assert.Equal(0, hints.childCount);
+    }
 }
