@@ -42,7 +42,7 @@ namespace UnityEngine
             pendingDestroys = new List<(Object, float)>(); deferred = null; deferDepth = 0; buildingPrefabs = 0;
             fixedAccumulator = 0;
             Time.Reset(); Input.Reset(); SceneManager.Reset(); Resources.Reset(); PlayerPrefs.Reset();
-            Physics.Reset(); Application.Reset(); Debug.isDebugBuild = false;
+            Physics.Reset(); Application.Reset(); Debug.isDebugBuild = false; UnityEngine.Random.InitState(12345);
         }
 
         /// <summary>Runs the given action with prefab building on: objects made inside get no messages.</summary>
