@@ -301,6 +301,10 @@ public static partial class Scenes
         info.leaveButton.onClick.AddListener(info.leaveButton.gameObject.AddComponent<LeaveButton>().OnClick);
         info.resultsPanel = Obj("ResultsPanel", info.transform, false);
         Scoreboards(info.resultsPanel.transform, "Results");
+        // The round's final screen: leave, or play the map again.
+        Btn("FinalLeaveButton", info.resultsPanel.transform, info.resultsPanel.AddComponent<FinalScreen>().LeaveRoom);
+        Button restart = Btn("RestartButton", info.resultsPanel.transform, null);
+        restart.onClick.AddListener(restart.gameObject.AddComponent<RestartButton>().OnClick);
 
         Awoken<HintPanel>("HintPanel", h => h.HintPrefab = prefabs["HintItem"], canvas);
         LogoInGame logo = Add<LogoInGame>("LogoInGame", canvas);

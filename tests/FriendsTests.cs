@@ -42,5 +42,7 @@ public class FriendsTests
         Assert.Equal(8, room.MaxPlayers);
         Assert.Equal(GlobalData.Gamemode.TEAM_DEATHMATCH_, room.CustomProperties["GAMEMODE"]);
         Assert.Equal(true, room.CustomProperties["WITHOUT_AI"]);
+        Host.Wait(0.1f);
+        Assert.Equal(GlobalData.Gamemode.TEAM_DEATHMATCH_, GamemodeManager.CurrentGamemode.GetGamemodeType());
     }
 }
