@@ -35,6 +35,7 @@ public static partial class Scenes
             int size = 40 + 10 * i;
             scenes[MapNames[i]] = () => BuildMap(size);
         }
+        scenes[PickupStudio] = BuildPickupStudio;
     }
 
     /// <summary>A square arena of the given size, centred on the origin.</summary>
@@ -133,13 +134,11 @@ public static partial class Scenes
             FlagSpawnPoint fsp = fb.AddComponent<FlagSpawnPoint>();
             fsp.team = team;
             fsp.flagPrefab = prefabs[FlagPrefab];
-            BoxCollider box = fb.AddComponent<BoxCollider>();
-            box.isTrigger = true;
-            box.size = new Vector3(2, 3, 2);
             GameObject flag = UnityEngine.Object.Instantiate(prefabs[FlagPrefab], fb.transform.position, Quaternion.identity);
             flag.name = "Flag" + team;
             fsp.flag = flag.GetComponent<Flag>();
         }
+        Props(h);
     }
 
     /// <summary>A component whose Awake reads its fields: added on an inactive object, set, then woken.</summary>
@@ -254,6 +253,7 @@ public static partial class Scenes
             ex.mat = new Material((Shader)null);
             ex.explosions = Effects(name, ex.transform, 8);
         }
+        PropPools(master.transform);
         master.SetActive(true);
     }
 
