@@ -206,7 +206,7 @@ public class MapsTests
         Assert.True(Match.Players.Sum(p => p.DeathsCount) > 0); // they shoot and kill
         Assert.Contains(bots, b => b.GetComponent<Animator>().values.ContainsKey("ThrowGrenade"));
 
-        PlayerAI bot = bots.First(b => b.isVisible);
+        PlayerAI bot = bots.First(b => b.isVisible && !b.PlayerData.shield); // a shield would stop the shot
         bot.SendApplyDamage(1000, Player.LocalPlayer.photonView.viewID, bot.transform.position, Vector3.up, 0);
         Host.Wait(4.9f);
         Assert.False(bot.isVisible);
