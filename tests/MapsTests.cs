@@ -154,7 +154,7 @@ public class MapsTests
         Match.Load("CaptureTheFlagOffline");
         PhotonNetwork.room.MaxPlayers = 2; // the player and one bot, on the other team
         Match.Fight();
-        Host.Wait(3f);
+        Host.Wait(1f); // teams are given; the bot's agent (and so its aim) starts two seconds after it is made
         Player me = Player.LocalPlayer, bot = Match.Players.Single(p => p is PlayerAI);
         bot.GetComponent<UnityEngine.AI.NavMeshAgent>().enabled = false; // the bot stands still and does not shoot
         bot.GetComponent<PlayerAIMovement>().enabled = false;
