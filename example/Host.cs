@@ -1,6 +1,7 @@
 // The host: does Unity's part for the game. Starts the engine stand-in on the boot scene, runs frames,
 // turns command lines into taps, keys, typing and waits, and prints what the screen shows.
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using UnityEngine;
@@ -18,15 +19,32 @@ public static class Host
     {
         Engine.Reset();
         PhotonServer.Reset();
+        CrossPlatformInputManager.Reset();
         PlayerPrefs.Load(prefsPath);
-        Text.textChanged -= PrintText;
-        Text.textChanged += PrintText;
+        Text.textChanged -= TextChanged;
+        Text.textChanged += TextChanged;
+        Engine.FrameEnded -= PrintTexts;
+        Engine.FrameEnded += PrintTexts;
+        changedTexts.Clear();
         Scenes.Register();
         SceneManager.LoadScene(Scenes.Boot);
         Engine.Step(FrameTime);
     }
 
-    static void PrintText(Text t) => Debug.Log(t.name + ": " + t.text);
+    static readonly List<Text> changedTexts = new List<Text>();
+
+    static void TextChanged(Text t)
+    {
+        if (!changedTexts.Contains(t)) changedTexts.Add(t);
+    }
+
+    /// <summary>At the end of each frame, the texts changed in it, as the frame shows them.</summary>
+    static void PrintTexts()
+    {
+        foreach (Text t in changedTexts)
+            if (t) Debug.Log(t.name + ": " + t.text);
+        changedTexts.Clear();
+    }
 
     /// <summary>Runs frames for the given seconds of game time.</summary>
     public static void Wait(float seconds) => Engine.Run(seconds, FrameTime);
@@ -52,6 +70,9 @@ public static class Host
                 Input.SetKey((KeyCode)Enum.Parse(typeof(KeyCode), p[1], true), p[0] == "press");
                 Engine.Step(FrameTime);
                 return true;
+            case "slide":
+                Slide(p[1], Float(p[2]));
+                return true;
             case "axis":
                 CrossPlatformInputManager.SetAxis(p[1], Float(p[2]));
                 return true;
@@ -62,9 +83,63 @@ public static class Host
             case "drag":
                 Drag(p[1], new Vector2(Float(p[2]), Float(p[3])), new Vector2(Float(p[4]), Float(p[5])));
                 return true;
+            case "tap":
+                Input.mousePosition = new Vector3(Float(p[1]), Float(p[2]), 0);
+                Input.SetKey(KeyCode.Mouse0, true);
+                Engine.Step(FrameTime);
+                Input.SetKey(KeyCode.Mouse0, false);
+                Engine.Step(FrameTime);
+                return true;
+            case "show":
+                Show(p[1]);
+                return true;
+            case "room":
+                Room(p[1], p.Length < 3 || p[2] != "closed");
+                return true;
             default:
                 return false;
         }
+    }
+
+    /// <summary>
+    /// A room of that name on the in-process server, as if another player had made it and were playing the first
+    /// map's deathmatch there ("curScn" is where PUN keeps the master's scene for automaticallySyncScene).
+    /// </summary>
+    public static void Room(string name, bool open)
+    {
+        PhotonServer.AddRoom(name, new ExitGames.Client.Photon.Hashtable { { "GAMEMODE", 0 }, { "curScn", Scenes.MapNames[0] } }, open, 8);
+        Engine.Step(FrameTime);
+    }
+
+    /// <summary>The material values and shader globals the effects set (rendering is not rebuilt, so they are shown as values).</summary>
+    static readonly string[] MaterialValues = { "_Color", "_Mod", "_offSet", "_Displace", "_ColorMult", "_VignetteColor" };
+
+    /// <summary>
+    /// Prints what an object shows: its place, turn, scale and material values, its children that are active (a pool's
+    /// items); or, for a name starting with '_', the shader global of that name.
+    /// </summary>
+    public static void Show(string name)
+    {
+        if (name.StartsWith("_"))
+        {
+            object v = Shader.GetGlobal(name);
+            Debug.Log("[show] " + name + " = " + (v is Array a ? string.Join(", ", a.Cast<object>().Take(4)) + ", ..." : v ?? "(unset)"));
+            return;
+        }
+        GameObject go = Find(name);
+        if (!go) return;
+        Transform t = go.transform;
+        string line = "[show] " + name + " at " + t.position + " turned " + t.eulerAngles + " scale " + t.localScale;
+        Material m = go.GetComponent<Renderer>()?.sharedMaterial;
+        if (m != null)
+        {
+            foreach (string key in MaterialValues.Where(m.HasProperty))
+                line += " " + key + "=" + (key == "_Mod" || key == "_offSet" || key == "_Displace" || key == "_ColorMult" ? m.GetFloat(key).ToString("0.###", CultureInfo.InvariantCulture) : m.GetColor(key).ToString());
+            if (m.HasProperty("_MainTex_Offset")) line += " offset=" + m.mainTextureOffset;
+        }
+        string[] active = t.Cast<Transform>().Where(c => c.gameObject.activeSelf).Select(c => c.name).ToArray();
+        if (active.Length > 0) line += " children on: " + string.Join(" ", active);
+        Debug.Log(line);
     }
 
     static float Float(string s) => float.Parse(s, CultureInfo.InvariantCulture);
@@ -94,6 +169,16 @@ public static class Host
         GameObject go = Find(name);
         if (!go) return;
         go.GetComponent<InputField>()?.Type(text);
+        Engine.Step(FrameTime);
+    }
+
+    /// <summary>Moves the slider of that name to the value.</summary>
+    public static void Slide(string name, float value)
+    {
+        GameObject go = Find(name);
+        if (!go) return;
+        Slider slider = go.GetComponent<Slider>();
+        if (slider) slider.value = value;
         Engine.Step(FrameTime);
     }
 

@@ -27,6 +27,7 @@ public static partial class Scenes
         Register(BuildPlayer(PlayerPrefab, false));
         Register(BuildPlayer(BotPrefab, true));
         Register(BuildFlag());
+        PropPrefabs();
 
         // Pool items (inactive until the pool spawns one): the bullet of each weapon, grenades, the effects spawned.
         Register(BuildBullet("PlasmaBullet"));
@@ -46,9 +47,10 @@ public static partial class Scenes
     }
 
     /// <summary>The human player (PlayerHuman and its movement, controls, weapons, appearance) or the bot.</summary>
-    static GameObject BuildPlayer(string name, bool bot)
+    static GameObject BuildPlayer(string name, bool bot, bool dummy = false)
     {
         GameObject go = Obj(name);
+        if (!bot) go.tag = "Player";
         PhotonView view = go.AddComponent<PhotonView>();
         view.synchronization = ViewSynchronization.UnreliableOnChange;
         go.AddComponent<CharacterController>();
@@ -63,10 +65,11 @@ public static partial class Scenes
         PlayerAppearance appearance;
         if (bot)
         {
-            player = go.AddComponent<PlayerAI>();
-            player.level = -1; // no level yet: the first respawn asks the mode for one (PlayerAI.SendRespawn)
-            go.AddComponent<PlayerAIMovement>();
-            weapons = go.AddComponent<PlayerAIWeapons>();
+            // The training room's dummy is a bot of its own kind.
+            player = dummy ? go.AddComponent<PlayerDummy>() : (Player)go.AddComponent<PlayerAI>();
+            if (!dummy) player.level = -1; // no level yet: the first respawn asks the mode for one (PlayerAI.SendRespawn)
+            if (dummy) go.AddComponent<PlayerDummyMovement>(); else go.AddComponent<PlayerAIMovement>();
+            weapons = dummy ? go.AddComponent<PlayerDummyWeapons>() : go.AddComponent<PlayerAIWeapons>();
             appearance = go.AddComponent<PlayerAIAppearance>();
             NavMeshAgent agent = go.AddComponent<NavMeshAgent>();
             agent.enabled = false;
@@ -122,6 +125,7 @@ public static partial class Scenes
             gr.AddComponent<Grenade>().grenadeName = g;
             gr.AddComponent<TrailRenderer>();
         }
+        PlayerEffects(go);
         return go;
     }
 
@@ -156,6 +160,14 @@ public static partial class Scenes
         Grenade g = kind == Grenades.SPIKE ? go.AddComponent<SpikeGrenade>() : go.AddComponent<Grenade>();
         g.grenadeName = kind;
         g.go = Add<MeshRenderer>("GrenadeBody", go.transform).gameObject;
+        // The thrown grenade's own tuning (the pool item is not given the player's settings).
+        g.lifetime = 3;
+        g.startSpeed = new Vector2(12, 6);
+        g.accel = new Vector2(0, -20);
+        g.damage = 30;
+        g.expRadius = 6;
+        g.explosionName = kind == Grenades.FLASH ? "FlashExplosion" : kind + "Explosion";
+        g.grenadeColor = Color.white;
         go.AddComponent<TrailRenderer>();
         if (g is SpikeGrenade sg) sg.spikes = new Transform[0];
         return go;
