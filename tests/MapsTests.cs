@@ -123,7 +123,7 @@ public class MapsTests
     public void DeathmatchGivesBotsThePlayersLevelAndTheLeaderByFragsThenDeathsWins()
     {
         Match.Load("DeathmatchOffline");
-        CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.SetFloat("PLAYER_EXP", 3000); // level 5 (needs 2500)
+        CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.SetFloat("PLAYER_EXP", 700); // level 5 (needs 600; 6 needs 840)
         Match.Mode.totalRoundTime = 15;
         Match.Fight();
         var dm = (GamemodeDeathmatch)Match.Mode;
