@@ -265,7 +265,7 @@ public static partial class Scenes
         start.type = GlobalData.UIPanel.START_PANEL;
         start.timerText = Txt("StartTimer", start.transform);
 
-        // Controls: the move and aim sticks, the grenade button and timer, the round clock and scores.
+        // Controls: the move and aim sticks, the grenade button and timer, the scoreboard button.
         UIPanelBase controls = Add<UIPanelBase>("ControlsPanel", canvas, false);
         controls.type = GlobalData.UIPanel.CONTROLS_PANEL;
         IOStick move = Add<IOStick>("MoveStick", controls.transform);
@@ -280,9 +280,11 @@ public static partial class Scenes
         grenade.gameObject.AddComponent<Image>();
         GrenadeTimer timer = Add<Image>("GrenadeTimer", grenade.transform).gameObject.AddComponent<GrenadeTimer>();
         timer.baseImg = grenade.GetComponent<Image>();
-        Txt("RoundTime", controls.transform, "--:--").gameObject.AddComponent<TimeCounter>();
-        Txt("LeaderScore", controls.transform).gameObject.AddComponent<PlayerScorePanel>().scoreType = PlayerScorePanel.ScoreType.LEADER;
-        Txt("MyScore", controls.transform).gameObject.AddComponent<PlayerScorePanel>().scoreType = PlayerScorePanel.ScoreType.PLAYER;
+        // The round clock and the scores stay on screen whatever panel shows.
+        Transform hud = Obj("Hud", canvas).transform;
+        Txt("RoundTime", hud, "--:--").gameObject.AddComponent<TimeCounter>();
+        Txt("LeaderScore", hud).gameObject.AddComponent<PlayerScorePanel>().scoreType = PlayerScorePanel.ScoreType.LEADER;
+        Txt("MyScore", hud).gameObject.AddComponent<PlayerScorePanel>().scoreType = PlayerScorePanel.ScoreType.PLAYER;
         Btn("ShowStatsButton", controls.transform, () => UIMaster.instance.ShowPanel(GlobalData.UIPanel.STATS_PANEL));
 
         // Statistics: the scoreboard of the mode played.

@@ -92,7 +92,7 @@ public class MapsTests
     public void ARoundPlaysFromTheSpawnToItsEndWithTheClockAndItsAnnouncements()
     {
         Match.Load("DeathmatchOffline");
-        PhotonNetwork.room.MaxPlayers = 1; // no bots: nobody kills the player, whose controls show the clock
+        PhotonNetwork.room.MaxPlayers = 1; // no bots, for speed
         Match.Mode.totalRoundTime = 62;
         Assert.Equal(GamemodeBase.GameStates.SPAWN, Match.Mode.state);
         Match.Fight();
