@@ -92,7 +92,7 @@ public class MapsTests
     public void ARoundPlaysFromTheSpawnToItsEndWithTheClockAndItsAnnouncements()
     {
         Match.Load("DeathmatchOffline");
-        PhotonNetwork.room.MaxPlayers = 1; // no bots: nobody kills the player, whose controls show the clock
+        PhotonNetwork.room.MaxPlayers = 1; // no bots, for speed
         Match.Mode.totalRoundTime = 62;
         Assert.Equal(GamemodeBase.GameStates.SPAWN, Match.Mode.state);
         Match.Fight();
@@ -154,7 +154,7 @@ public class MapsTests
         Match.Load("CaptureTheFlagOffline");
         PhotonNetwork.room.MaxPlayers = 2; // the player and one bot, on the other team
         Match.Fight();
-        Host.Wait(3f);
+        Host.Wait(1f); // teams are given; the bot's agent (and so its aim) starts two seconds after it is made
         Player me = Player.LocalPlayer, bot = Match.Players.Single(p => p is PlayerAI);
         bot.GetComponent<UnityEngine.AI.NavMeshAgent>().enabled = false; // the bot stands still and does not shoot
         bot.GetComponent<PlayerAIMovement>().enabled = false;
@@ -206,7 +206,7 @@ public class MapsTests
         Assert.True(Match.Players.Sum(p => p.DeathsCount) > 0); // they shoot and kill
         Assert.Contains(bots, b => b.GetComponent<Animator>().values.ContainsKey("ThrowGrenade"));
 
-        PlayerAI bot = bots.First(b => b.health > 0 && b.isVisible && !b.PlayerData.shield);
+        PlayerAI bot = bots.First(b => b.isVisible && !b.PlayerData.shield); // a shield would stop the shot
         bot.SendApplyDamage(1000, Player.LocalPlayer.photonView.viewID, bot.transform.position, Vector3.up, 0);
         Host.Wait(4.9f);
         Assert.False(bot.isVisible);
