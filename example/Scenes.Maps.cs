@@ -301,6 +301,7 @@ public static partial class Scenes
         info.leaveButton.onClick.AddListener(info.leaveButton.gameObject.AddComponent<LeaveButton>().OnClick);
         info.resultsPanel = Obj("ResultsPanel", info.transform, false);
         Scoreboards(info.resultsPanel.transform, "Results");
+        RoundExp(info.resultsPanel.transform);
 
         Awoken<HintPanel>("HintPanel", h => h.HintPrefab = prefabs["HintItem"], canvas);
         LogoInGame logo = Add<LogoInGame>("LogoInGame", canvas);

@@ -163,7 +163,7 @@ public abstract class GamemodeBase : Photon.PunBehaviour
 
     public virtual bool LocalPlayerIsWin()
     {
-        if (leader == Player.LocalPlayer)
+        if (GetLeader() == Player.LocalPlayer)
         {
             return true;
         }
