@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using CodeStage.AntiCheat.ObscuredTypes;
 using UnityEngine;
 using UnityEngine.UI;
@@ -108,5 +109,30 @@ public class PremiumPanelTests
         System.Threading.Thread.Sleep(TimeSpan.FromSeconds(now + 4.1 - TimeSpan.FromTicks(DateTime.Now.Ticks).TotalSeconds));
         Host.Wait(0.1f);
         Assert.Equal("EXPIRED", Menu.Text("PremiumTime"));
+    }
+}
+
+public class LooksInMatchTests
+{
+    [Fact]
+    public void TheChosenHeadBodyAndNameShowOnThePlayerInAMatch()
+    {
+        Menu.Open();
+        ObscuredPrefs.SetBool("HEAD2", true); // as bought
+        Host.Command("type NameField Zed");
+        Host.Click("CustomizeButton");
+        Host.Wait(1f);
+        Host.Click("PrevHeadButton");
+        Host.Click("CustomizeBackButton");
+        Host.Wait(1f);
+        Host.Click("PlayButton");
+        Host.Wait(1f);
+        Host.Click("DeathmatchOffline");
+        Match.Fight();
+
+        Player me = Player.LocalPlayer;
+        Assert.Equal("ZED", me.playerName);
+        Assert.Equal(new[] { false, false, true }, me.PlayerAppearance.heads.Select(h => h.activeSelf));
+        Assert.Equal(new[] { true, false, false }, me.PlayerAppearance.bodies.Select(b => b.activeSelf));
     }
 }
