@@ -307,6 +307,7 @@ public static partial class Scenes
         Btn("FinalLeaveButton", info.resultsPanel.transform, info.resultsPanel.AddComponent<FinalScreen>().LeaveRoom);
         Button restart = Btn("RestartButton", info.resultsPanel.transform, null);
         restart.onClick.AddListener(restart.gameObject.AddComponent<RestartButton>().OnClick);
+        RoundExp(info.resultsPanel.transform);
 
         Awoken<HintPanel>("HintPanel", h => h.HintPrefab = prefabs["HintItem"], canvas);
         LogoInGame logo = Add<LogoInGame>("LogoInGame", canvas);
