@@ -24,6 +24,32 @@ static class Arena
         Match.Fight();
     }
 
+    public static PlayerAI[] Bots => Match.Players.OfType<PlayerAI>().ToArray();
+
+    /// <summary>Stands the player at a point facing +x, with the bots (held still and silent) in a row ahead of it.</summary>
+    public static void LineUp(Vector3 at, float gap = 3f)
+    {
+        Me.transform.position = at;
+        Me.transform.rotation = Quaternion.Euler(0, 90, 0);
+        int i = 0;
+        foreach (PlayerAI bot in Bots)
+        {
+            bot.GetComponent<PlayerAIMovement>().enabled = bot.PlayerWeapons.enabled = false;
+            var agent = bot.GetComponent<UnityEngine.AI.NavMeshAgent>();
+            agent.isStopped = true;
+            agent.Warp(at + new Vector3(gap * ++i, 0, 0));
+        }
+    }
+
+    /// <summary>Taps the aim stick (one shot) and lets the bullet fly.</summary>
+    public static void Shoot(float wait = 0.5f)
+    {
+        Host.Click("AimStick");
+        Host.Wait(wait);
+    }
+
+    public static string[] Announced => Match.Shown.Where(s => s.StartsWith("Announce: ")).Select(s => s.Substring(10)).ToArray();
+
     public static int Stat(Weapons w, WeaponStatData.WeaponEvents e) => (int)SavingData.PlayerStatData.GetWeaponStatData(w, e);
 }
 
@@ -39,11 +65,11 @@ public class CombatTests
         Assert.Equal(RanksMaster.instance.PlayerLevel, me.level);
         Assert.Equal("NEO", me.GetComponentInChildren<PlayerNameCanvas>().GetComponent<Text>().text);
 
-        Vector3 start = me.transform.position;
+        Vector3 start = me.transform.position = new Vector3(-12, 0, 0);
         Host.Command("press W");
-        Host.Wait(1f);
+        Host.Wait(3f);
         Host.Command("release W");
-        Assert.InRange(me.transform.position.z, start.z + 3, 19.5f); // stopped by the north wall
+        Assert.InRange(me.transform.position.z, start.z + 3, GameObject.Find("WallNorth").transform.position.z - 0.5f); // stopped by the wall
         Host.Command("drag MoveStick 0 0 100 0"); // right while dragged
         Assert.True(me.transform.position.x - start.x > 0.5f);
         Host.Wait(1f);
@@ -65,5 +91,106 @@ public class CombatTests
         me.health = 50;
         Host.Wait(10f);
         Assert.InRange(me.health, 50.9f, 51.1f);
+    }
+
+    [Fact]
+    public void HitsHurtUnlessShieldedOrTeammatesAndKillsCountWithFeedFirstBloodAndDoubleKill()
+    {
+        Arena.Fight("Neo", players: 3);
+        Player me = Arena.Me;
+        PlayerAI near = Arena.Bots[0], far = Arena.Bots[1];
+        Arena.LineUp(new Vector3(-12, 0, -14));
+
+        me.team = near.team = GlobalData.Team.TEAM1; // teammates: no friendly fire
+        Arena.Shoot();
+        Assert.Equal(100, near.health, 0.1);
+        me.team = near.team = GlobalData.Team.NONE;
+        near.PlayerData.SendSwitchShield(true, 5);
+        Arena.Shoot();
+        Assert.Equal(100, near.health, 0.1);
+        near.PlayerData.SendSwitchShield(false, 0);
+        Arena.Shoot();
+        Assert.Equal(80, near.health, 0.1);
+        Assert.Equal(1, Arena.Stat(Weapons.PLASMAGUN, WeaponStatData.WeaponEvents.HIT));
+
+        near.health = far.health = 10;
+        Arena.Shoot();
+        Arena.Shoot(2f);
+        Assert.False(near.isVisible || far.isVisible);
+        Assert.Equal(2, me.FragsCount);
+        Assert.Equal(1, near.DeathsCount);
+        Assert.Equal(2, Arena.Stat(Weapons.PLASMAGUN, WeaponStatData.WeaponEvents.FRAG));
+        Assert.Contains("HintText: <B>NEO</B><COLOR=RED>  KILL  </COLOR><B>" + far.playerName + "</B>  <COLOR=YELLOW>USING  PLASMAGUN</COLOR>", Match.Shown);
+        Assert.Equal(new[] { "NEO drew first blood", "DOUBLE KILL" }, Arena.Announced.Skip(5));
+        Assert.Equal("2", Menu.Text("MyScore"));
+
+        while (me.FragsCount < 5) // the bots come back in 5 to 8 s
+        {
+            Host.Wait(1f);
+            if (!Arena.Bots.Any(b => b.isVisible)) continue;
+            Arena.LineUp(new Vector3(-12, 0, -14));
+            foreach (PlayerAI bot in Arena.Bots) bot.health = 10;
+            Arena.Shoot();
+        }
+        Assert.Contains("NEO is on killing spree", Arena.Announced);
+    }
+
+    [Fact]
+    public void WeaponsArePickedUpSwitchedByArrowsAndEachFiresItsOwnWay()
+    {
+        Arena.Fight(players: 3);
+        Player me = Arena.Me;
+        PlayerWeapons arms = me.PlayerWeapons;
+        PlayerAI near = Arena.Bots[0], far = Arena.Bots[1];
+        var point = Object.FindObjectOfType<WeaponSpawnPoint>();
+        me.transform.position = point.transform.position;
+        Host.Wait(0.1f);
+        Assert.Equal(Weapons.ROCKET_LAUNCHER, arms.curWeapon.weaponName);
+        Assert.False(point.obj.activeSelf);
+
+        Weapons Switch(string key)
+        {
+            Host.Command("press " + key);
+            Host.Command("release " + key);
+            return arms.curWeapon.weaponName;
+        }
+        Assert.Equal(new[] { Weapons.PLASMAGUN, Weapons.FLAMETHROWER }, new[] { Switch("DownArrow"), Switch("DownArrow") });
+        Assert.Equal(new[] { Weapons.ROCKET_LAUNCHER, Weapons.RAILGUN, Weapons.SUPER_SHOTGUN, Weapons.HOMING_LAUNCHER, Weapons.PLASMA_MACHINEGUN, Weapons.FLAMETHROWER },
+            Enumerable.Range(0, 6).Select(i => Switch("UpArrow"))); // from the last forward: the first after the plasma gun
+        Assert.True(arms.weaponsDict[Weapons.FLAMETHROWER].gameObject.activeSelf);
+
+        void Fire(Weapons w, float hold = 0, float gap = 3)
+        {
+            Arena.LineUp(new Vector3(-12, 0, -14), gap);
+            near.health = far.health = me.health = 100;
+            arms.ChangeWeapon(w);
+            Host.Wait(0.5f);
+            if (hold == 0) Host.Click("AimStick");
+            else { Host.Command("axis PressTime 1"); Host.Wait(hold); Host.Command("axis PressTime 0"); }
+        }
+        Fire(Weapons.SUPER_SHOTGUN);
+        Host.Wait(0.5f);
+        Assert.Equal(70, 100 - near.health, 0.5); // 7 pellets of 10
+        Fire(Weapons.RAILGUN);
+        Assert.Equal(2, Object.FindObjectsOfType<Rail>().Length); // a beam and its ricochet
+        Assert.Equal(70, 100 - near.health, 0.5);
+        Fire(Weapons.FLAMETHROWER, 0.5f);
+        Assert.InRange(100 - near.health, 20, 60);
+        int shots = Arena.Stat(Weapons.PLASMA_MACHINEGUN, WeaponStatData.WeaponEvents.SHOT);
+        Fire(Weapons.PLASMA_MACHINEGUN, 0.5f);
+        Assert.InRange(Arena.Stat(Weapons.PLASMA_MACHINEGUN, WeaponStatData.WeaponEvents.SHOT) - shots, 5, 6); // 600 a minute
+
+        Fire(Weapons.ROCKET_LAUNCHER, gap: 2);
+        far.GetComponent<UnityEngine.AI.NavMeshAgent>().Warp(new Vector3(-10, 0, -12.5f)); // beside the near bot
+        Host.Wait(1f);
+        Assert.Equal(50, 100 - near.health, 0.5); // the splash hurts both bots, and the shooter by a third
+        Assert.Equal(50, 100 - far.health, 0.5);
+        Assert.Equal(15, 100 - me.health, 0.5);
+
+        Fire(Weapons.HOMING_LAUNCHER);
+        far.GetComponent<UnityEngine.AI.NavMeshAgent>().Warp(new Vector3(-6, 0, -12)); // off the line: the rockets turn to it
+        near.GetComponent<UnityEngine.AI.NavMeshAgent>().Warp(new Vector3(-6, 0, 12));
+        Host.Wait(1f);
+        Assert.False(far.isVisible); // three rockets of 40
     }
 }
