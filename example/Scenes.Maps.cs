@@ -1,4 +1,4 @@
-// The map scenes (Scenes.MapNames), each serving deathmatch, capture the flag and team deathmatch: the mode
+// The map scenes (Scenes.MapNames), two for each mode: the mode
 // components, the spawner, bots, pools, announcements, the in-match UI (start countdown, controls and sticks,
 // scoreboards, the info/respawn panel, hints), spawn points, flag bases, pick-up points, a teleport pair and a
 // floor with walls. Prefabs are in Scenes.Prefabs.cs.
@@ -32,14 +32,15 @@ public static partial class Scenes
     {
         for (int i = 0; i < MapNames.Length; i++)
         {
-            int size = 40 + 10 * i;
-            scenes[MapNames[i]] = () => BuildMap(size);
+            int size = 40 + 10 * (i % 2);
+            Mode mode = MapMode(MapNames[i]);
+            scenes[MapNames[i]] = () => BuildMap(size, mode);
         }
         scenes[PickupStudio] = BuildPickupStudio;
     }
 
     /// <summary>A square arena of the given size, centred on the origin.</summary>
-    static void BuildMap(int size)
+    static void BuildMap(int size, Mode mode)
     {
         float h = size / 2f;
         Camera cam = MainCamera();
@@ -67,11 +68,12 @@ public static partial class Scenes
         SpawnPoint[] red = Enumerable.Range(0, 4).Select(i => Spawn("SpawnRed" + i, spawns, new Vector3(-9 + 6 * i, 0, -h + 3))).ToArray();
         SpawnPoint[] green = Enumerable.Range(0, 4).Select(i => Spawn("SpawnGreen" + i, spawns, new Vector3(-9 + 6 * i, 0, h - 3), 180)).ToArray();
 
-        // The modes: offline the room's values do not reach the manager, so deathmatch is the inspector's choice;
-        // online GAMEMODE and SCORES_TO_WIN come from the room.
+        // The modes: offline the room's values do not reach the manager, so the scene's mode is the inspector's
+        // choice; online GAMEMODE and SCORES_TO_WIN come from the room.
         GameObject manager = Obj("GamemodeManager");
         manager.AddComponent<PhotonView>();
         GamemodeManager gm = manager.AddComponent<GamemodeManager>();
+        gm.selectedGamemode = mode;
         gm.maxScoreCount = 10;
         gm.maxPlayersCount = 6;
         manager.AddComponent<GamemodeDeathmatch>().spawnPoints = free;

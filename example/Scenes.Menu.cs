@@ -26,7 +26,7 @@ public static partial class Scenes
         menuCam.customTransform = Obj("CustomView").transform;
         menuCam.customTransform.position = new Vector3(2, 0, 5);
         Add<MenuMaster>("MenuMaster");
-        Add<MapsMaster>("MapsMaster").maps = MapNames.Select(n => new MapSettings { sceneName = n, gamemodes = MenuModes.ToList() }).ToList();
+        Add<MapsMaster>("MapsMaster").maps = MapNames.Select(n => new MapSettings { sceneName = n, gamemodes = new List<Mode> { MapMode(n) } }).ToList();
         Add<ConnectionTester>("ConnectionTester").serverIpAddress = "127.0.0.1";
         Add<LogoRemoover>("LogoRemoover").menu = true;
         Add<AdTest>("AdTest");

@@ -13,8 +13,12 @@ using UnityEngine.UI;
 public static partial class Scenes
 {
     public const string Boot = "boot";
-    /// <summary>The map scenes; each serves deathmatch, capture the flag and team deathmatch.</summary>
-    public static readonly string[] MapNames = { "arena1", "arena2" };
+    /// <summary>The map scenes, two for each mode; a scene's mode is set in its GamemodeManager (the room's
+    /// GAMEMODE reaches it only online).</summary>
+    public static readonly string[] MapNames = { "arena1", "arena2", "arena1CTF", "arena2CTF", "arena1TDM", "arena2TDM" };
+
+    static GlobalData.Gamemode MapMode(string scene) =>
+        scene.EndsWith("CTF") ? GlobalData.Gamemode.CAPTURE_THE_FLAG_ : scene.EndsWith("TDM") ? GlobalData.Gamemode.TEAM_DEATHMATCH_ : GlobalData.Gamemode.DEATHMATCH_;
 
     static readonly Dictionary<string, Action> builders = new Dictionary<string, Action>();
 

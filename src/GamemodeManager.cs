@@ -43,9 +43,8 @@ public class GamemodeManager : Photon.PunBehaviour
 
     private void FindCurrentMapMode()
     {
-        // Offline without a GAMEMODE room (the training room), the inspector values for mode, score limit and
-        // player cap are kept.
-        if (!PhotonNetwork.offlineMode || (PhotonNetwork.inRoom && PhotonNetwork.room.CustomProperties.ContainsKey("GAMEMODE")))
+        // Offline, the inspector values for mode, score limit and player cap are kept.
+        if (!PhotonNetwork.offlineMode)
         {
             // The room property must hold a boxed int or Gamemode value, or the unboxing cast
             // throws.
