@@ -1,4 +1,4 @@
-// The map scenes (Scenes.MapNames), each serving deathmatch, capture the flag and team deathmatch: the mode
+// The map scenes (Scenes.MapNames), two for each mode: the mode
 // components, the spawner, bots, pools, announcements, the in-match UI (start countdown, controls and sticks,
 // scoreboards, the info/respawn panel, hints), spawn points, flag bases, pick-up points, a teleport pair and a
 // floor with walls. Prefabs are in Scenes.Prefabs.cs.
@@ -32,14 +32,15 @@ public static partial class Scenes
     {
         for (int i = 0; i < MapNames.Length; i++)
         {
-            int size = 40 + 10 * i;
-            scenes[MapNames[i]] = () => BuildMap(size);
+            int size = 40 + 10 * (i % 2);
+            Mode mode = MapMode(MapNames[i]);
+            scenes[MapNames[i]] = () => BuildMap(size, mode);
         }
         scenes[PickupStudio] = BuildPickupStudio;
     }
 
     /// <summary>A square arena of the given size, centred on the origin.</summary>
-    static void BuildMap(int size)
+    static void BuildMap(int size, Mode mode)
     {
         float h = size / 2f;
         Camera cam = MainCamera();
@@ -67,11 +68,12 @@ public static partial class Scenes
         SpawnPoint[] red = Enumerable.Range(0, 4).Select(i => Spawn("SpawnRed" + i, spawns, new Vector3(-9 + 6 * i, 0, -h + 3))).ToArray();
         SpawnPoint[] green = Enumerable.Range(0, 4).Select(i => Spawn("SpawnGreen" + i, spawns, new Vector3(-9 + 6 * i, 0, h - 3), 180)).ToArray();
 
-        // The modes: offline the room's values do not reach the manager, so deathmatch is the inspector's choice;
-        // online GAMEMODE and SCORES_TO_WIN come from the room.
+        // The modes: offline the room's values do not reach the manager, so the scene's mode is the inspector's
+        // choice; online GAMEMODE and SCORES_TO_WIN come from the room.
         GameObject manager = Obj("GamemodeManager");
         manager.AddComponent<PhotonView>();
         GamemodeManager gm = manager.AddComponent<GamemodeManager>();
+        gm.selectedGamemode = mode;
         gm.maxScoreCount = 10;
         gm.maxPlayersCount = 6;
         manager.AddComponent<GamemodeDeathmatch>().spawnPoints = free;
@@ -267,7 +269,7 @@ public static partial class Scenes
         start.type = GlobalData.UIPanel.START_PANEL;
         start.timerText = Txt("StartTimer", start.transform);
 
-        // Controls: the move and aim sticks, the grenade button and timer, the round clock and scores.
+        // Controls: the move and aim sticks, the grenade button and timer, the scoreboard button.
         UIPanelBase controls = Add<UIPanelBase>("ControlsPanel", canvas, false);
         controls.type = GlobalData.UIPanel.CONTROLS_PANEL;
         IOStick move = Add<IOStick>("MoveStick", controls.transform);
@@ -282,9 +284,11 @@ public static partial class Scenes
         grenade.gameObject.AddComponent<Image>();
         GrenadeTimer timer = Add<Image>("GrenadeTimer", grenade.transform).gameObject.AddComponent<GrenadeTimer>();
         timer.baseImg = grenade.GetComponent<Image>();
-        Txt("RoundTime", controls.transform, "--:--").gameObject.AddComponent<TimeCounter>();
-        Txt("LeaderScore", controls.transform).gameObject.AddComponent<PlayerScorePanel>().scoreType = PlayerScorePanel.ScoreType.LEADER;
-        Txt("MyScore", controls.transform).gameObject.AddComponent<PlayerScorePanel>().scoreType = PlayerScorePanel.ScoreType.PLAYER;
+        // The round clock and the scores stay on screen whatever panel shows.
+        Transform hud = Obj("Hud", canvas).transform;
+        Txt("RoundTime", hud, "--:--").gameObject.AddComponent<TimeCounter>();
+        Txt("LeaderScore", hud).gameObject.AddComponent<PlayerScorePanel>().scoreType = PlayerScorePanel.ScoreType.LEADER;
+        Txt("MyScore", hud).gameObject.AddComponent<PlayerScorePanel>().scoreType = PlayerScorePanel.ScoreType.PLAYER;
         Btn("ShowStatsButton", controls.transform, () => UIMaster.instance.ShowPanel(GlobalData.UIPanel.STATS_PANEL));
 
         // Statistics: the scoreboard of the mode played.
@@ -303,6 +307,11 @@ public static partial class Scenes
         info.leaveButton.onClick.AddListener(info.leaveButton.gameObject.AddComponent<LeaveButton>().OnClick);
         info.resultsPanel = Obj("ResultsPanel", info.transform, false);
         Scoreboards(info.resultsPanel.transform, "Results");
+        // The round's final screen: leave, or play the map again.
+        Btn("FinalLeaveButton", info.resultsPanel.transform, info.resultsPanel.AddComponent<FinalScreen>().LeaveRoom);
+        Button restart = Btn("RestartButton", info.resultsPanel.transform, null);
+        restart.onClick.AddListener(restart.gameObject.AddComponent<RestartButton>().OnClick);
+        RoundExp(info.resultsPanel.transform);
 
         Awoken<HintPanel>("HintPanel", h => h.HintPrefab = prefabs["HintItem"], canvas);
         LogoInGame logo = Add<LogoInGame>("LogoInGame", canvas);
