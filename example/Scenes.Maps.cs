@@ -262,14 +262,10 @@ public static partial class Scenes
     }
 
     /// <summary>The in-match canvas: UIMaster with the start, controls, statistics and info panels, hints, the logo.</summary>
-    static void MatchUI(Transform canvas)
+    /// <summary>The controls panel with the move stick (Horizontal/Vertical) and the aim stick (RotX/RotZ,
+    /// PressTime, shootTap).</summary>
+    static UIPanelBase ControlsPanel(Transform canvas)
     {
-        // Start panel: the countdown before the match.
-        UIPanelStart start = Add<UIPanelStart>("StartPanel", canvas, false);
-        start.type = GlobalData.UIPanel.START_PANEL;
-        start.timerText = Txt("StartTimer", start.transform);
-
-        // Controls: the move and aim sticks, the grenade button and timer, the scoreboard button.
         UIPanelBase controls = Add<UIPanelBase>("ControlsPanel", canvas, false);
         controls.type = GlobalData.UIPanel.CONTROLS_PANEL;
         IOStick move = Add<IOStick>("MoveStick", controls.transform);
@@ -280,6 +276,18 @@ public static partial class Scenes
         aim.pressTimeAxisName = "PressTime";
         aim.tapButtonName = "shootTap";
         aim.knob = Obj("AimKnob", aim.transform).transform;
+        return controls;
+    }
+
+    static void MatchUI(Transform canvas)
+    {
+        // Start panel: the countdown before the match.
+        UIPanelStart start = Add<UIPanelStart>("StartPanel", canvas, false);
+        start.type = GlobalData.UIPanel.START_PANEL;
+        start.timerText = Txt("StartTimer", start.transform);
+
+        // Controls: the move and aim sticks, the grenade button and timer, the scoreboard button.
+        UIPanelBase controls = ControlsPanel(canvas);
         Button grenade = Btn("GrenadeButton", controls.transform, null);
         grenade.gameObject.AddComponent<Image>();
         GrenadeTimer timer = Add<Image>("GrenadeTimer", grenade.transform).gameObject.AddComponent<GrenadeTimer>();

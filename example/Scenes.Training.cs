@@ -43,16 +43,7 @@ public static partial class Scenes
 
         // The UI: the controls (sticks) while a player is in play, an empty panel while texts show.
         Transform canvas = Add<Canvas>("Canvas").transform;
-        UIPanelBase controls = Add<UIPanelBase>("ControlsPanel", canvas, false);
-        controls.type = GlobalData.UIPanel.CONTROLS_PANEL;
-        IOStick move = Add<IOStick>("MoveStick", controls.transform);
-        move.knob = Obj("MoveKnob", move.transform).transform;
-        IOStick aim = Add<IOStick>("AimStick", controls.transform);
-        aim.horizontalAxisName = "RotX";
-        aim.verticalAxisName = "RotZ";
-        aim.pressTimeAxisName = "PressTime";
-        aim.tapButtonName = "shootTap";
-        aim.knob = Obj("AimKnob", aim.transform).transform;
+        ControlsPanel(canvas);
         Add<UIPanelBase>("TextPanel", canvas, false).type = GlobalData.UIPanel.STATS_PANEL;
         Transform screens = Obj("TrainingScreens", canvas).transform;
         GameObject ui = Obj("UIMaster");
