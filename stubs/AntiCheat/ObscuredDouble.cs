@@ -9,7 +9,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
     /// double implicitly, so comparisons and arithmetic work through the double operators.
     /// </summary>
     [Serializable]
-    public struct ObscuredDouble : IEquatable<ObscuredDouble>, IComparable<ObscuredDouble>, IComparable<double>, IComparable, IFormattable
+    public struct ObscuredDouble
     {
         private double value;
 
@@ -28,58 +28,6 @@ namespace CodeStage.AntiCheat.ObscuredTypes
             return obscured.value;
         }
 
-        public static ObscuredDouble operator ++(ObscuredDouble obscured)
-        {
-            return new ObscuredDouble(obscured.value + 1);
-        }
-
-        public static ObscuredDouble operator --(ObscuredDouble obscured)
-        {
-            return new ObscuredDouble(obscured.value - 1);
-        }
-
-        public bool Equals(ObscuredDouble other)
-        {
-            return value == other.value;
-        }
-
-        public override bool Equals(object obj)
-        {
-            if (obj is ObscuredDouble)
-            {
-                return value == ((ObscuredDouble)obj).value;
-            }
-            if (obj is double)
-            {
-                return value == (double)obj;
-            }
-            return false;
-        }
-
-        public override int GetHashCode()
-        {
-            return value.GetHashCode();
-        }
-
-        public int CompareTo(ObscuredDouble other)
-        {
-            return value.CompareTo(other.value);
-        }
-
-        public int CompareTo(double other)
-        {
-            return value.CompareTo(other);
-        }
-
-        public int CompareTo(object obj)
-        {
-            if (obj is ObscuredDouble)
-            {
-                return value.CompareTo(((ObscuredDouble)obj).value);
-            }
-            return value.CompareTo(obj);
-        }
-
         public override string ToString()
         {
             return value.ToString();
@@ -88,16 +36,6 @@ namespace CodeStage.AntiCheat.ObscuredTypes
         public string ToString(string format)
         {
             return value.ToString(format);
-        }
-
-        public string ToString(IFormatProvider provider)
-        {
-            return value.ToString(provider);
-        }
-
-        public string ToString(string format, IFormatProvider provider)
-        {
-            return value.ToString(format, provider);
         }
     }
 }

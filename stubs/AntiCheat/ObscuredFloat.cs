@@ -9,7 +9,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
     /// float implicitly, so comparisons and arithmetic work through the float operators.
     /// </summary>
     [Serializable]
-    public struct ObscuredFloat : IEquatable<ObscuredFloat>, IComparable<ObscuredFloat>, IComparable<float>, IComparable, IFormattable
+    public struct ObscuredFloat
     {
         private float value;
 
@@ -28,58 +28,6 @@ namespace CodeStage.AntiCheat.ObscuredTypes
             return obscured.value;
         }
 
-        public static ObscuredFloat operator ++(ObscuredFloat obscured)
-        {
-            return new ObscuredFloat(obscured.value + 1);
-        }
-
-        public static ObscuredFloat operator --(ObscuredFloat obscured)
-        {
-            return new ObscuredFloat(obscured.value - 1);
-        }
-
-        public bool Equals(ObscuredFloat other)
-        {
-            return value == other.value;
-        }
-
-        public override bool Equals(object obj)
-        {
-            if (obj is ObscuredFloat)
-            {
-                return value == ((ObscuredFloat)obj).value;
-            }
-            if (obj is float)
-            {
-                return value == (float)obj;
-            }
-            return false;
-        }
-
-        public override int GetHashCode()
-        {
-            return value.GetHashCode();
-        }
-
-        public int CompareTo(ObscuredFloat other)
-        {
-            return value.CompareTo(other.value);
-        }
-
-        public int CompareTo(float other)
-        {
-            return value.CompareTo(other);
-        }
-
-        public int CompareTo(object obj)
-        {
-            if (obj is ObscuredFloat)
-            {
-                return value.CompareTo(((ObscuredFloat)obj).value);
-            }
-            return value.CompareTo(obj);
-        }
-
         public override string ToString()
         {
             return value.ToString();
@@ -88,16 +36,6 @@ namespace CodeStage.AntiCheat.ObscuredTypes
         public string ToString(string format)
         {
             return value.ToString(format);
-        }
-
-        public string ToString(IFormatProvider provider)
-        {
-            return value.ToString(provider);
-        }
-
-        public string ToString(string format, IFormatProvider provider)
-        {
-            return value.ToString(format, provider);
         }
     }
 }

@@ -9,7 +9,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
     /// int implicitly, so comparisons and arithmetic work through the int operators.
     /// </summary>
     [Serializable]
-    public struct ObscuredInt : IEquatable<ObscuredInt>, IComparable<ObscuredInt>, IComparable<int>, IComparable, IFormattable
+    public struct ObscuredInt
     {
         private int value;
 
@@ -28,58 +28,6 @@ namespace CodeStage.AntiCheat.ObscuredTypes
             return obscured.value;
         }
 
-        public static ObscuredInt operator ++(ObscuredInt obscured)
-        {
-            return new ObscuredInt(obscured.value + 1);
-        }
-
-        public static ObscuredInt operator --(ObscuredInt obscured)
-        {
-            return new ObscuredInt(obscured.value - 1);
-        }
-
-        public bool Equals(ObscuredInt other)
-        {
-            return value == other.value;
-        }
-
-        public override bool Equals(object obj)
-        {
-            if (obj is ObscuredInt)
-            {
-                return value == ((ObscuredInt)obj).value;
-            }
-            if (obj is int)
-            {
-                return value == (int)obj;
-            }
-            return false;
-        }
-
-        public override int GetHashCode()
-        {
-            return value.GetHashCode();
-        }
-
-        public int CompareTo(ObscuredInt other)
-        {
-            return value.CompareTo(other.value);
-        }
-
-        public int CompareTo(int other)
-        {
-            return value.CompareTo(other);
-        }
-
-        public int CompareTo(object obj)
-        {
-            if (obj is ObscuredInt)
-            {
-                return value.CompareTo(((ObscuredInt)obj).value);
-            }
-            return value.CompareTo(obj);
-        }
-
         public override string ToString()
         {
             return value.ToString();
@@ -88,16 +36,6 @@ namespace CodeStage.AntiCheat.ObscuredTypes
         public string ToString(string format)
         {
             return value.ToString(format);
-        }
-
-        public string ToString(IFormatProvider provider)
-        {
-            return value.ToString(provider);
-        }
-
-        public string ToString(string format, IFormatProvider provider)
-        {
-            return value.ToString(format, provider);
         }
     }
 }
