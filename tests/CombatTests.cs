@@ -15,10 +15,7 @@ static class Arena
     {
         Menu.Open();
         if (name != null) Host.Command("type NameField " + name);
-        Host.Click("PlayButton");
-        Host.Wait(1f);
-        Host.Click("DeathmatchOffline");
-        while (!Scenes.MapNames.Contains(Play.Scene)) Host.Wait(0.02f);
+        Match.Enter("DeathmatchOffline");
         PhotonNetwork.room.MaxPlayers = players;
         Match.Shown.Clear();
         Match.Fight();

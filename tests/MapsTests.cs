@@ -17,6 +17,12 @@ static class Match
     public static void Load(string mapButton)
     {
         Menu.Open();
+        Enter(mapButton);
+    }
+
+    /// <summary>From the menu's main page, taps the play page's map button and waits until the map scene is loaded.</summary>
+    public static void Enter(string mapButton)
+    {
         Shown.Clear();
         Host.Click("PlayButton");
         Host.Wait(1f);

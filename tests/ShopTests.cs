@@ -125,9 +125,7 @@ public class LooksInMatchTests
         Host.Click("PrevHeadButton");
         Host.Click("CustomizeBackButton");
         Host.Wait(1f);
-        Host.Click("PlayButton");
-        Host.Wait(1f);
-        Host.Click("DeathmatchOffline");
+        Match.Enter("DeathmatchOffline");
         Match.Fight();
 
         Player me = Player.LocalPlayer;
