@@ -305,9 +305,10 @@ public class RanksMaster : MonoBehaviour
         }
 
         // Takes playerExp as it was last read, so the "last" values point at what this payout
-        // covered.
+        // covered; the last level is counted again from it.
         playerLastExp = playerExp;
         ObscuredPrefs.SetFloat("PLAYER_LAST_EXP", playerLastExp);
+        playerLastLevel = -1;
     }
     
     /// <summary>

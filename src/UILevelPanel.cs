@@ -113,6 +113,9 @@ public class UILevelPanel : MonoBehaviour
     {
         slider.value = lastSliderValue;
 
+        // At the top rank no level follows, so the experience past it needs no pass.
+        if (nextLevelXP == lastLevelXP) lastXP = currentXP;
+
         // The start delay only holds back a pending fill; with nothing to animate the bar updates
         // at once.
         if (startTime > Time.realtimeSinceStartup && lastXP < currentXP)

@@ -26,6 +26,11 @@ public class RanksTests
         Host.Wait(4f);
         Assert.Equal("LEVEL 3", Menu.Text("Level"));
         Assert.Equal("130XP / 240XP", Menu.Text("LevelProgress"));
+        Host.Click("SettingsButton");
+        Host.Wait(1f);
+        Host.Click("SettingsBackButton");
+        Host.Wait(2f);
+        Assert.Equal("LEVEL 3", Menu.Text("Level")); // the paid reward moved the last level on
         Host.Command("click AchievementsButton"); // signs in: the level achievement queued meanwhile is unlocked
         Assert.True(PlayGamesService.IsAchievementUnlocked("ACHIEVEMENT_ID_PLACEHOLDER_1"));
         Application.Quit();
@@ -34,6 +39,26 @@ public class RanksTests
         Assert.Equal(300, Helper.GetPlayerMoney());
         Assert.Equal(2, Click4OfferEventTracker.SentEvents.Count);
         Assert.Equal("LEVEL 3", Menu.Text("Level"));
+    }
+
+    [Fact]
+    public void ExperiencePastTheTopRankSettlesOnTheTopLevel()
+    {
+        string prefs = Menu.Load();
+        ObscuredPrefs.SetFloat("PLAYER_EXP", 10000); // the top level, 22, starts at 9240
+        Host.Wait(3f);
+        Menu.Tap();
+        Host.Wait(60f);
+        Assert.Equal("LEVEL 22", Menu.Text("Level"));
+        Host.Wait(5f);
+        Assert.Equal("LEVEL 22", Menu.Text("Level"));
+        ObscuredPrefs.SetFloat("PLAYER_EXP", 10500);
+        Application.Quit();
+
+        Menu.Open(prefs);
+        Host.Wait(5f);
+        Assert.Equal("LEVEL 22", Menu.Text("Level"));
+        Assert.Equal("10500XP / 9240XP", Menu.Text("LevelProgress"));
     }
 
     [Fact]
