@@ -112,11 +112,11 @@ public static class Host
     }
 
     /// <summary>The material values and shader globals the effects set (rendering is not rebuilt, so they are shown as values).</summary>
-    static readonly string[] MaterialValues = { "_Color", "_Mod", "_offSet", "_Displace", "_ColorMult", "_VignetteColor" };
+    static readonly string[] MaterialValues = { "_Color", "_Mod", "_offSet", "_Displace", "_ColorMult", "_VignetteColor", "_Intensity" };
 
     /// <summary>
-    /// Prints what an object shows: its place, turn, scale and material values, its children that are active (a pool's
-    /// items); or, for a name starting with '_', the shader global of that name.
+    /// Prints what an object shows: its place, turn, scale and material values (a UI graphic's colour), its children
+    /// that are active (a pool's items); or, for a name starting with '_', the shader global of that name.
     /// </summary>
     public static void Show(string name)
     {
@@ -134,9 +134,10 @@ public static class Host
         if (m != null)
         {
             foreach (string key in MaterialValues.Where(m.HasProperty))
-                line += " " + key + "=" + (key == "_Mod" || key == "_offSet" || key == "_Displace" || key == "_ColorMult" ? m.GetFloat(key).ToString("0.###", CultureInfo.InvariantCulture) : m.GetColor(key).ToString());
+                line += " " + key + "=" + (key == "_Mod" || key == "_offSet" || key == "_Displace" || key == "_ColorMult" || key == "_Intensity" ? m.GetFloat(key).ToString("0.###", CultureInfo.InvariantCulture) : m.GetColor(key).ToString());
             if (m.HasProperty("_MainTex_Offset")) line += " offset=" + m.mainTextureOffset;
         }
+        if (go.GetComponent<Graphic>() is Graphic g) line += " color=" + g.color;
         string[] active = t.Cast<Transform>().Where(c => c.gameObject.activeSelf).Select(c => c.name).ToArray();
         if (active.Length > 0) line += " children on: " + string.Join(" ", active);
         Debug.Log(line);

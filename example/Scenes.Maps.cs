@@ -9,6 +9,7 @@ using CodeStage.AntiCheat.ObscuredTypes;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
+using UnityStandardAssets.CrossPlatformInput;
 using Mode = GlobalData.Gamemode;
 using Team = GlobalData.Team;
 
@@ -213,7 +214,7 @@ public static partial class Scenes
             p.accel = new Vector2(0, -20);
             p.damage = 30;
             p.expRadius = 6;
-            p.explosionName = g == GlobalData.GrenadesNames.FLASH ? "FlashExplosion" : g + "Explosion";
+            p.explosionName = g == GlobalData.GrenadesNames.FLASH ? "Flash" : g + "Explosion";
             p.grenadeColor = Color.white;
             return p;
         }).ToArray();
@@ -239,6 +240,11 @@ public static partial class Scenes
         Items("SPIKEExplosion", prefabs["SpikeItem"], 16);
         Items("BodyExplosion", prefabs["BodyExplosionItem"], 4);
         Items("PickUp_01", prefabs["PickUpItem"], 4);
+        Items("FlamethroweFlame", prefabs["FlameItem"], 6);
+        FlashsPool flashes = Add<FlashsPool>("FlashPool", master.transform); // the flash grenade's bursts
+        flashes.bulletName = "Flash";
+        flashes.prefab = prefabs["FlashExplosionItem"];
+        flashes.count = 4;
 
         GameObject[] Effects(string name, Transform parent, int count) =>
             Enumerable.Range(0, count).Select(i => Add<MeshRenderer>(name + i, parent, false).gameObject).ToArray();
@@ -250,7 +256,7 @@ public static partial class Scenes
         flames.bulletName = "weaponFlame";
         flames.mat = new Material((Shader)null);
         flames.flames = Effects("Flame", flames.transform, 12);
-        foreach (string name in new[] { "PlasmaExplosion", "FlashExplosion", "RocketExplosion", "Smoke", "Steam", "Drop", "BlueSpark" })
+        foreach (string name in new[] { "PlasmaExplosion", "RocketExplosion", "Smoke", "Steam", "Drop", "BlueSpark" })
         {
             ExplosionsPool ex = Add<ExplosionsPool>(name + "Pool", master.transform);
             ex.bulletName = name;
@@ -286,9 +292,14 @@ public static partial class Scenes
         start.type = GlobalData.UIPanel.START_PANEL;
         start.timerText = Txt("StartTimer", start.transform);
 
-        // Controls: the move and aim sticks, the grenade button and timer, the scoreboard button.
+        // Controls: the move and aim sticks, the grenade button (a tap presses and releases the "grenade" virtual button
+        // that PlayerControls reads) and timer, the scoreboard button.
         UIPanelBase controls = ControlsPanel(canvas);
-        Button grenade = Btn("GrenadeButton", controls.transform, null);
+        Button grenade = Btn("GrenadeButton", controls.transform, () =>
+        {
+            CrossPlatformInputManager.SetButtonDown("grenade");
+            CrossPlatformInputManager.SetButtonUp("grenade");
+        });
         grenade.gameObject.AddComponent<Image>();
         GrenadeTimer timer = Add<Image>("GrenadeTimer", grenade.transform).gameObject.AddComponent<GrenadeTimer>();
         timer.baseImg = grenade.GetComponent<Image>();

@@ -118,6 +118,10 @@ public static partial class Scenes
             pb.mmvc = modePopup;
         }
         Back(Btn("ModeBackButton", modePopup.transform, () => { modePopup.DeActivate(); namePopup.gameObject.SetActive(true); }));
+        // The panel's background and texts fade in the first time it opens.
+        var fade = friends.AddComponent<StartPanelVisualController>();
+        (fade.bgImage, fade.text1) = (friends.AddComponent<Image>(), Txt("FriendsText", friends.transform));
+        (fade.statusText, fade.playersCountText) = (pwf.statusText, pwf.playersCountText);
 
         // Customize: the items live on the Customizer (hidden until the menu shows), the buttons on this panel.
         GameObject custom = Obj("CustomizePanel", menu.transform, false);

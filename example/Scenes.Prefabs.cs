@@ -49,7 +49,8 @@ public static partial class Scenes
         Register(BuildSpike());
         Register(BuildBodyExplosion());
         Register(BuildPickUpFX());
-        Register(Effect("EffectItem"));
+        Register(Effect("FlameItem"));
+        Register(BuildFlashExplosion());
         Register(BuildHint());
         Register(BuildStatsRow("StatsRowDM", typeof(PlayerStatsDM)));
         Register(BuildStatsRow("StatsRowTDM", typeof(PlayerStatsTDM)));
@@ -101,9 +102,19 @@ public static partial class Scenes
         player.flagPosition = Obj("FlagPosition", go.transform).transform;
         player.flagPosition.localPosition = new Vector3(0, 1.5f, -0.5f);
 
-        // Looks: three heads and three bodies (as many as the shop sells), a laser sight, a team ring, a shadow.
-        appearance.heads = Enumerable.Range(0, 3).Select(i => Add<MeshRenderer>("Head" + i, go.transform, false).gameObject).ToArray();
-        appearance.bodies = Enumerable.Range(0, 3).Select(i => Add<SkinnedMeshRenderer>("Body" + i, go.transform, false).gameObject).ToArray();
+        // Looks: three heads and three bodies (as many as the shop sells), a laser sight, a team ring, a shadow. The body
+        // shown takes the animator's place and carries the heads and the weapons on its head and hand (SkinnedMeshApplier).
+        Transform heads = Obj("Heads", go.transform).transform, arms = Obj("Weapons", go.transform).transform;
+        appearance.heads = Enumerable.Range(0, 3).Select(i => Add<MeshRenderer>("Head" + i, heads, false).gameObject).ToArray();
+        appearance.bodies = Enumerable.Range(0, 3).Select(i =>
+        {
+            GameObject body = Add<SkinnedMeshRenderer>("Body" + i, go.transform, false).gameObject;
+            body.AddComponent<Animator>().parameters = anim.parameters;
+            SkinnedMeshApplier applier = body.AddComponent<SkinnedMeshApplier>();
+            (applier.headsTransform, applier.headsParentTransform) = (heads, Obj("Body" + i + "Head", body.transform).transform);
+            (applier.weaponsTransform, applier.weaponsParentTransform) = (arms, Obj("Body" + i + "Hand", body.transform).transform);
+            return body;
+        }).ToArray();
         Transform scale = Obj("Scale", go.transform).transform;
         data.scaleTransform = scale;
         data.laser = Add<MeshRenderer>("Laser", scale);
@@ -111,7 +122,10 @@ public static partial class Scenes
         data.shadow = Add<MeshRenderer>("Shadow", scale);
         ShieldFX shield = Add<ShieldFX>("ShieldFX", go.transform);
         shield.shield = Add<MeshRenderer>("Shield", shield.transform, false).gameObject;
-        Add<FastShotFX>("FastShotFX", go.transform).objects = new GameObject[0];
+        FastShotFX fast = Add<FastShotFX>("FastShotFX", go.transform);
+        MeshRenderer glow = Add<MeshRenderer>("FastShotGlow", fast.transform, false);
+        glow.sharedMaterial = fast.material = new Material((Shader)null);
+        fast.objects = new[] { glow.gameObject };
         Add<PlayerNameCanvas>("NameCanvas", go.transform).gameObject.AddComponent<Text>();
         if (!bot)
             foreach (var team in new[] { GlobalData.Team.TEAM1, GlobalData.Team.TEAM2 })
@@ -129,8 +143,9 @@ public static partial class Scenes
         var weaponRenderers = new List<Renderer>();
         foreach (var (wname, type, _, _, _, _) in PlayerWeaponTypes)
         {
-            GameObject w = Obj(wname.ToString(), go.transform, false);
+            GameObject w = Obj(wname.ToString(), arms, false);
             Weapon weapon = (Weapon)w.AddComponent(type);
+            if (wname == Weapons.FLAMETHROWER) w.AddComponent<FlamethroweFlame>(); // its flame, from the "FlamethroweFlame" pool
             weapon.weaponName = wname;
             if (weapon is RocketLauncher rl) rl.rocketsCount = wname == Weapons.HOMING_LAUNCHER ? 3 : 1;
             if (weapon is Railgun rg) { rg.explosionName = "BlueSpark"; rg.lastExplosionName = "RocketExplosion"; }
@@ -154,6 +169,7 @@ public static partial class Scenes
         PhotonView view = go.AddComponent<PhotonView>();
         Flag flag = go.AddComponent<Flag>();
         view.ObservedComponents.Add(flag);
+        go.AddComponent<FlagOrientation>();
         BoxCollider box = go.AddComponent<BoxCollider>();
         box.isTrigger = true;
         box.size = new Vector3(1.5f, 3, 1.5f);
@@ -170,6 +186,7 @@ public static partial class Scenes
         b.coloredExplosion = b is PlasmaBullet;
         if (b is FlamethrowerBullet) b.speed = 15;
         go.AddComponent<MeshRenderer>();
+        if (b is PlasmaBullet) Add<PlasmagunBullet>("PlasmaSprite", go.transform); // the sprite, turned to the camera
         return go;
     }
 
@@ -185,7 +202,7 @@ public static partial class Scenes
         g.accel = new Vector2(0, -20);
         g.damage = 30;
         g.expRadius = 6;
-        g.explosionName = kind == Grenades.FLASH ? "FlashExplosion" : kind + "Explosion";
+        g.explosionName = kind == Grenades.FLASH ? "Flash" : kind + "Explosion";
         g.grenadeColor = Color.white;
         go.AddComponent<TrailRenderer>();
         if (g is SpikeGrenade sg) // four spikes thrown out around it
@@ -238,7 +255,15 @@ public static partial class Scenes
         return go;
     }
 
-    /// <summary>A blank effect for the sprite-sheet pools (explosions, blood, flames).</summary>
+    /// <summary>The flash grenade's burst (a FlashsPool item): it rises, its light fades, and it turns itself off.</summary>
+    static GameObject BuildFlashExplosion()
+    {
+        GameObject go = Obj("FlashExplosionItem", null, false);
+        go.AddComponent<FlashGrenadeExplosion>().lights = Add<MeshRenderer>("FlashLights", go.transform).gameObject;
+        return go;
+    }
+
+    /// <summary>A blank effect: the flamethrower's flame.</summary>
     static GameObject Effect(string name)
     {
         GameObject go = Obj(name);

@@ -1,9 +1,9 @@
 // Map props, visual effects and debug tools, built into the scenes where they live: the hatch, the robot spawner
 // and its waypoints, the camera's post-processing, the blood vignette, the benchmark, the emitters, movers and
 // scrollers of the map's decor (Props, called from BuildMap); their pools (PropPools, from Pools); the quad damage
-// rings on the player (PlayerEffects, from BuildPlayer) and the robot prefab (PropPrefabs, from BuildPrefabs);
-// the debug buttons and counters in the menu (DebugTools, from BuildMenu) and the pick-up icon studio, a scene of
-// its own ("pickupStudio"). No art: renderers are blank placeholders.
+// rings and the speed boost's trail and light on the player (PlayerEffects, from BuildPlayer) and the robot prefab
+// (PropPrefabs, from BuildPrefabs); the debug buttons and counters in the menu (DebugTools, from BuildMenu) and the
+// pick-up icon studio, a scene of its own ("pickupStudio"). No art: renderers are blank placeholders.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -32,7 +32,7 @@ public static partial class Scenes
         Register(go);
     }
 
-    /// <summary>The pools the props spawn from: the robot's explosions, the duster's dust, flashes.</summary>
+    /// <summary>The pools the props spawn from: the robot's explosions, the duster's dust.</summary>
     static void PropPools(Transform master)
     {
         foreach (string name in new[] { "Explosions", "Dust" })
@@ -42,14 +42,11 @@ public static partial class Scenes
             ex.mat = new Material((Shader)null);
             ex.explosions = Enumerable.Range(0, 8).Select(i => Add<MeshRenderer>(name + i, ex.transform, false).gameObject).ToArray();
         }
-        FlashsPool flashes = Add<FlashsPool>("FlashPool", master);
-        flashes.bulletName = "Flash";
-        flashes.prefab = prefabs["EffectItem"];
-        flashes.count = 4;
     }
 
     /// <summary>The quad damage rings on a player (the shield and fast-shot effects are built with the player); shown at
-    /// first, QuadDamageFX hides them once it has faded them out.</summary>
+    /// first, QuadDamageFX hides them once it has faded them out. The speed boost's trail (FlashFX: a flash quad at a time,
+    /// and its face) and light (FlashFXDropLight).</summary>
     static void PlayerEffects(GameObject player)
     {
         QuadDamageFX quad = Add<QuadDamageFX>("QuadDamageFX", player.transform);
@@ -57,6 +54,10 @@ public static partial class Scenes
         Add<MeshRenderer>("QuadRingsMesh", rings.transform).sharedMaterial = new Material((Shader)null);
         for (int i = 0; i < 2; i++)
             Add<MeshRenderer>("QuadEmitRingMesh" + i, Add<QuadeDamageEmmitRing>("QuadEmitRing" + i, quad.transform).transform);
+        FlashFX trail = Add<FlashFX>("BoostTrail", player.transform);
+        trail.flash = Enumerable.Range(0, 3).Select(i => Add<MeshRenderer>("BoostFlash" + i, trail.transform, false).transform).ToArray();
+        trail.face = Obj("BoostFace", trail.transform, false);
+        Add<MeshRenderer>("BoostLight", player.transform).gameObject.AddComponent<FlashFXDropLight>();
     }
 
     /// <summary>The map's props and effects, in an arena of half size h.</summary>

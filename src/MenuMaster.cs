@@ -137,13 +137,14 @@ public class MenuMaster : Photon.PunBehaviour
         {
             PhotonNetwork.Disconnect();
         }
+        PhotonNetwork.playerName = GetPlayerName();
         SceneManager.LoadScene(tutorialSceneName);
     }
 
     /// <summary>
     /// The name typed in the menu, or empty (the player then shows as "Player" and its id).
     /// </summary>
-    private string GetPlayerName()
+    public string GetPlayerName()
     {
         return ObscuredPrefs.GetString(playerNameKey, string.Empty).Trim();
     }

@@ -72,6 +72,7 @@ public class UIPanelPlayWithFriends : Photon.PunBehaviour
         // While connectUsingMaster is true, this panel's Photon callbacks return early. Clearing
         // it lets them drive the flow.
         MenuMaster.instance.connectUsingMaster = false;
+        PhotonNetwork.playerName = MenuMaster.instance.GetPlayerName();
         isCreatingRoom = true;
         // The map is picked now. Its scene loads once the room is created or joined as master
         // client.
@@ -118,6 +119,7 @@ public class UIPanelPlayWithFriends : Photon.PunBehaviour
         }
 
         MenuMaster.instance.connectUsingMaster = false;
+        PhotonNetwork.playerName = MenuMaster.instance.GetPlayerName();
         isCreatingRoom = false;
         StatusMessage("TRYING TO FIND THE ROOM...", false);
         // The buttons stay hidden during the search. OnRoomNotFound and OnRoomIsFull bring them

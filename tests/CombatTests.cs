@@ -208,14 +208,16 @@ public class CombatTests
             bot.health = 100;
             Host.Wait(0.1f);
             Assert.Equal(1, timer.fillAmount);
-            Host.Command("button grenade");
-            Host.Command("button grenade up");
+            Host.Click("GrenadeButton");
             Host.Wait(1f);
         }
         Throw(GlobalData.GrenadesNames.FREEZE);
         Assert.InRange(bot.PlayerData.firerate, 0.5f, 0.95f); // slowed inside the field
         Assert.InRange(bot.PlayerData.Speed, 0.5f, 0.95f);
         Assert.InRange(timer.fillAmount, 0.05f, 0.15f); // the cooldown (10 s) fills the grenade button
+        Host.Click("GrenadeButton"); // held back by the cooldown
+        Host.Wait(0.1f);
+        Assert.InRange(timer.fillAmount, 0.05f, 0.15f);
         Host.Wait(3.5f); // the field lasts 3.3 s
         Assert.Equal(1, bot.PlayerData.firerate);
 
@@ -259,7 +261,9 @@ public class CombatTests
         Assert.Equal("", me.GetComponentInChildren<PlayerNameCanvas>().GetComponent<Text>().text);
         Assert.Equal(3, data.Speed); // one plus boostMult 2
         Assert.Equal(2, data.firerate);
-        Assert.True(me.GetComponentInChildren<FastShotFX>().active);
+        FastShotFX fast = me.GetComponentInChildren<FastShotFX>();
+        Assert.True(fast.active && fast.objects[0].activeSelf);
+        Assert.Equal(1, fast.objects[0].GetComponent<Renderer>().sharedMaterial.GetFloat("_Intensity"));
 
         Host.Wait(6f); // 10 s each
         Assert.False(data.HasQuadDamage || data.shield || data.Invis);
@@ -270,6 +274,7 @@ public class CombatTests
         Assert.All(points, p => Assert.False(p.obj.activeSelf));
         Host.Wait(5f); // the points come back 15 s after their pick-up
         Assert.All(points, p => Assert.True(p.obj.activeSelf));
+        Assert.False(fast.objects[0].activeSelf); // the fast-shot glow faded out
     }
 
     [Fact]
