@@ -212,11 +212,12 @@ public class MapsTests
         Assert.True(Match.Players.Sum(p => p.DeathsCount) > 0); // they shoot and kill
         Assert.Contains(bots, b => b.GetComponent<Animator>().values.ContainsKey("ThrowGrenade"));
 
+        for (int i = 0; i < 100 && !bots.Any(b => b.isVisible && !b.PlayerData.shield); i++) Host.Wait(0.1f); // all may be dead or shielded a while
         PlayerAI bot = bots.First(b => b.isVisible && !b.PlayerData.shield); // a shield would stop the shot
         bot.SendApplyDamage(1000, Player.LocalPlayer.photonView.viewID, bot.transform.position, Vector3.up, 0);
         Host.Wait(4.9f);
         Assert.False(bot.isVisible);
-        Host.Wait(3.3f);
+        for (int i = 0; i < 33 && !bot.isVisible; i++) Host.Wait(0.1f); // back within 8.2 s (and may die again after)
         Assert.True(bot.isVisible);
 
         PhotonServer.JoinOtherPlayer("Joiner");
