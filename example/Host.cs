@@ -14,13 +14,15 @@ public static class Host
 {
     public const float FrameTime = 0.02f;
 
-    /// <summary>A fresh engine on the boot scene, with PlayerPrefs read from (and saved to) the file given.</summary>
+    /// <summary>A fresh engine on the boot scene, with PlayerPrefs read from (and saved to) the file given, and what
+    /// Play Games holds from the cloud file beside it (prefs.txt: prefs.cloud.txt).</summary>
     public static void Start(string prefsPath)
     {
         Engine.Reset();
         PhotonServer.Reset();
         CrossPlatformInputManager.Reset();
         PlayerPrefs.Load(prefsPath);
+        GooglePlayGames.PlayGamesService.Load(System.IO.Path.ChangeExtension(prefsPath, ".cloud.txt"));
         Text.textChanged -= TextChanged;
         Text.textChanged += TextChanged;
         Engine.FrameEnded -= PrintTexts;

@@ -1,5 +1,6 @@
 // The "menu" scene: tap to begin; the main page and its panels (play, play with friends, customize, statistics,
-// settings, servers); MenuMaster, MapsMaster, the connection tester and the customizer's items.
+// settings, servers); MenuMaster, MapsMaster, the connection tester, the customizer's items and GPGServices (it
+// signs in and loads the saved game on the menu's start, then lives on).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -25,6 +26,7 @@ public static partial class Scenes
         menuCam.mainTransform = Obj("MenuView").transform;
         menuCam.customTransform = Obj("CustomView").transform;
         menuCam.customTransform.position = new Vector3(2, 0, 5);
+        Add<GPGServices>("GPGServices");
         Add<MenuMaster>("MenuMaster");
         Add<MapsMaster>("MapsMaster").maps = MapNames.Select(n => new MapSettings { sceneName = n, gamemodes = new List<Mode> { MapMode(n) } }).ToList();
         Add<ConnectionTester>("ConnectionTester").serverIpAddress = "127.0.0.1";

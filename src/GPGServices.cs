@@ -2,9 +2,10 @@ using GooglePlayGames;
 using UnityEngine;
 
 /// <summary>
-/// The game's access to the Google Play Games service: signs in on start, reports achievements (queued in
-/// AchievementsBuffer until signed in), shows the achievements and leaderboards screens and uploads the saved
-/// game. One instance lives for the whole session; if no scene placed one, the first use of instance makes it.
+/// The game's access to the Google Play Games service: signs in on start and then loads the saved game, reports
+/// achievements (queued in AchievementsBuffer until signed in), shows the achievements and leaderboards screens and
+/// uploads the saved game. One instance lives for the whole session; the menu scene places it (the load needs the
+/// menu's Customizer); if none was placed, the first use of instance makes it.
 /// </summary>
 public class GPGServices : MonoBehaviour
 {
@@ -47,7 +48,10 @@ public class GPGServices : MonoBehaviour
 
     private void Start()
     {
-        SignIn();
+        if (SignIn())
+        {
+            LoadData();
+        }
     }
 
     /// <summary>
@@ -153,6 +157,28 @@ public class GPGServices : MonoBehaviour
         PlayGamesService.SaveGame(SAVED_GAME_NAME, data, success =>
         {
             Debug.Log(success ? "GPGServices: game saved." : "GPGServices: the game was not saved.");
+        });
+    }
+
+    /// <summary>
+    /// Reads the saved game and applies it when it holds more play time than this device.
+    /// </summary>
+    private void LoadData()
+    {
+        PlayGamesService.ReadGame(SAVED_GAME_NAME, (success, data) =>
+        {
+            if (!success)
+            {
+                return;
+            }
+
+            SavingData saved = SavingData.FromByteArray(data);
+            if (saved.totalTime > IOTime.TotalTime)
+            {
+                saved.ApplyThisData();
+                IOTime.TotalTime = saved.totalTime;
+                Debug.Log("GPGServices: saved game loaded.");
+            }
         });
     }
 }

@@ -12,8 +12,10 @@ public static class Play
     public static string Start(string prefsPath = null)
     {
         prefsPath = prefsPath ?? NewPrefsFile();
-        // A new start of the application: the game's statics start over too (SavingData keeps its snapshot in one).
+        // A new start of the application: the game's statics start over too (SavingData keeps its snapshot in one,
+        // IOTime the play time read from the prefs).
         typeof(SavingData).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+        typeof(IOTime).GetField("totalTime", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, 0d);
         Host.Start(prefsPath);
         return prefsPath;
     }

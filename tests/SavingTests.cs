@@ -1,5 +1,5 @@
 using CodeStage.AntiCheat.ObscuredTypes;
-using GooglePlayGames;
+using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -9,9 +9,9 @@ public class SavingTests
                                       "PREMIUM_EXPIRY_TIME", "SELECTED_HEAD", "SELECTED_BODY", "HEAD1", "PLAYER_STAT_DATA" };
 
     [Fact]
-    public void SaveButtonUploadsTheDataAsItIsNowAndApplyingTheSaveRestoresEveryKey()
+    public void SaveButtonUploadsTheDataAsItIsNowAndANewDeviceLoadsItWhileThisOneKeepsItsOwn()
     {
-        Menu.Load();
+        string prefs = Menu.Load();
         PlayerPrefs.SetInt("PLAYER_MONEY", 300);
         ObscuredPrefs.SetFloat("PLAYER_EXP", 50);
         Host.Wait(3f);
@@ -32,11 +32,15 @@ public class SavingTests
         Assert.Equal(250, Helper.GetPlayerMoney()); // 300 + the level's 100 - 150
         Assert.Equal(150, SavingData.PlayerStatData.moneySpent);
 
-        byte[] blob = PlayGamesService.SavedGames[GPGServices.SAVED_GAME_NAME];
-        SavingData.ResetData(); // also uploads the empty data
-        Assert.Equal(0, Helper.GetPlayerMoney());
-        Assert.False(ObscuredPrefs.GetBool("HEAD1"));
-        SavingData.FromByteArray(blob).ApplyThisData();
+        PlayerPrefs.SetInt("PLAYER_MONEY", 999);
+        Application.Quit();
+
+        Menu.Open(prefs); // this device has played on since the save
+        Assert.Equal(999, Helper.GetPlayerMoney());
+        Application.Quit();
+
+        File.Delete(prefs); // a new device on the same account: the menu's GPGServices signs in and loads the save
+        Menu.Open(prefs);
         Assert.Equal(saved, System.Array.ConvertAll(Keys, k => PlayerPrefs.GetString(k, "") + PlayerPrefs.GetInt(k) + PlayerPrefs.GetFloat(k)));
         Assert.Equal(150, SavingData.PlayerStatData.moneySpent);
     }

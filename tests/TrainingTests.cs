@@ -45,12 +45,11 @@ public class TrainingTests
         Shoot(2f);
         WaitFor("DoneOk");
         Assert.False(Menu.Shown("ShootingDummy(Clone)"));
-        GPGServices.SignIn();
-        Assert.True(GPGServices.IsAchieventUnlocked("YOUR_TRAINING_ACHIEVEMENT_ID"));
 
         Host.Click("DoneOk");
         Host.Wait(3f);
         Assert.Equal("menu", Play.Scene);
+        Assert.True(GPGServices.IsAchieventUnlocked("YOUR_TRAINING_ACHIEVEMENT_ID")); // the menu's GPGServices signed in
         Host.Wait(2f);
         Menu.Tap();
         Host.Wait(2f);
