@@ -31,8 +31,7 @@ public class RanksTests
         Host.Click("SettingsBackButton");
         Host.Wait(2f);
         Assert.Equal("LEVEL 3", Menu.Text("Level")); // the paid reward moved the last level on
-        Host.Command("click AchievementsButton"); // signs in: the level achievement queued meanwhile is unlocked
-        Assert.True(PlayGamesService.IsAchievementUnlocked("ACHIEVEMENT_ID_PLACEHOLDER_1"));
+        Assert.True(PlayGamesService.IsAchievementUnlocked("ACHIEVEMENT_ID_PLACEHOLDER_1")); // the menu signed in: no button tapped
         Application.Quit();
 
         Menu.Open(prefs);
