@@ -113,7 +113,8 @@ public static class Host
         Engine.Step(FrameTime);
     }
 
-    /// <summary>The material values and shader globals the effects set (rendering is not rebuilt, so they are shown as values).</summary>
+    /// <summary>The material values and shader globals the effects set (rendering is not rebuilt, so they are shown as values);
+    /// the names ending in "Color" are colours, the rest floats.</summary>
     static readonly string[] MaterialValues = { "_Color", "_Mod", "_offSet", "_Displace", "_ColorMult", "_VignetteColor", "_Intensity" };
 
     /// <summary>
@@ -136,7 +137,7 @@ public static class Host
         if (m != null)
         {
             foreach (string key in MaterialValues.Where(m.HasProperty))
-                line += " " + key + "=" + (key == "_Mod" || key == "_offSet" || key == "_Displace" || key == "_ColorMult" || key == "_Intensity" ? m.GetFloat(key).ToString("0.###", CultureInfo.InvariantCulture) : m.GetColor(key).ToString());
+                line += " " + key + "=" + (key.EndsWith("Color") ? m.GetColor(key).ToString() : m.GetFloat(key).ToString("0.###", CultureInfo.InvariantCulture));
             if (m.HasProperty("_MainTex_Offset")) line += " offset=" + m.mainTextureOffset;
         }
         if (go.GetComponent<Graphic>() is Graphic g) line += " color=" + g.color;
