@@ -15,14 +15,16 @@ public class Bleeding_Prticles_Pull : MonoBehaviour {
     if (Time.time - lastTime >= 0.016f) {
       // Steps offset back one per 16 ms elapsed, wrapping to the last index; the shader offset and
       // the retired slot follow it.
-      offset -= Mathf.FloorToInt((Time.time - lastTime) / 0.016f);
-      if (offset < 0) {
-        offset = explosions.Length - 1;
-        firstFrame = explosions.Length - 1;
+      for (int i = 0; i < Mathf.FloorToInt((Time.time - lastTime) / 0.016f); i++) {
+        offset--;
+        if (offset < 0) {
+          offset = explosions.Length - 1;
+          firstFrame = explosions.Length - 1;
+        }
+        mat.SetFloat("_offSet", offset);
+        GameObject boom = explosions[Mathf.FloorToInt(Mathf.Repeat((offset - 1), explosions.Length))];
+        boom.SetActive(false);
       }
-      mat.SetFloat("_offSet", offset);
-      GameObject boom = explosions[Mathf.FloorToInt(Mathf.Repeat((offset - 1), explosions.Length))];
-      boom.SetActive(false);
       lastTime = Time.time;
     }
   }

@@ -49,6 +49,7 @@ public class FlamethroweFlame : MonoBehaviour {
 
 	void OnDisable()
 	{
-		flame.localScale = originalScale;
+		if (flame != null)
+			flame.localScale = originalScale;
 	}
 }

@@ -39,13 +39,12 @@ public class FlyingLeaves : MonoBehaviour
                 // hits bounce instead.
                 if (hit.normal.y >= 0.8f) 
                 {
+                    // The leaf lands where it hit and fades out there; one landing near the box's
+                    // sides is respawned instead.
+                    transform.position = hit.point;
+                    grounded = true;
                     if (Mathf.Abs(transform.position.x - box.position.x) > box.lossyScale.x * 0.45f || Mathf.Abs(transform.position.y - box.position.y) > box.lossyScale.y * 0.45f || Mathf.Abs(transform.position.z - box.position.z) > box.lossyScale.z * 0.45f)
                         Restart();
-
-
-                    // This moves the leaf up by the box top height minus 0.2, which usually puts
-                    // it outside the box so that the next step respawns it. grounded is never set.
-                    transform.position += new Vector3(0, (box.position.y + (box.lossyScale.y * 0.5f)) - 0.2f, 0);
 
                     return;
                 }
@@ -75,7 +74,7 @@ public class FlyingLeaves : MonoBehaviour
         transform.position = new Vector3(box.position.x - (box.lossyScale.x * 0.5f), box.position.y + (box.lossyScale.y * (UnityEngine.Random.value - 0.5f)), box.position.z + (box.lossyScale.z * (Random.value - 0.5f)));
         rotSpeed = UnityEngine.Random.value * 720;
         GetComponent<Renderer>().material.SetFloat("_Mod", 1);
-        fading = 0;
+        fading = 1;
         grounded = false;
     }
 }

@@ -11,7 +11,10 @@ public class PoolMaster : Photon.PunBehaviour
         if (instance == null)
             instance = this;
         else
+        {
             DestroyImmediate(gameObject);
+            return;
+        }
 
         Pool[] list = GetComponentsInChildren<Pool>();
 
@@ -163,7 +166,7 @@ public class PoolMaster : Photon.PunBehaviour
     {
         if (rpc)
         {
-            photonView.RPC("OnSendSpawnFXWithColor", PhotonTargets.All, name, pos, rot, new Vector2(col.r, col.g), new Vector2(col.b, col.a));
+            photonView.RPC("OnSendSpawnFXWithColor", PhotonTargets.Others, name, pos, rot, new Vector2(col.r, col.g), new Vector2(col.b, col.a));
             PhotonNetwork.SendOutgoingCommands();
         }
 
@@ -198,7 +201,7 @@ public class PoolMaster : Photon.PunBehaviour
     {
         if (rpc)
         {
-            photonView.RPC("OnSendSpawnFXWithColor", PhotonTargets.All, name, pos, dir, new Vector2(col.r, col.g), new Vector2(col.b, col.a));
+            photonView.RPC("OnSendSpawnFXWithColor", PhotonTargets.Others, name, pos, dir, new Vector2(col.r, col.g), new Vector2(col.b, col.a));
             PhotonNetwork.SendOutgoingCommands();
         }
 

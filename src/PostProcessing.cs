@@ -34,6 +34,15 @@ public class PostProcessing : MonoBehaviour
         InitializeRTs();
     }
 
+    void OnDisable()
+    {
+        // The temporary textures go back; OnPreRender takes them again once enabled.
+        foreach (RenderTexture rt in new[] { Y, YbluredG, YbluredV, RGBTex, bluredTex, evenRT, oddRT })
+            if (rt != null)
+                RenderTexture.ReleaseTemporary(rt);
+        Y = YbluredG = YbluredV = RGBTex = bluredTex = evenRT = oddRT = mainRT = null;
+    }
+
     private float GaussKernelSample(int sampleNumber, float sigma)
     {
         float a = 1.0f / (Mathf.Sqrt(2f * Mathf.PI) * sigma);
@@ -142,6 +151,7 @@ public class PostProcessing : MonoBehaviour
 
     float fragValue = 0;
     float lastFoV;
+    Material localMaterial;
 
     public void  VisualiseFrag()
     {
@@ -188,7 +198,8 @@ public class PostProcessing : MonoBehaviour
 
 
 
-        Material localMaterial = new Material(shader);
+        if (localMaterial == null)
+            localMaterial = new Material(shader);
 
         int resultRGB = 0;
         int luminanceToChroma = 1;

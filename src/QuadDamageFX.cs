@@ -57,7 +57,7 @@ public class QuadDamageFX : MonoBehaviour
 				}
 			}
 		} else if (state == 3) {
-			value -= Time.deltaTime * activateSpeed;
+			value -= Time.deltaTime * deactivateSpeed;
 			float fxmod = 1f - Mathf.Abs (Mathf.Pow (1f - value, 2f) * 1.5f - 0.5f);
 			foreach (var em in emmitRings) {
 				em.GetComponentInChildren<Renderer> ().material.SetFloat ("_Mod", fxmod);

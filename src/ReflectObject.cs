@@ -13,7 +13,7 @@ public class ReflectObject : MonoBehaviour
 	// Update is called once per frame
 	void Update ()
 	{
-		transform.eulerAngles = new Vector3 (-referenceObject.eulerAngles.x, -referenceObject.eulerAngles.y, -referenceObject.eulerAngles.z);
+		transform.eulerAngles = new Vector3 (-referenceObject.eulerAngles.x, referenceObject.eulerAngles.y, -referenceObject.eulerAngles.z);
 		transform.position = new Vector3 (referenceObject.position.x, -referenceObject.position.y + 1.5f, referenceObject.position.z);
 	}
 }

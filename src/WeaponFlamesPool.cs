@@ -52,7 +52,7 @@ public class WeaponFlamesPool : Pool {
 		first.transform.position = pos;
         // Faces the camera first, then only the roll is replaced.
         first.transform.eulerAngles = Camera.main.transform.eulerAngles;
-        first.transform.eulerAngles = new Vector3(first.transform.eulerAngles.x, first.transform.eulerAngles.y, angle + (90 * Random.value * 2 - 1));
+        first.transform.eulerAngles = new Vector3(first.transform.eulerAngles.x, first.transform.eulerAngles.y, angle + 90 * (Random.value * 2 - 1));
 
         
         

@@ -8,7 +8,7 @@ public class WeaponPickUpCreator : MonoBehaviour {
 	public string imageName;
 	// Use this for initialization
 	void Start () {
-		if (imageName == null) {
+		if (string.IsNullOrEmpty(imageName)) {
 			imageName = Random.value.ToString();
 		}
 	}

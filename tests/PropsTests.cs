@@ -102,6 +102,9 @@ public class PropsTests
         Assert.Equal(new Color(0, 0, 0, 0.5f), vignette.GetColor("_VignetteColor"));
         Assert.Equal(1f, Shader.GetGlobalFloat("_Helth"));
         Assert.Null(Camera.main.targetTexture); // rendered to its own texture, then back to the screen
+        Material effect = Graphics.lastMaterial;
+        Host.Wait(0.02f);
+        Assert.Same(effect, Graphics.lastMaterial); // one material for all frames
 
         Player me = Player.LocalPlayer, bot = Match.Players.First(p => p != me && p.health > 0 && p.isVisible && !p.PlayerData.shield);
         bot.SendApplyDamage(1000, me.photonView.viewID, bot.transform.position, Vector3.up, 0);
@@ -210,6 +213,25 @@ public class PropsTests
     }
 
     [Fact]
+    public void LeavesThatFallOnTheFloorLieThereAndFadeOut()
+    {
+        Map();
+        GameObject.Find("LeafBox").transform.localPosition = new Vector3(0, 1.5f, 0); // the floor inside the box
+        Material Mat(FlyingLeaves l) => l.GetComponent<Renderer>().material;
+        FlyingLeaves leaf = null;
+        for (int i = 0; i < 1000 && !leaf; i++)
+        {
+            Host.Wait(0.02f);
+            leaf = Object.FindObjectsOfType<FlyingLeaves>().FirstOrDefault(l => Mat(l).GetFloat("_Mod") < 1);
+        }
+        Vector3 landed = leaf.transform.position;
+        Assert.Equal(0f, landed.y, 0.001f);
+        Host.Wait(0.5f);
+        Assert.Equal(landed, leaf.transform.position);
+        Assert.Equal(0.48f, Mat(leaf).GetFloat("_Mod"), 0.03f);
+    }
+
+    [Fact]
     public void MoversAndScrollersChangeTheirTransformsAndMaterials()
     {
         Map();
@@ -220,7 +242,7 @@ public class PropsTests
 
         Assert.Equal(cloud.x + 0.5f, T("Cloud").position.x, 0.01f);
         Assert.Equal(0, Mathf.DeltaAngle(fan.y + 90, T("Fan").eulerAngles.y), 0.5f);
-        Assert.Equal(0, Mathf.DeltaAngle(-T("Fan").eulerAngles.y, T("FanReflection").eulerAngles.y), 2f); // a frame behind
+        Assert.Equal(0, Mathf.DeltaAngle(T("Fan").eulerAngles.y, T("FanReflection").eulerAngles.y), 2f); // a frame behind
         Assert.Equal(0, Mathf.DeltaAngle(gear.z + 45, T("Gear").localEulerAngles.z), 0.5f);
         Assert.Equal(Mathf.Abs(Mathf.Sin(Time.realtimeSinceStartup)), T("Buoy").position.y, 0.01f);
         Assert.NotEqual(sign, T("Sign").rotation);

@@ -99,11 +99,12 @@ namespace UnityEngine
 
     public static class Graphics
     {
-        /// <summary>Counts the blits made, so a test can see that an image effect ran.</summary>
+        /// <summary>Counts the blits made, so a test can see that an image effect ran, and keeps the last one's material.</summary>
         public static int blitCount;
+        public static Material lastMaterial;
         public static void Blit(Texture source, RenderTexture dest) => blitCount++;
-        public static void Blit(Texture source, RenderTexture dest, Material mat) => blitCount++;
-        public static void Blit(Texture source, RenderTexture dest, Material mat, int pass) => blitCount++;
+        public static void Blit(Texture source, RenderTexture dest, Material mat) { blitCount++; lastMaterial = mat; }
+        public static void Blit(Texture source, RenderTexture dest, Material mat, int pass) { blitCount++; lastMaterial = mat; }
     }
 
     public class Sprite : Object { }
