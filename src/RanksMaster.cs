@@ -169,7 +169,7 @@ public class RanksMaster : MonoBehaviour
                 return levelLastProgres;
             }
 
-            if (PlayerLevel >= ranks.Length - 1)
+            if (PlayerLastLevel >= ranks.Length - 1)
             {
                 levelLastProgres = 1f;
                 return levelLastProgres;
@@ -177,7 +177,7 @@ public class RanksMaster : MonoBehaviour
 
             float progress = 0f;
 
-            progress = Mathf.Clamp01((PlayerExp - ranks[PlayerLevel].exp) / (ranks[PlayerLevel + 1].exp - ranks[PlayerLevel].exp));
+            progress = Mathf.Clamp01((PlayerLastExp - ranks[PlayerLastLevel].exp) / (ranks[PlayerLastLevel + 1].exp - ranks[PlayerLastLevel].exp));
 
             levelLastProgres = progress;
             return levelLastProgres;
@@ -215,7 +215,9 @@ public class RanksMaster : MonoBehaviour
             }
 
             levelProgressCached = -1f;
+            levelLastProgres = -1f;
             playerLevelCached = -1;
+            playerLastLevel = -1;
             playerRankCached = null;
             return false;
         }
@@ -305,10 +307,11 @@ public class RanksMaster : MonoBehaviour
         }
 
         // Takes playerExp as it was last read, so the "last" values point at what this payout
-        // covered; the last level is counted again from it.
+        // covered; the last level and progress are counted again from it.
         playerLastExp = playerExp;
         ObscuredPrefs.SetFloat("PLAYER_LAST_EXP", playerLastExp);
         playerLastLevel = -1;
+        levelLastProgres = -1f;
     }
     
     /// <summary>

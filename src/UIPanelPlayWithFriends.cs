@@ -204,8 +204,9 @@ public class UIPanelPlayWithFriends : Photon.PunBehaviour
     }
 
     /// <summary>
-    /// Rechecks the room list up to 10 times, one second apart. A closed room ends the search as
-    /// full. With no matching name in that time, the room is reported not found.
+    /// Rechecks the room list up to 10 times, one second apart. An open room is joined and a closed
+    /// one reported full, either ending the search. With no matching name in that time, the room is
+    /// reported not found.
     /// </summary>
     IEnumerator FindRoomCor()
     {
@@ -219,6 +220,7 @@ public class UIPanelPlayWithFriends : Photon.PunBehaviour
                 if (rooms[roomName].IsOpen)
                 {
                     PhotonNetwork.JoinRoom(roomName);
+                    yield break;
                 }
                 else
                 {

@@ -52,6 +52,7 @@ public class UIPanelRespawn : UIPanelMatchStats
     public override void Update()
     {
         base.Update();
+        if (GamemodeManager.CurrentGamemode == null) return;
         if (GamemodeManager.CurrentGamemode.state == GamemodeBase.GameStates.PLAY)
         {
             // With less than 3 seconds left in the round, respawning is no longer offered.

@@ -45,4 +45,17 @@ public class FriendsTests
         Host.Wait(0.1f);
         Assert.Equal(GlobalData.Gamemode.TEAM_DEATHMATCH_, GamemodeManager.CurrentGamemode.GetGamemodeType());
     }
+
+    [Fact]
+    public void FindingAnOpenRoomJoinsItAndEndsTheSearch()
+    {
+        Menu.Open();
+        PhotonServer.AddRoom("pals", new ExitGames.Client.Photon.Hashtable { { "GAMEMODE", 0 } }, true, 8); // no map loaded there yet
+        Host.Click("FriendsButton");
+        Host.Command("type RoomNameInput pals");
+        Host.Click("FindRoomButton");
+        Host.Wait(11f);
+        Assert.Equal("pals", PhotonNetwork.room.Name);
+        Assert.Equal("TRYING TO FIND THE ROOM...", Menu.Text("FriendsStatus"));
+    }
 }

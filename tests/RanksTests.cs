@@ -41,6 +41,23 @@ public class RanksTests
     }
 
     [Fact]
+    public void TheLastLevelAndProgressFollowTheLastExperienceAsItChanges()
+    {
+        Menu.Load();
+        RanksMaster ranks = RanksMaster.instance;
+        ObscuredPrefs.SetFloat("PLAYER_EXP", 130); // levels: 0, 40, 120, 240 exp...
+        ObscuredPrefs.SetFloat("PLAYER_LAST_EXP", 60);
+        Assert.Equal(2, ranks.PlayerLevel);
+        Assert.Equal(0.25f, ranks.LevelLastProgress); // 60 is a quarter of the way from 40 to 120
+        ranks.GetReward(); // the last exp becomes 130
+        Assert.Equal(10f / 120, ranks.LevelLastProgress, 4);
+        ObscuredPrefs.SetFloat("PLAYER_EXP", 300); // as a loaded saved game sets both
+        ObscuredPrefs.SetFloat("PLAYER_LAST_EXP", 250);
+        Assert.Equal(3, ranks.PlayerLevel);
+        Assert.Equal(3, ranks.PlayerLastLevel);
+    }
+
+    [Fact]
     public void ExperiencePastTheTopRankSettlesOnTheTopLevel()
     {
         string prefs = Menu.Load();

@@ -18,9 +18,11 @@ public class ServicesTests
         Host.Command(Full);
         Assert.Empty(Advertisement.ShownPlacements);
         Host.Wait(60f);
+        Advertisement.NotReady.Add("rewardedVideo"); // the full ad needs the plain video alone
         Host.Command(Full);
         Host.Command(Full);
         Assert.Equal(new[] { "video" }, Advertisement.ShownPlacements);
+        Advertisement.NotReady.Clear();
         Host.Command(Rewarded);
         Assert.Equal(new[] { "video", "rewardedVideo" }, Advertisement.ShownPlacements);
         Assert.Equal(new[] { "full", "rewarded" }, AnalyticsService.Events.Where(e => e.category == "ad_start").TakeLast(2).Select(e => e.name));

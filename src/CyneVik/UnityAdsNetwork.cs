@@ -27,6 +27,7 @@ namespace CyneVik
 			public bool ShowRewarded (AdManager.MyCallbackDeligate _rewardedFinishedCallback, AdManager.MyCallbackDeligate _rewardedCanceledCallback)
 			{
 				if (Godmode.AmIGod ()) {
+					this.rewardedVideoFinishedCallback = _rewardedFinishedCallback;
 					UnityAdCallback (ShowResult.Finished);
 					return true;
 				}
@@ -91,7 +92,7 @@ namespace CyneVik
 			private IEnumerator ShowUnityAdCoroutine (string adTypeId)
 			{
 				
-				while (!this.HasUnityRewardedVideo ()) {
+				while (adTypeId == "video" ? !this.HasUnityVideo () : !this.HasUnityRewardedVideo ()) {
 					yield return new WaitForSeconds (0.5f);
 				}
 

@@ -1,7 +1,7 @@
 // Stand-in for Unity Ads (namespace UnityEngine.Advertisements).
 // This is a plain stand-in written for this project: an ad service is not rebuilt. Initialize marks the service
-// ready, Show "plays" the ad at once and reports ShowResult.Finished to the caller's callback. The calls are
-// recorded in public static fields that tests can read.
+// ready (but for the placements a test lists in NotReady), Show "plays" the ad at once and reports
+// ShowResult.Finished to the caller's callback. The calls are recorded in public static fields that tests can read.
 using System;
 using System.Collections.Generic;
 
@@ -34,6 +34,11 @@ namespace UnityEngine.Advertisements
         /// </summary>
         public static readonly List<string> ShownPlacements = new List<string>();
 
+        /// <summary>
+        /// Placements that have no ad to show (null for the default placement); a test fills it.
+        /// </summary>
+        public static readonly List<string> NotReady = new List<string>();
+
         public static bool isSupported
         {
             get { return true; }
@@ -49,7 +54,7 @@ namespace UnityEngine.Advertisements
         }
 
         /// <summary>
-        /// Whether the default placement can show an ad: once initialized, always.
+        /// Whether the default placement can show an ad: once initialized, unless null is in NotReady.
         /// </summary>
         public static bool IsReady()
         {
@@ -57,11 +62,11 @@ namespace UnityEngine.Advertisements
         }
 
         /// <summary>
-        /// Whether the placement can show an ad: once initialized, every placement is ready.
+        /// Whether the placement can show an ad: once initialized, every placement not in NotReady is ready.
         /// </summary>
         public static bool IsReady(string placementId)
         {
-            return isInitialized;
+            return isInitialized && !NotReady.Contains(placementId);
         }
 
         /// <summary>
@@ -93,6 +98,7 @@ namespace UnityEngine.Advertisements
             GameId = null;
             isInitialized = false;
             ShownPlacements.Clear();
+            NotReady.Clear();
         }
     }
 }
