@@ -39,10 +39,12 @@ public class ChangeVolumeSlider : MonoBehaviour
 
     public void ChangeVolume()
     {
-        // This can run from the slider's change event before Start, so the slider is fetched on
-        // demand.
+        // This can run from the slider's change event before Start, so the slider and key are
+        // fetched on demand.
         if (slider == null)
             slider = GetComponent<Slider>();
+        if (property == null)
+            property = type == Types.MUSIC ? "musicVol" : "sfxVol";
 
         AkSoundEngine.SetRTPCValue(property, slider.value);
         PlayerPrefs.SetFloat(property, slider.value);

@@ -43,6 +43,7 @@ public class Customizer : MonoBehaviour {
       instance = this;
     } else {
       DestroyImmediate(gameObject);
+      return;
     }
     Init();
     HideItems();
@@ -97,7 +98,7 @@ public class Customizer : MonoBehaviour {
 
     // Lays out every item around the selected one at x=i, z=|i|, e.g. 5 items give i from -2 to 2;
     // _i wraps i+Length+selected into range.
-    for (int i = -arr.Length / 2; i < arr.Length / 2 + 1; i++) {
+    for (int i = -arr.Length / 2; i < arr.Length - arr.Length / 2; i++) {
       int _i = i + arr.Length + selected;
       for (; _i >= arr.Length; _i -= arr.Length) {}
       // Each coroutine raises speedMultiplier and lowers it when done, so overlapping turns move
@@ -107,7 +108,7 @@ public class Customizer : MonoBehaviour {
             new Vector3(i, 0, Mathf.Abs(i))));
       backButton = false;
       // The changing flag clears 0.6 s after the last item starts moving.
-      if (i == arr.Length / 2) {
+      if (i == (arr.Length - 1) / 2) {
         if (arr == bodies) {
           Invoke("DisableChangingBody", 0.6f);
         } else if (arr == heads) {

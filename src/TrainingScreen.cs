@@ -74,8 +74,11 @@ public class TrainingScreen : MonoBehaviour
                     all = false;
             }
 
-            if (all)
+            if (all && !hiding)
+            {
+                hiding = true;
                 HideScreen();
+            }
         }
     }
 
@@ -207,11 +210,18 @@ public class TrainingScreen : MonoBehaviour
 
     public void HideAndRestart()
     {
+        // A finish pressed before the death must not hide the screens of the restart.
+        CancelInvoke();
         foreach (var spObj in spawnedObjects)
         {
             if (spObj.GetPhotonView() != null)
             {
                 PhotonNetwork.Destroy(spObj);
+            }
+            else if (spObj.GetComponentInChildren<PhotonView>())
+            {
+                PhotonNetwork.Destroy(spObj.GetComponentInChildren<PhotonView>());
+                Destroy(spObj);
             }
             else
             {

@@ -48,6 +48,8 @@ public class UILevelPanel : MonoBehaviour
         lastLevelXP = RanksMaster.instance.GetReachedLevelExp(lastXP);
         nextLevelXP = RanksMaster.instance.GetNextLevelExp(lastXP);
         slider.value = RanksMaster.instance.LevelProgress;
+        // The bar waits at the last progress until the fill starts.
+        lastSliderValue = RanksMaster.instance.LevelLastProgress;
 
         playerLevel = RanksMaster.instance.PlayerLastLevel + 1;
         levelText.text = "LEVEL " + playerLevel;
@@ -163,7 +165,7 @@ public class UILevelPanel : MonoBehaviour
 
         if (animationValue>0)
         {
-            slider.value = val;
+            slider.value = lastSliderValue = val;
         }
         else
         {

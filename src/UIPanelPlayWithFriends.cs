@@ -167,8 +167,8 @@ public class UIPanelPlayWithFriends : Photon.PunBehaviour
     public override void OnJoinedRoom()
     {
         if (MenuMaster.instance.connectUsingMaster) { return; }
-        // Only the master client loads the map scene.
-        if (PhotonNetwork.isMasterClient == true)
+        // Only the master client loads the map scene; a created room has loaded it in OnCreatedRoom.
+        if (PhotonNetwork.isMasterClient == true && !isCreatingRoom)
         {
             PhotonNetwork.LoadLevel(map.sceneName);
         }
