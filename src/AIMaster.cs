@@ -122,13 +122,17 @@ public class AIMaster : Photon.PunBehaviour
 		if(aiDict.Count == 0)
 			return;
 		
-		// Destroys only the first live bot. Its dictionary entry is removed later by CheckDict
-		// once the object reads as null.
+		// Destroys only the first live bot. Its dictionary entry is removed at once, since the
+		// object reads as null only after the frame, so another call in this frame takes the next bot.
 		foreach(KeyValuePair<int, Player> pair in aiDict)
 		{
 			if(pair.Value != null)
 			{
 				PhotonNetwork.Destroy(pair.Value.photonView);
+				aiDict.Remove(pair.Key);
+				aiCount = aiDict.Count;
+				cached = false;
+				GamemodeManager.CurrentGamemode.cached = false;
 				break;
 			}
 		}

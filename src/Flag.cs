@@ -153,18 +153,19 @@ public class Flag : Photon.PunBehaviour, ILiftableObject, IPunObservable
 
     void SendFlagReturned(Player pl)
     {
-        // Stats count only for the local player; every other client ignores this.
-        if(pl && pl == Player.LocalPlayer)
+        photonView.RPC("OnFlagReturned", PhotonTargets.All, pl.photonView.viewID);
+    }
+
+    [PunRPC]
+    void OnFlagReturned(int id)
+    {
+        // Stats count only on the returning player's own client; every other client ignores this.
+        Player pl = Helper.FindUsingPhotonID<Player>(id);
+        if (pl && pl == Player.LocalPlayer)
         {
             SavingData.PlayerStatData.AddFlagEvent(PlayerStatData.FlagEvents.RETURN);
         }
 
-        photonView.RPC("OnFlagReturned", PhotonTargets.All);
-    }
-
-    [PunRPC]
-    void OnFlagReturned()
-    {
         if(Player.LocalPlayer != null)
         {
             if (Player.LocalPlayer.team == team)
@@ -223,11 +224,6 @@ public class Flag : Photon.PunBehaviour, ILiftableObject, IPunObservable
 
     void SendFlagRaised(Player pl)
     {
-        if (pl && pl == Player.LocalPlayer)
-        {
-            SavingData.PlayerStatData.AddFlagEvent(PlayerStatData.FlagEvents.RAISE);
-        }
-
         // pl must not be null here, because its view id is read.
         photonView.RPC("OnFlagRaised", PhotonTargets.All, pl.photonView.viewID);
     }
@@ -241,6 +237,11 @@ public class Flag : Photon.PunBehaviour, ILiftableObject, IPunObservable
         // stays as it was.
         if (pl == null)
             return;
+
+        if (pl == Player.LocalPlayer)
+        {
+            SavingData.PlayerStatData.AddFlagEvent(PlayerStatData.FlagEvents.RAISE);
+        }
 
         if (Player.LocalPlayer != null)
         {
@@ -268,11 +269,6 @@ public class Flag : Photon.PunBehaviour, ILiftableObject, IPunObservable
 
     public void SendFlagCaptured(Player pl)
     {
-        if (pl && pl == Player.LocalPlayer)
-        {
-            SavingData.PlayerStatData.AddFlagEvent(PlayerStatData.FlagEvents.CAPTURE);
-        }
-
         photonView.RPC("OnFlagCaptured", PhotonTargets.All, pl.photonView.viewID);
     }
 
@@ -283,6 +279,11 @@ public class Flag : Photon.PunBehaviour, ILiftableObject, IPunObservable
 
         if (pl == null)
             return;
+
+        if (pl == Player.LocalPlayer)
+        {
+            SavingData.PlayerStatData.AddFlagEvent(PlayerStatData.FlagEvents.CAPTURE);
+        }
 
         if(Player.LocalPlayer != null)
         {

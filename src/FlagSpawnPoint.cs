@@ -59,7 +59,8 @@ public class FlagSpawnPoint : Photon.PunBehaviour, ILiftableObject
 
         else
         {
-            PhotonNetwork.Destroy(flag.photonView);
+            if (flag != null)
+                PhotonNetwork.Destroy(flag.photonView);
             PhotonNetwork.Destroy(photonView);
         }
     }
@@ -86,6 +87,10 @@ public class FlagSpawnPoint : Photon.PunBehaviour, ILiftableObject
     void CheckAI()
     {
         if (!IsActive())
+            return;
+
+        // Like Init, waits until a gamemode exists.
+        if (!GamemodeManager.CurrentGamemode)
             return;
 
         foreach (Player pl in GamemodeManager.CurrentGamemode.GetPlayers())

@@ -29,9 +29,9 @@ public class GamemodeDeathmatch : GamemodeBase
         var humans = GetPlayers().Where(p => p != null && p.GetComponent<PlayerHuman>()).ToList();
 
         int totalHumansLevel = humans.Sum(p => p.level);
-        // Truncated average human level plus -1, 0 or 1; with no humans this divides by zero.
+        // Truncated average human level plus -1, 0 or 1; with no humans the average is 0.
         // Levels 3, 4 and 6 give 13 / 3 = 4, so 3 to 5.
-        int botTeamTotalLevel = totalHumansLevel / humans.Count + Random.Range(-1, 2);
+        int botTeamTotalLevel = totalHumansLevel / Mathf.Max(humans.Count, 1) + Random.Range(-1, 2);
 
         if (botTeamTotalLevel < 0)
             botTeamTotalLevel = 0;

@@ -1,8 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// Networked pickup point: all clients toggle it by RPC, and it respawns timeout seconds after
-/// being taken.
+/// Networked pickup point: the master client disables it for all by RPC, and every client
+/// respawns it timeout seconds after being taken.
 /// </summary>
 public class ObjectSpawnPoint : Photon.PunBehaviour, ILiftableObject
 {
@@ -76,7 +76,9 @@ public class ObjectSpawnPoint : Photon.PunBehaviour, ILiftableObject
 
     public virtual void OnTriggerEnter(Collider other)
     {
-        Disable();
+        // Only a player takes the pickup.
+        if (other.GetComponent<Player>())
+            Disable();
     }
 
     [PunRPC]
@@ -90,13 +92,18 @@ public class ObjectSpawnPoint : Photon.PunBehaviour, ILiftableObject
         GetComponent<Collider>().enabled = false;
         obj.SetActive(false);
         active = false;
-        // Every client schedules its own re-enable, so each sends an Enable RPC on timeout.
-        Invoke("Enable", timeout);
+        // Every client schedules its own re-enable and runs it locally, so no Enable RPC is sent on
+        // timeout.
+        Invoke("EnableRPC", timeout);
         firstSpawn = false;
     }
 
     public void Disable()
     {
+        // Every client sees the pickup taken; only the master client sends, so it is disabled once.
+        if (!PhotonNetwork.isMasterClient)
+            return;
+
         photonView.RPC("DisableRPC", PhotonTargets.All);
         // Sends now instead of waiting for the next network tick.
         PhotonNetwork.SendOutgoingCommands();

@@ -22,10 +22,10 @@ public class TimeCounter : MonoBehaviour {
 			timerText.text = "--:--";
 			return;
 		}
-		// Skips marks already passed when totalRoundTime starts below a minute. For example, 45
-		// gives waitEvent 30, so the one-minute call is never waited for.
-		if (waitEvent == 60 && GamemodeManager.CurrentGamemode.totalRoundTime < 60.0f) {
-			if (GamemodeManager.CurrentGamemode.totalRoundTime < 30.0f) {
+		// Skips marks already passed when the remaining time starts below a minute (a short round,
+		// or a late join). For example, 45 gives waitEvent 30, so the one-minute call is never waited for.
+		if (waitEvent == 60 && GamemodeManager.CurrentGamemode.GetRemainingTime() < 60.0f) {
+			if (GamemodeManager.CurrentGamemode.GetRemainingTime() < 30.0f) {
 				waitEvent = 10;
 			} else {
 				waitEvent = 30;

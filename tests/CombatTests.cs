@@ -275,6 +275,17 @@ public class CombatTests
         Host.Wait(5f); // the points come back 15 s after their pick-up
         Assert.All(points, p => Assert.True(p.obj.activeSelf));
         Assert.False(fast.objects[0].activeSelf); // the fast-shot glow faded out
+
+        ObjectSpawnPoint bare = new GameObject("BarePoint").AddComponent<ObjectSpawnPoint>(); // only a player takes it
+        bare.gameObject.AddComponent<PhotonView>();
+        bare.gameObject.AddComponent<BoxCollider>().isTrigger = true;
+        bare.obj = new GameObject("BareItem");
+        bare.timeout = 15;
+        bare.transform.position = new Vector3(0, 10, 0);
+        Host.Wait(0.1f);
+        bare.transform.position = Vector3.zero; // into the pillar
+        Host.Wait(0.1f);
+        Assert.True(bare.obj.activeSelf);
     }
 
     [Fact]

@@ -131,8 +131,9 @@ public class MapsTests
         Match.Load("DeathmatchOffline");
         CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.SetFloat("PLAYER_EXP", 700); // level 5 (needs 600; 6 needs 840)
         Match.Mode.totalRoundTime = 15;
-        Match.Fight();
         var dm = (GamemodeDeathmatch)Match.Mode;
+        Assert.InRange(dm.GetAILevel(), 0, 1); // no human in the list yet: their level counts as 0
+        Match.Fight();
         Assert.Contains(dm.spawnPoints, sp => (sp.transform.position - Player.LocalPlayer.transform.position).magnitude < 3);
         Host.Wait(2f);
         Player[] bots = Match.Players.Where(p => p is PlayerAI).ToArray();
@@ -159,6 +160,11 @@ public class MapsTests
     {
         Match.Load("CaptureTheFlagOffline");
         PhotonNetwork.room.MaxPlayers = 2; // the player and one bot, on the other team
+        GameObject bare = new GameObject("BareBase");
+        bare.AddComponent<PhotonView>();
+        bare.AddComponent<FlagSpawnPoint>();
+        Host.Wait(0.1f);
+        Assert.False(bare); // a base without a flag is removed
         Match.Fight();
         Host.Wait(1f); // teams are given; the bot's agent (and so its aim) starts two seconds after it is made
         Player me = Player.LocalPlayer, bot = Match.Players.Single(p => p is PlayerAI);
