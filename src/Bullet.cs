@@ -26,8 +26,8 @@ public class Bullet : MonoBehaviour
     public virtual void OnEnable()
     {
         // Runs on every reactivation from the pool, so parentView must be assigned before the
-        // object is enabled or this throws.
-        new LogEventShot(Helper.FindUsingPhotonID<Player>(parentView.viewID), weapon);
+        // object is enabled; a shooter whose view is gone is logged as unknown.
+        new LogEventShot(Helper.FindUsingPhotonID<Player>(parentView != null ? parentView.viewID : 0), weapon);
         // Auto-despawn after lifetime seconds; cancelled on hit so a later Invoke cannot disable a
         // reused instance.
         Invoke("Disable", lifetime);

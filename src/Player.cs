@@ -263,7 +263,7 @@ public abstract class Player : PlayerBase, IPunObservable, IDamageble {
             string message = string.Empty;
             if (otherPlayer == this) {
                 message = "YOU'VE BEEN KILLED BY YOURSELF :D";
-            } else {
+            } else if (otherPlayer != null) {
                 message = "YOU'VE BEEN KILLED BY " + otherPlayer.playerName + "!";
             }
 
@@ -339,8 +339,8 @@ public abstract class Player : PlayerBase, IPunObservable, IDamageble {
             photonView.RPC("OnApplyDamage", PhotonTargets.All, damage, ownerID, pos, norm, killerWeapon);
             PhotonNetwork.SendOutgoingCommands();
         } else {
-            PhotonPlayer otherPPlayer = Helper.FindUsingPhotonID<PhotonView>(ownerID).owner;
-            // for VirtualPlayers
+            PhotonPlayer otherPPlayer = Helper.FindUsingPhotonID<PhotonView>(ownerID)?.owner;
+            // for VirtualPlayers, and a shooter whose view is gone
             if (otherPPlayer == null || otherPPlayer.IsMasterClient) {
                 photonView.RPC("OnApplyDamage", PhotonTargets.All, damage, ownerID, pos, norm, killerWeapon);
                 PhotonNetwork.SendOutgoingCommands();

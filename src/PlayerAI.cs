@@ -72,7 +72,7 @@ public class PlayerAI : Player {
 
         Player other = ownerID.FindUsingPhotonID<Player>();
 
-        if (other != this && team != GlobalData.Team.NONE && other.team == team) {
+        if (other != this && team != GlobalData.Team.NONE && other != null && other.team == team) {
             return;
         }
 
@@ -103,9 +103,11 @@ public class PlayerAI : Player {
             }
 
             SetVisibility(false);
-            other.OnKilledOther(this);
+            if (other != null)
+                other.OnKilledOther(this);
             OnKilledByOther(other);
-            SendKillMessage(other, this, (GlobalData.WeaponsNames)killerWeapon);
+            if (other != null)
+                SendKillMessage(other, this, (GlobalData.WeaponsNames)killerWeapon);
 
             if (photonView.isMine) {
                 respawnTimer = UnityEngine.Random.Range(5f, 8f);

@@ -152,7 +152,7 @@ public class PlayerAIMovement : PlayerMovement
         if (targetPlayer.PlayerData.CurrentSpeed != 0)
             transform.rotation = Quaternion.Lerp(oldRot, transform.rotation, rotationSpeed * Time.deltaTime);
 
-        agent.speed = movementSpeed * PlayerData.Speed * PlayerData.Speed;
+        agent.speed = movementSpeed * PlayerData.Speed;
 
 
 

@@ -209,7 +209,7 @@ public class PlayerData : PlayerBase, IScalable
             }
             else
             {
-                if (!shadow.enabled)
+                if (shadow.enabled)
                     OnSwitchInvis(true, invisTimer);
             }
         }
@@ -342,6 +342,7 @@ public class PlayerData : PlayerBase, IScalable
     [PunRPC]
     public void OnIncreaseFirerate(float mult)
     {
+        fireRateMultiplyer = mult;
         firerate = defFirerate * mult;
     }
 

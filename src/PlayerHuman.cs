@@ -102,7 +102,7 @@ public class PlayerHuman : Player
         Player shootPlayer = Helper.FindUsingPhotonID<Player>(ownerID);
 
         if (shootPlayer != this &&
-           team != GlobalData.Team.NONE && shootPlayer.team == team)
+           team != GlobalData.Team.NONE && shootPlayer != null && shootPlayer.team == team)
         {
             return;
         }
@@ -145,10 +145,12 @@ public class PlayerHuman : Player
             }
             SetVisibility(false);
 
-            shootPlayer.OnKilledOther(this);
+            if (shootPlayer != null)
+                shootPlayer.OnKilledOther(this);
             OnKilledByOther(shootPlayer);
 
-            SendKillMessage(shootPlayer, this, (GlobalData.WeaponsNames)killerWeapon);
+            if (shootPlayer != null)
+                SendKillMessage(shootPlayer, this, (GlobalData.WeaponsNames)killerWeapon);
         }
         else
         {

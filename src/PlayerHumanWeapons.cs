@@ -73,7 +73,7 @@ public class PlayerHumanWeapons : PlayerWeapons
 
     public override void Shoot()
     {
-        if (GamemodeManager.CurrentGamemode.GetGamemodeType() == GlobalData.Gamemode.TRAINING && !TrainingMaster.canShoot){
+        if (GamemodeManager.CurrentGamemode != null && GamemodeManager.CurrentGamemode.GetGamemodeType() == GlobalData.Gamemode.TRAINING && !TrainingMaster.canShoot){
             return;
         }
         curWeapon.Shoot();

@@ -45,6 +45,7 @@ public class PlayerSpecs : PlayerBase
 	// Use this for initialization
 	void Awake ()
 	{
+		defDamage = damage;
 		defSpeed = speed = 1f;
 		defFirerate = firerate = 1f;
 		speedMultiplyer = 1f;
@@ -124,7 +125,7 @@ public class PlayerSpecs : PlayerBase
 	public float IncreaseScale (float val)
 	{
 		photonView.RPC ("IncreaseScaleRPC", PhotonTargets.All, val);
-		return (float)(scale + val);
+		return scale;
 	}
 
 	[PunRPC]
@@ -145,6 +146,7 @@ public class PlayerSpecs : PlayerBase
 
 	public void IncreaseFirerate (float mult)
 	{
+		fireRateMultiplyer = mult;
 		firerate = (float)(defFirerate * mult);
 	}
 

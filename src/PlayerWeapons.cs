@@ -65,8 +65,7 @@ public abstract class PlayerWeapons : PlayerBase {
             value = max;
 
         for (int i = 0; !grenadesDict.ContainsKey((GlobalData.GrenadesNames)value) && i < 10; i++) {
-            dir += dir > 0 ? 1 : -1;
-            value = (int)curGrenade.grenadeName + dir;
+            value += dir > 0 ? 1 : -1;
 
             if (value > max)
                 value = 0;
@@ -96,7 +95,7 @@ public abstract class PlayerWeapons : PlayerBase {
     public void ChangeWeapon(int dir) {
         weaponsDict[curWeapon.weaponName].gameObject.SetActive(false);
         if (dir > 0) {
-            if ((int)curWeapon.weaponName + 1 >= 8)
+            if (!weaponsDict.Keys.Any(key => (int)key > (int)curWeapon.weaponName))
                 curWeapon = weaponsDict.Where(item => ((int)item.Key) > 0).OrderBy(item => ((int)item.Key)).First().Value;
             else
                 curWeapon = weaponsDict.Where(item => ((int)item.Key) > (int)curWeapon.weaponName).OrderBy(item => ((int)item.Key)).First().Value;
@@ -112,7 +111,7 @@ public abstract class PlayerWeapons : PlayerBase {
     }
 
     public virtual void SerializeState(PhotonStream stream, PhotonMessageInfo info) {
-        if (curGrenade == null)
+        if (curWeapon == null)
             return;
 
         if (stream.isWriting) {

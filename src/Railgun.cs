@@ -80,7 +80,7 @@ public class Railgun : Weapon {
 			
 			if(damaged != null)
 			{
-				damaged.SendApplyDamage(damage, parentView.viewID, hit.point, hit.normal, (int)weaponName);
+				damaged.SendApplyDamage(damage*pData.damage, parentView.viewID, hit.point, hit.normal, (int)weaponName);
 			} else {
 				
 				// Only the final segment, or a hit on a DestroyTrigger, explodes; other surfaces

@@ -190,6 +190,36 @@ public class CombatTests
         near.GetComponent<UnityEngine.AI.NavMeshAgent>().Warp(new Vector3(-6, 0, 12));
         Host.Wait(1f);
         Assert.False(far.isVisible); // three rockets of 40
+
+        me.PlayerData.SendIncreaseDamage(4, 10); // quad damage: the rail's 70 kills
+        arms.ChangeWeapon(Weapons.RAILGUN);
+        Host.Wait(1f); // the rest of its 1.5 s between shots runs while it is held
+        Fire(Weapons.RAILGUN);
+        Assert.False(near.isVisible);
+    }
+
+    [Fact]
+    public void APlayerLackingAWeaponOrAGrenadeOrWithNoGrenadeSwitchesAndSendsItsWeapon()
+    {
+        Arena.Fight();
+        PlayerWeapons arms = Arena.Me.PlayerWeapons;
+        void Press(string key) { Host.Command("press " + key); Host.Command("release " + key); }
+        arms.weaponsDict.Remove(Weapons.FLAMETHROWER); // made without the last weapon
+        arms.ChangeWeapon(Weapons.PLASMA_MACHINEGUN);
+        Press("UpArrow");
+        Assert.Equal(Weapons.ROCKET_LAUNCHER, arms.curWeapon.weaponName);
+        Assert.True(arms.curWeapon.gameObject.activeSelf);
+
+        arms.curGrenade = null; // none selected
+        var sent = new PhotonStream(true, null);
+        arms.SerializeState(sent, new PhotonMessageInfo());
+        Assert.Equal(new object[] { (int)Weapons.ROCKET_LAUNCHER }, sent.ToArray());
+        arms.SerializeState(new PhotonStream(false, new object[] { (int)Weapons.RAILGUN }), new PhotonMessageInfo());
+        Assert.Equal(Weapons.RAILGUN, arms.curWeapon.weaponName);
+
+        arms.grenadesDict.Remove(GlobalData.GrenadesNames.FREEZE); // and made without the first grenade
+        Press("RightArrow");
+        Assert.Equal(GlobalData.GrenadesNames.FLASH, arms.curGrenade.grenadeName);
     }
 
     [Fact]
@@ -275,6 +305,43 @@ public class CombatTests
         Host.Wait(5f); // the points come back 15 s after their pick-up
         Assert.All(points, p => Assert.True(p.obj.activeSelf));
         Assert.False(fast.objects[0].activeSelf); // the fast-shot glow faded out
+    }
+
+    [Fact]
+    public void InvisibilityHidesTheShadowPastABoostsEndAndAFireRateIncreaseHolds()
+    {
+        Arena.Fight();
+        PlayerData data = Arena.Me.PlayerData;
+        data.SendSwitchInvis(true, 5); // as the pick-ups do
+        data.SendIncreaseSpeed(2, 1);
+        data.SendIncreaseFirerate(2);
+        Host.Wait(1.5f);
+        Assert.False(data.shadow.enabled);
+        Assert.Equal(2, data.firerate);
+    }
+
+    [Fact]
+    public void HitsAndBulletsOfAShooterWhoHasLeftStillHurtAndKillAndTheBulletsVanish()
+    {
+        Arena.Fight(players: 3);
+        Player me = Arena.Me;
+        PlayerAI bot = Arena.Bots[0], gone = Arena.Bots[1];
+        Arena.LineUp(new Vector3(-12, 0, -14));
+        int id = gone.photonView.viewID;
+        PhotonNetwork.Destroy(gone.photonView); // it leaves with a hit still on its way
+        Host.Wait(0.1f);
+        me.team = bot.team = GlobalData.Team.TEAM1;
+        foreach (Player p in new Player[] { me, bot }) p.SendApplyDamage(30, id, p.transform.position, Vector3.up, 0);
+        Assert.Equal(70, me.health, 0.5);
+        Assert.Equal(70, bot.health, 0.5);
+        foreach (Player p in new Player[] { me, bot }) p.SendApplyDamage(1000, id, p.transform.position, Vector3.up, 0);
+        Assert.False(me.isVisible || bot.isVisible);
+        Assert.Equal(new[] { 1, 1 }, new[] { me.DeathsCount, bot.DeathsCount });
+        Assert.True(Menu.Shown("InfoPanel"));
+
+        GameObject bullet = PoolMaster.instance.SendSpawnBullet("PlasmaBullet", new Vector3(0, 1, 0), Quaternion.identity, 0.5f, 0, 20, id, false, 0);
+        Host.Wait(1f);
+        Assert.False(bullet.activeSelf);
     }
 
     [Fact]
