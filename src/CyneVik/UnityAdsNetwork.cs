@@ -92,7 +92,7 @@ namespace CyneVik
 			private IEnumerator ShowUnityAdCoroutine (string adTypeId)
 			{
 				
-				while (adTypeId == "video" ? !this.HasUnityVideo () : !this.HasUnityRewardedVideo ()) {
+				while (!(Advertisement.isInitialized && Advertisement.IsReady (adTypeId))) {
 					yield return new WaitForSeconds (0.5f);
 				}
 
