@@ -45,6 +45,13 @@ static class Arena
         Host.Wait(wait);
     }
 
+    /// <summary>A key goes down and up.</summary>
+    public static void Press(string key)
+    {
+        Host.Command("press " + key);
+        Host.Command("release " + key);
+    }
+
     public static string[] Announced => Match.Shown.Where(s => s.StartsWith("Announce: ")).Select(s => s.Substring(10)).ToArray();
 
     public static int Stat(Weapons w, WeaponStatData.WeaponEvents e) => (int)SavingData.PlayerStatData.GetWeaponStatData(w, e);
@@ -148,8 +155,7 @@ public class CombatTests
 
         Weapons Switch(string key)
         {
-            Host.Command("press " + key);
-            Host.Command("release " + key);
+            Arena.Press(key);
             return arms.curWeapon.weaponName;
         }
         Assert.Equal(new[] { Weapons.PLASMAGUN, Weapons.FLAMETHROWER }, new[] { Switch("DownArrow"), Switch("DownArrow") });
@@ -203,10 +209,9 @@ public class CombatTests
     {
         Arena.Fight();
         PlayerWeapons arms = Arena.Me.PlayerWeapons;
-        void Press(string key) { Host.Command("press " + key); Host.Command("release " + key); }
         arms.weaponsDict.Remove(Weapons.FLAMETHROWER); // made without the last weapon
         arms.ChangeWeapon(Weapons.PLASMA_MACHINEGUN);
-        Press("UpArrow");
+        Arena.Press("UpArrow");
         Assert.Equal(Weapons.ROCKET_LAUNCHER, arms.curWeapon.weaponName);
         Assert.True(arms.curWeapon.gameObject.activeSelf);
 
@@ -218,7 +223,7 @@ public class CombatTests
         Assert.Equal(Weapons.RAILGUN, arms.curWeapon.weaponName);
 
         arms.grenadesDict.Remove(GlobalData.GrenadesNames.FREEZE); // and made without the first grenade
-        Press("RightArrow");
+        Arena.Press("RightArrow");
         Assert.Equal(GlobalData.GrenadesNames.FLASH, arms.curGrenade.grenadeName);
     }
 
@@ -232,7 +237,7 @@ public class CombatTests
 
         void Throw(GlobalData.GrenadesNames g) // the arrows pick it (ready at once); it lands 9.5 ahead, the bot stands 12 ahead
         {
-            do { Host.Command("press RightArrow"); Host.Command("release RightArrow"); } while (arms.curGrenade.grenadeName != g);
+            do Arena.Press("RightArrow"); while (arms.curGrenade.grenadeName != g);
             Arena.LineUp(new Vector3(-12, 0, -14), 12);
             bot.transform.rotation = Quaternion.Euler(0, -90, 0); // facing the player
             bot.health = 100;
